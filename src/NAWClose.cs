@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class NAWClose : MonoBehaviour
+{
+	public NAWClose()
+	{
+	}
+
+	private void OnClick()
+	{
+		GUID.instance.closeNAW();
+		// Training is told after the window closes.
+		Training.changeState(EnableAction.NAW_CLOSE, null);
+	}
+
+	private void OnPress(bool b)
+	{
+		// Only the press down sets the flag.
+		if (b)
+		{
+			Control.GUIClick = true;
+		}
+	}
+}
