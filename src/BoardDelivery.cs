@@ -85,7 +85,7 @@ public class BoardDelivery : MonoBehaviour
 	public static void runQuest()
 	{
 		// A moving car cannot take an order; the camera is pointed at it instead.
-		if(GUID.instance.Car.carState == CarBehaviour.CAR_STATES.CAR_STAND)
+		if(GUID.instance.Car.carState == CarState.WaitCommand)
 		{
 			// A non-null list from checkSeeds stops the send before item counts are checked.
 			List<string> seeds = PlayerEntities.checkSeeds(myItem.myQuest.requiredItems);
@@ -197,7 +197,7 @@ public class BoardDelivery : MonoBehaviour
 		{
 			index = EntityVilla.IndexByVillaName(Quests.quests[i].building);
 			mansionItems[index].init(Quests.quests[i]);
-			if(choice && mansionItems[index].myQuest.checkDone())
+			if(choice && mansionItems[index].myQuest.IsCompleted())
 			{
 				mansionItems[index].OnPress(true);
 				choice = false;

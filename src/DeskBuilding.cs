@@ -15,6 +15,7 @@ public class DeskBuilding : MonoBehaviour
     public List<SpriteRenderer> flags;
     public GameObject Bubble;
     public GameObject flagStartPosition;
+    public TutorialMarker tutorialMarker;
     public static DeskBuilding instance;
 
     /// <summary>

@@ -136,7 +136,7 @@ public class PlayerItems : MonoBehaviour {
 	/// Does nothing before Awake has set instance. With delay, the whole call, experience included,
 	/// is deferred by 2 s.
 	/// </summary>
-	public static void AddItem(string pName, int count, GameObject obj, bool delay, bool free){
+	public static void AddItem(string pName, int count, GameObject obj = null, bool delay = false, bool free = false){
 		if(instance == null){
 			return;
 		}

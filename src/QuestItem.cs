@@ -29,6 +29,8 @@ public class QuestItem
 		return ret;
 	}
 
+	public int haveCount { get { return PlayerItems.itemCount(itemName); } }
+
 	public string itemName;
 	public int count;
 	public bool isDone;

@@ -79,6 +79,13 @@ public class QuestType
 		}
 	}
 
+	public bool isDone { get { return IsCompleted(); } }
+
+	public string localeBuilding()
+	{
+		return Language.GetValue(building);
+	}
+
 	/// <summary>
 	/// Items marked isDone are skipped, so an empty list or an all-done list counts as complete.
 	/// </summary>
@@ -86,7 +93,7 @@ public class QuestType
 	{
 		foreach(QuestItem reqItem in requiredItems)
 		{
-			int haveCount = PlayerItems.itemCount(reqItem.itemName, "", true, false);
+			int haveCount = PlayerItems.itemCount(reqItem.itemName);
 
 			if (!reqItem.isDone && reqItem.count > haveCount)
 				return false;

@@ -78,7 +78,7 @@ public class Sections : MonoBehaviour
 	/// Returns the first T with that name, including inactive ones. Returns null when there is no
 	/// Sections instance.
 	/// </summary>
-	public static EntityBase GetEntity<T>(string pName) where T : EntityBase
+	public static T GetEntity<T>(string pName) where T : EntityBase
 	{
 		if(!instance)	return null;
 	
@@ -87,7 +87,7 @@ public class Sections : MonoBehaviour
 		{
 			if(eb.name == pName)
 			{
-				return eb;
+				return (T)eb;
 			}
 		}
 		return null;

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// The walking character's controller (not used on this farm).
+public class CharacterControl : MonoBehaviour
+{
+}

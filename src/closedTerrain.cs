@@ -1,0 +1,8 @@
+using UnityEngine;
+
+// A land plot that can be locked; a tap on a locked one offers to buy it.
+public class closedTerrain : MonoBehaviour
+{
+	public int id;
+	public bool terrainEnabled;
+}
