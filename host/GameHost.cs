@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Text;
 using UnityEngine;
 
@@ -14,8 +15,11 @@ public class GameHost
 	public const float Frame = 1f / 30;
 	readonly StringWriter output = new StringWriter();
 
+	public readonly string PrefsFile;
+
 	public GameHost(string prefsFile = null)
 	{
+		PrefsFile = prefsFile;
 		ResetStatics();
 		EngineHost.Reset();
 		EngineHost.Out = output;
@@ -50,7 +54,14 @@ public class GameHost
 				if (!f.IsLiteral && !f.IsInitOnly)
 					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 			if (t.TypeInitializer != null)
-				t.TypeInitializer.Invoke(null, null);
+			{
+				// Reflection's Invoke does not run a type initializer twice; a call in IL does.
+				DynamicMethod rerun = new DynamicMethod("cctor", null, null, t.Module, true);
+				ILGenerator il = rerun.GetILGenerator();
+				il.Emit(OpCodes.Call, t.TypeInitializer);
+				il.Emit(OpCodes.Ret);
+				rerun.Invoke(null, null);
+			}
 		}
 	}
 
