@@ -214,7 +214,18 @@ public static partial class SceneBuilder
 		game.AddComponent<BGObjects>();
 		game.AddComponent<AMListener>();
 		game.AddComponent<Localization>();
+		game.AddComponent<NerdFlurry>();
 		Wire(game.AddComponent<FlowersProcessor>(), 2);
+		Tables tables = game.AddComponent<Tables>();
+		tables.fromFile = true;
+		tables.tables = new Table[4];
+		string[] names = { "items", "shop", "orders", "bank" };
+		for (int i = 0; i < names.Length; i++)
+		{
+			tables.tables[i] = new Table();
+			tables.tables[i].name = names[i];
+			tables.tables[i].file = "/Resources/" + names[i];
+		}
 
 		scene = Obj("Scene").transform;
 		scene.gameObject.AddComponent<Scene>();
@@ -318,6 +329,7 @@ public static partial class SceneBuilder
 		g.naw = Win<NAW>("NAW");
 		g.levelUpWindow = Win<LevelUpWindow>("LevelUp");
 		g.settingsWindow = Win<GUIWindow>("Settings");
+		Add<UIPopupList>("Language", g.settingsWindow.transform).gameObject.AddComponent<SwitchLanguage>();
 		g.quitWindow = Win<QuitWindow>("QuitWindow");
 		game.AddComponent<Friends>().questWindow = Win<FBQuestWindow>("FBQuestWindow");
 

@@ -41,6 +41,7 @@ public class Player : MonoBehaviour {
 		// Level-up effects run only on a real change, from a level above 0, once the profile has
 		// loaded. This keeps them from firing during the first load.
 		if(oldLevel != instance.level && oldLevel > 0 && Profile.loaded){
+			NerdFlurry.levelTime = 0;
 			GUID.instance.showLevelUp();
 			Quests.instance.fillQuests();
 			BGObjects.resetSmoke();
@@ -72,7 +73,8 @@ public class Player : MonoBehaviour {
 		}else{
 			instance.experience = 0;
 		}
-		needLike = !the_JSON.HasField("needLike");
+		// A saved profile keeps the flag only while it is still set; a new one still needs it.
+		needLike = !the_JSON.HasField("version") || the_JSON.HasField("needLike");
 		if(the_JSON.HasField("version")){
 			version = (int)the_JSON.GetField("version").n;
 		}else{
@@ -117,6 +119,10 @@ public class Player : MonoBehaviour {
 			instance.experience = PlayerExperience.instance.types[PlayerExperience.instance.types.Length - 1].experience;
 		}			
 		
+		if(the_JSON.HasField("totalTime")){
+			NerdFlurry.globalTime = double.Parse(the_JSON.GetField("totalTime").str);
+		}
+		
 		if(the_JSON.HasField("quality")){			
 			RenderTarget.instance.Quality = the_JSON.GetField("quality").n;
 		}else{
@@ -146,6 +152,8 @@ public class Player : MonoBehaviour {
 			the_JSON.AddField("needLike", 1);
 		}
 		the_JSON.AddField("quality", RenderTarget.instance.Quality);
+		the_JSON.AddField("scene", instance.lastScene);
+		the_JSON.AddField("totalTime", NerdFlurry.globalTime.ToString());
 		instance.serializedProfile = the_JSON.print();		
 		return instance.serializedProfile;
 	}

@@ -45,6 +45,7 @@ public class Profile : MonoBehaviour {
 	IEnumerator load(){
 		yield return null;
 		NetworkProfile.loading = true;
+		Tables.Load();
 		Player.instance.serializedProfile = PlayerPrefs.GetString("profile", "{}");
 		Player.Unserialize();
 		PlayerItems.instance.serializedItems = PlayerPrefs.GetString("items", string.Empty);

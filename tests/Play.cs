@@ -19,7 +19,7 @@ public static class Play
 
 	static string Save(int level, string items)
 	{
-		int[] exp = { 0, 0, 10, 40, 90, 180, 300, 450, 650, 900, 1200, 1600, 2100, 2700, 3400, 4200 };
+		int[] exp = { 0, 0, 40, 90, 180, 300, 450, 650, 900, 1200, 1600, 2100, 2700, 3400, 4200, 5100 };
 		string list = string.Join(",", items.Split(',').Select(i => "{\\\"type\\\":\\\"" + i.Split(':')[0] + "\\\",\\\"count\\\":" + i.Split(':')[1] + "}"));
 		return "{\"profile\":\"{\\\"experience\\\":" + exp[level] + ",\\\"level\\\":" + level + "}\",\"items\":\"[" + list + "]\"}";
 	}

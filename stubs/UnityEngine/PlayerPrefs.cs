@@ -16,7 +16,8 @@ namespace UnityEngine
 			{
 				if (prefs != null) return prefs;
 				prefs = new Dictionary<string, object>();
-				if (EngineHost.PrefsFile != null && File.Exists(EngineHost.PrefsFile))
+				// an empty file is a new save
+				if (EngineHost.PrefsFile != null && File.Exists(EngineHost.PrefsFile) && new FileInfo(EngineHost.PrefsFile).Length > 0)
 					foreach (JsonProperty p in JsonDocument.Parse(File.ReadAllText(EngineHost.PrefsFile)).RootElement.EnumerateObject())
 						prefs[p.Name] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString()
 							: p.Value.TryGetInt32(out int i) ? i : (object)p.Value.GetSingle();
@@ -24,6 +25,7 @@ namespace UnityEngine
 			}
 		}
 		internal static void Forget() { prefs = null; }
+		static readonly JsonSerializerOptions options = new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static string GetString(string key, string defaultValue = "") { return Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
@@ -36,7 +38,7 @@ namespace UnityEngine
 		public static void DeleteAll() { Prefs.Clear(); Save(); }
 		public static void Save()
 		{
-			if (EngineHost.PrefsFile != null) File.WriteAllText(EngineHost.PrefsFile, JsonSerializer.Serialize(Prefs));
+			if (EngineHost.PrefsFile != null) File.WriteAllText(EngineHost.PrefsFile, JsonSerializer.Serialize(Prefs, options));
 		}
 	}
 }
