@@ -88,7 +88,13 @@ public class GameHost
 			case "key":
 				EngineHost.SetKey(KeyCode.Escape, true); EngineHost.Step(Frame);
 				EngineHost.SetKey(KeyCode.Escape, false); Settle(); break;
-			case "wait": EngineHost.Run(float.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture), Frame); break;
+			case "wait":
+			{
+				// a long wait runs at most 300 frames, each longer than 1/30 s
+				float seconds = float.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture);
+				EngineHost.Run(seconds, Math.Max(Frame, seconds / 300));
+				break;
+			}
 			case "pause": EngineHost.Broadcast("OnApplicationPause", true); Settle(); break;
 			case "resume": EngineHost.Broadcast("OnApplicationPause", false); Settle(); break;
 			case "show": output.Write(Show(a.Length > 1 ? Need(a[1]) : null)); break;

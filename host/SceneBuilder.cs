@@ -40,7 +40,7 @@ public static partial class SceneBuilder
 	{
 		GameObject go = new GameObject(name);
 		if (parent != null)
-			go.transform.parent = parent;
+			go.transform.SetParent(parent, false);
 		go.transform.localPosition = new Vector3(x, y, z);
 		return go;
 	}
@@ -367,8 +367,9 @@ public static partial class SceneBuilder
 		{
 			List<EntityStateType> levels = new List<EntityStateType>();
 			levels.Add(State("lvl_0", PlaintState.BROKEN, 0, "bricks:2", "", 0, "lvl_1"));
+			// a level is entered by its upgrade only (its timer is the building time); level 1 stands built
 			for (int i = 1; i <= 5; i++)
-				levels.Add(State("lvl_" + i, PlaintState.NONE, 60 * i, "bricks:" + i + ",glass:" + i, "", 0, i < 5 ? "lvl_" + (i + 1) : ""));
+				levels.Add(State("lvl_" + i, PlaintState.NONE, i == 1 ? 0 : 60 * i, "bricks:" + i + ",glass:" + i));
 			EntityVilla villa = Entity<EntityVilla>(name, town.transform, EntityTypes.BUILDING, "lvl_1", 3, levels.ToArray());
 			villa.transform.localPosition = name == "v_mexico" ? new Vector3(-7, 0, 0) : new Vector3(-7, 0, -5);
 			villa.texturedObject.AddComponent<StatePlayerStatic>().symbolName = name + "_1";

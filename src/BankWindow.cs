@@ -26,7 +26,7 @@ public class BankWindow : MonoBehaviour {
 	public void changeGoods()
 	{
 		// Only goods of the current page are placed, in list order, one per tile. Tiles not
-		// reached keep their earlier contents.
+		// reached are hidden.
 		int ins = 0;
 		BankItem[] _items = Items.getItems();
 		foreach(virtualGood igood in BankAssets.virtualGoods)
@@ -36,6 +36,8 @@ public class BankWindow : MonoBehaviour {
 				_items[ins++].init(igood);
 			}
 		}
+		while(ins < _items.Length)
+			_items[ins++].gameObject.SetActive(false);
 		title.text = Language.GetValue("BANK_" + item.ToUpper(),string.Empty, string.Empty);
 		
 		// Two events per opening: one with the tab as a parameter, one with the tab in the event

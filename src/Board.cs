@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -13,10 +14,10 @@ public class Board : GUIWindow
 		base.Prepare();
 		Quests.prepareQuests();
 		stickers.numItems = Quests.quests.Count;
-		// init activates each sticker again (new clones hide themselves while they have no quest).
-		for (int i = 0; i < Quests.quests.Count; i++)
-			stickers.itemsList[i].init(Quests.quests[i]);
-		if (Quests.quests.Count > 0)
-			stickers.choiceItem(stickers.getItems()[0]);
+		List<StickerItem> items = stickers.getItems();
+		for (int i = 0; i < items.Count; i++)
+			items[i].init(Quests.quests[i]);
+		if (items.Count > 0)
+			stickers.choiceItem(items[0]);
 	}
 }

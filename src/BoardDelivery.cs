@@ -72,6 +72,9 @@ public class BoardDelivery : MonoBehaviour
 	}
 
 	public void cancelQuest() {
+		// An order on its way cannot be deleted, so its villa is not locked either.
+		if(myItem.myQuest.onWay)
+			return;
 		int ind = EntityVilla.IndexByVillaName(myItem.myQuest.building);
 		// The index comes from the quest's building, so it must be read before the quest is
 		// deleted.

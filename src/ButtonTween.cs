@@ -49,6 +49,11 @@ public class ButtonTween : MonoBehaviour
 
 	public void OnPress (bool isPressed)
 	{
+		// A tab the tutorial refuses stays where it is, as ShopTab keeps the page. The current page's
+		// tab (ShopTab may have switched to it first) and the shop's own press at start pass.
+		ShopTab tab = GetComponent<ShopTab>();
+		if (tab != null && Shop.instance.visible && Shop.instance.currentPage != tab.pageName && !Training.isEnabled(EnableAction.SHOP_PAGE_SWITCH, tab.pageName))
+			return;
 		if (enabled)
 		{
 			if (!mInitDone) Init();

@@ -32,9 +32,9 @@ public class CasinoGameLogic : MonoBehaviour
 	
 	public static void UpdateRandomLineIndex()
 	{
-		// The cast truncates, so 2.7 becomes line 2.
+		// The cast truncates, so 2.7 becomes line 2; 3.0 (Range includes its end) becomes line 0.
 		_randomLineNumber = (int) UnityEngine.Random.Range(0.0f, 3.0f);
-		if (_randomLineNumber > 3) _randomLineNumber = 0;
+		if (_randomLineNumber >= LINE_COUNT) _randomLineNumber = 0;
 	}
 	
 	public static int GetRandomLineIndex()

@@ -44,7 +44,7 @@ public class CasinoWindow : GUIWindow
 		if (CasinoGameLogic.looseCount >= CasinoGameLogic.MAX_LOOSE_COUNT)
 		{
 			CasinoGameLogic.UpdateRandomLineIndex();
-			int line = CasinoGameLogic.GetRandomLineIndex() % CasinoGameLogic.LINE_COUNT;
+			int line = CasinoGameLogic.GetRandomLineIndex();
 			reel2[line].StuffType = reel3[line].StuffType = reel1[line].StuffType;
 		}
 		CasinoStuff.STUFF_TYPE win = CasinoStuff.STUFF_TYPE.NOTHING;

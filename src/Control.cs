@@ -134,7 +134,7 @@ public class Control : MonoBehaviour
         if (preloader.instance == null || preloader.instance.gameObject.activeSelf)
             return;
 
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             Profile.instance.SaveNow(true);
             if (anyWindowOpened(false) && !Training.Active)
@@ -578,9 +578,15 @@ public class Control : MonoBehaviour
             return true;
         if (!outerClick && timerBar != null && timerBar.gameObject.activeSelf)
             return true;
+        if (GUID.Hint.visible)
+            return true;
+        if (Shop.instance && Shop.instance.visible)
+            return true;
         if (Store.instance && Store.instance.visible)
             return true;
         if (StoreInc.instance && StoreInc.instance.visible)
+            return true;
+        if (BoardDelivery.instance && BoardDelivery.instance.visible)
             return true;
         if (GUID.instance.blackScreen)
             return true;
@@ -622,7 +628,7 @@ public class Control : MonoBehaviour
             return true;
         if (SpecialOffer.offerVisible())
             return true;
-        if (buildQuest.instance.questWindow.visible)
+        if (buildQuest.instance != null && buildQuest.instance.questWindow.visible)
             return true;
         if (QuitWindow.visible)
             return true;
@@ -651,6 +657,7 @@ public class Control : MonoBehaviour
         if (StoreInc.instance && StoreInc.instance.visible) GUID.instance.HideStoreInc();
         if (BoardDelivery.instance && BoardDelivery.instance.visible) GUID.instance.CloseBoard();
         if (GUID.instance.blackScreen) GUID.instance.blackScreen = false;
+        if (Board.instance && Board.instance.visible) Board.instance.visible = false;
         if (QuestWindow.instance != null && QuestWindow.instance.visible) GUID.instance.hideMobQuest();
         if (GUID.instance.buyTerrWND != null && GUID.instance.buyTerrWND.visible) GUID.instance.hideTerrainWindow(false);
         if (GUID.instance.repairWindow != null && GUID.instance.repairWindow.visible) GUID.instance.repairWindow.visible = false;
@@ -748,6 +755,7 @@ public class Control : MonoBehaviour
             else
             {
                 // A well that is neither ready nor growing offers the seed menu.
+                plantMenu.SetActive(true);
                 SeedMenuContainer container = plantMenu.GetComponent<SeedMenuContainer>();
                 if (container.init(currentTarget))
                     menuOpened = true;

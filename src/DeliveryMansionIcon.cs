@@ -21,8 +21,8 @@ public class DeliveryMansionIcon : MonoBehaviour
 		{
 			myIconName = mySprite.spriteName;
 		}
-		// The rate for level 0 is always shown here; 0.05 would read "5%".
-		specialDropChance.countLabel.text = string.Format("{0}%", GUID.instance.Car.GetSpecialDropChance(0) * 100);
+		// The rate at the car's level; 0.05 would read "5%".
+		specialDropChance.countLabel.text = string.Format("{0}%", GUID.instance.Car.GetSpecialDropChance(GUID.instance.Car.carLevel) * 100);
 		myQuest = pItem;
 		time = t;
 		// Called by hand to refresh the slot. Unity also calls it once when the slot first becomes

@@ -19,20 +19,18 @@ public class DeskBuilding : MonoBehaviour
     public static DeskBuilding instance;
 
     /// <summary>
-    /// Slot positions read from the scene at Start; currentFlags[i] is always tweened to slot i, so
+    /// Slot positions read from the scene at Awake; currentFlags[i] is always tweened to slot i, so
     /// flags fill slots in the order they appear, not by building.
     /// </summary>
     private Vector3[] flagPositions;
     private List<SpriteRenderer> currentFlags = new List<SpriteRenderer>();
 
+    /// <summary>
+    /// Slots and the hidden Bubble are set here, since Quests can call check before Start.
+    /// </summary>
     private void Awake()
     {
         instance = this;
-    }
-
-    // Use this for initialization
-    private void Start()
-    {
         flagPositions = new Vector3[flags.Count];
 
         for (int i = 0; i < flags.Count; i++)

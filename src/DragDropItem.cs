@@ -34,6 +34,7 @@ public class DragDropItem : MonoBehaviour
 	{
 		mTrans = transform;
 		mIconTrans = icon.transform;
+		startpos = mIconTrans.localPosition;
 
 		// The original parents are recorded so ResetTail can return each tail icon to its own
 		// parent.

@@ -21,12 +21,13 @@ public class EntityShop : EntityBase
 
 	public override void AfterWake()
 	{
+		// Cleared on waking, before a save's LoadParameters fills them (Start comes after it).
+		currentQuest = null;
+		lastSet.Clear();
 	}
 
 	private void Start()
 	{
-		currentQuest = null;
-		lastSet.Clear();
 		lounch();
 	}
 
@@ -120,8 +121,8 @@ public class EntityShop : EntityBase
 		
 		if (data.HasField("timer") &&  data.GetField("timer").str != string.Empty)
 			currentTimer = long.Parse(data.GetField("timer").str);
-		
-		
+		// A shop of the scene loads after its Start: it is launched again here.
+		lounch();
 	}
 	
 	public override JSONObject Serialize()
@@ -136,7 +137,7 @@ public class EntityShop : EntityBase
 		}
 		serialized.AddField("shopWorkers", json_workers.print());
 		if (currentQuest != null)
-			serialized.AddField("activeQuest",currentQuest.serialize(false, true).print());
+			serialized.AddField("activeQuest",currentQuest.serialize(false, false).print());
 
 		if (currentState != null)
 		{

@@ -70,6 +70,7 @@ public class EntityVilla : EntityShop
 		int level = GetLevel;
 		bool upgrade = currentState != null;
 		base.ChangeState(stateName);
+		showLevel();
 		if (upgrade && GetLevel > level)
 		{
 			Quests.UpdatePricesForVillaQuest(this);
@@ -118,5 +119,17 @@ public class EntityVilla : EntityShop
 					workerIDs[i] = "0";
 			}
 		}
+		// The inhabitants of the loaded slots walk again.
+		Mobs.levelUpEvent();
+		showLevel();
+	}
+
+	/// <summary>
+	/// The villa's picture carries its level (the build quests read it from the symbol).
+	/// </summary>
+	void showLevel()
+	{
+		if (currentState != null)
+			player.symbolName = name + "_" + GetLevel;
 	}
 }

@@ -6,6 +6,17 @@ public class EntityYard : EntityBase
 {
 	public override bool revert { get; set; }
 
+	// A tap on the yard opens the shared menu of its first animal.
+	public override void OnClick()
+	{
+		foreach (GameObject item in items)
+		{
+			Control.instance.ChangeCurrentTarget(item);
+			Control.instance.doShowMenu();
+			return;
+		}
+	}
+
 	public IEnumerable<GameObject> items
 	{
 		get

@@ -23,6 +23,7 @@ public class FriendsMenu : GUIWindow
 		{
 			bool real = i > 0;
 			Friend friend = real ? friends[i - 1] : new Friend();
+			cells[i].name = real ? friend.FBid : "inhabitant";
 			cells[i].init(real ? "friend" : "inhabitant", real ? friend.Name : Language.GetValue("INHABITANT"));
 			cells[i].button.GetComponent<ButtonClick>().clickAction = delegate { Hire(friend, real); };
 		}

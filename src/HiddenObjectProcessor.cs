@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using System;
 using P31RestKit;
@@ -77,8 +78,63 @@ public class HiddenObjectProcessor : MonoBehaviour
 		// own farm when training allows it.
 		if (Profile.MyFarm && Training.isEnabled(EnableAction.HIDDEN_GEN))
 		{
+			// doLoad reads the saved hunt back before serialize replaces the saved text. Idle
+			// starts a hunt: a new recipe when the last one was reset, running for timeDelay.
+			if (doLoad && !string.IsNullOrEmpty(SerializedData))
+			{
+				load(new JSONObject(SerializedData));
+			}
+			if (timeStatus == 0)
+			{
+				if (currentRecipe < 0)
+				{
+					currentRecipe = UnityEngine.Random.Range(0, recipes.Length);
+					foreach (ItemPrice ip in recipes[currentRecipe].ingridients)
+					{
+						ip.count = 0;
+					}
+				}
+				timeStatus = -(Clocks.time + timeDelay);
+			}
+			if (timeStatus < 0)
+			{
+				createHObjects();
+			}
 			serialize(true);
 			FlowersProcessor.instance.generate();
+		}
+	}
+	
+	/// <summary>
+	/// Reads back what serialize wrote: found ingredients, "no", "time" and "hint".
+	/// </summary>
+	void load(JSONObject ja)
+	{
+		currentRecipe = (int)ja.GetField("no").n;
+		timeStatus = long.Parse(ja.GetField("time").str);
+		hintCount = ja.HasField("hint") ? (int)ja.GetField("hint").n : 0;
+		if (currentRecipe >= 0)
+		{
+			foreach (ItemPrice ip in recipes[currentRecipe].ingridients)
+			{
+				ip.count = ja.HasField(ip.typeName) ? 1 : 0;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The saved hunt is loaded once the farm is in place (entities, level, tutorial state). Where no
+	/// hunt may run, the flowers spawned by the load are left alone.
+	/// </summary>
+	IEnumerator Start()
+	{
+		while (!Profile.loaded)
+		{
+			yield return null;
+		}
+		if (Profile.MyFarm && Training.isEnabled(EnableAction.HIDDEN_GEN))
+		{
+			Regenerate(true);
 		}
 	}
 	
@@ -193,7 +249,7 @@ public class HiddenObjectProcessor : MonoBehaviour
 	{
 		// Found ingredients are saved as name = 1, alongside the recipe index, the time and the
 		// hints used.
-		if (pNow || SerializedData == string.Empty)
+		if (pNow || string.IsNullOrEmpty(SerializedData))
 		{
 			JSONObject ja = new JSONObject(JSONObject.Type.OBJECT);
 			if (instance.currentRecipe >= 0)
@@ -314,13 +370,11 @@ public class HiddenObjectProcessor : MonoBehaviour
 	                {
 	                    if (Vector3.SqrMagnitude(ho.gameObject.transform.position - place) < 0.35f)
 	                    {
-	                        // hitTo runs only when kill started the hide tween. Returning right
-	                        // after hitTo's Remove keeps the foreach valid.
-	                        if (ho.kill())
-	                        {
-	                            instance.hitTo(ho);
-	                            return true;
-	                        }
+	                        // hitTo also takes an object destroyed at once (no hide tween) out of
+	                        // HObjects. Returning right after hitTo's Remove keeps the foreach valid.
+	                        ho.kill();
+	                        instance.hitTo(ho);
+	                        return true;
 	                    }
 	                }
 				}

@@ -81,9 +81,8 @@ public class HoButtonScript : MonoBehaviour
 			
 			if (ho != null)
 			{		
-				// The check is strictly greater, so holding exactly the price opens the bank
-				// instead.
-				if (PlayerItems.itemCount("coin") > price)
+				// Holding exactly the price is enough; fewer coins open the bank instead.
+				if (PlayerItems.itemCount("coin") >= price)
 				{
 					HiddenObjectProcessor.hintCount ++;
 					

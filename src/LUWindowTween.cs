@@ -16,10 +16,11 @@ public class LUWindowTween : ShowHideTweener {
 	
 	public override void Show(){
 		// Stops an unfinished hide so its OnComplete cannot reset the transforms or clear
-		// currentWindow after this window has been shown again.
+		// currentWindow after this window has been shown again; the half-faded background is restored.
 		foreach(Tweener t in HideTweeners){
 			if(!t.isComplete){
 				t.Kill();
+				GUID.instance.BgFill.color = Color.white;
 			}
 		}
 		// Only the first window opened turns the background fill on. A window opened over another

@@ -168,6 +168,7 @@ public class NAItemQuest : NAItem
 			}
 			case StoryItem.REQUEST_TEXT.SQ_BUILD:
 			case StoryItem.REQUEST_TEXT.SQ_REP:
+			case StoryItem.REQUEST_TEXT.UPGRADE:
 			{
 				GameObject targetObject = GameObject.Find(this.myRequest.target);
 				if (targetObject != null)

@@ -5,10 +5,10 @@ public class OpenVillaUpdateWindow : MonoBehaviour
 {
 	public UILabel label;
 
-	void	OnPress()
+	void	OnPress(bool isPressed)
 	{
-		// Presses are ignored while the tutorial is active.
-		if (Training.Active) return;
+		// Opens on the press only (not again on the release); ignored while the tutorial is active.
+		if (!isPressed || Training.Active) return;
 		VillaWindow.instance.OpenVillaUpdateWindow ();
 	}
 }

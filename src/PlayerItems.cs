@@ -82,6 +82,8 @@ public class PlayerItems : MonoBehaviour {
 			Debug.LogError("log exception when buying");
 		}			
 		
+		// The pack's own coins or rubies come at once, its bonuses below.
+		AddItem(good.item, good.count, null, false, false);
 		if(good.bonuses != null && good.bonuses.Length > 0){
 			foreach(virtualBonus bonus in good.bonuses){
 				if(bonus.count > 0){

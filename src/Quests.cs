@@ -262,13 +262,14 @@ public class Quests : MonoBehaviour
 
 	/// <summary>
 	/// An unknown building gets an empty list. Otherwise the table entries are narrowed to items
-	/// Entities.canMake reports.
+	/// Entities.canMake reports, less the special items above the player's level.
 	/// </summary>
 	private static List<ItemQuestType> BuildingAvailQuests(string pBld)
 	{
 		List<ItemQuestType> buildingQuest = null;
 		List<ItemQuestType> availQuests = new List<ItemQuestType>();
-		List<string> availableItems = Entities.canMake(999);
+		List<string> availableItems = new List<string>(Entities.canMake(999));
+		RemoveSpecialItems(availableItems);
 
 		if (QuestTable.buildings.ContainsKey(pBld))
 		{
@@ -725,7 +726,7 @@ public class Quests : MonoBehaviour
 				coins += item.count;
 			PlayerItems.AddItem(item.itemName, item.count, obj, false, true);
 		}
-		if (Player.instance.level > 4 && UnityEngine.Random.value > 1f - GUID.instance.Car.GetSpecialDropChance(0))
+		if (Player.instance.level > 4 && UnityEngine.Random.value > 1f - GUID.instance.Car.GetSpecialDropChance(GUID.instance.Car.carLevel))
 			PlayerItems.AddItem(specrewardCar[UnityEngine.Random.Range(0, specrewardCar.Length)], 1, obj, false, true);
 		// onWay must be cleared before delQuest, which refuses quests that are on their way.
 		pQuest.onWay = false;
@@ -739,7 +740,7 @@ public class Quests : MonoBehaviour
 	/// </summary>
 	public static void Unserialize()
 	{
-		JSONObject serialized = (serializedQuests == string.Empty) ? null : new JSONObject(serializedQuests);
+		JSONObject serialized = string.IsNullOrEmpty(serializedQuests) ? null : new JSONObject(serializedQuests);
 		if (serialized != null && serialized.list.Count > 0)
 		{
 			quests.Clear();
@@ -777,11 +778,11 @@ public class Quests : MonoBehaviour
 	
 	/// <summary>
 	/// Returns the cached string unless rebuild is set or the cache is empty. Each quest is written
-	/// in its short form: name, building and onWay.
+	/// in full: name, building, onWay and its items.
 	/// </summary>
 	public static string Serialize(bool rebuild = false)
 	{
-		if (rebuild || serializedQuests == string.Empty)
+		if (rebuild || string.IsNullOrEmpty(serializedQuests))
 		{
 			JSONObject jsonList = new JSONObject(JSONObject.Type.ARRAY);
 			
@@ -789,7 +790,7 @@ public class Quests : MonoBehaviour
 				return string.Empty;
 			
 			foreach (QuestType quest in quests)
-				jsonList.Add( quest.serialize(false, true) );
+				jsonList.Add( quest.serialize(false, false) );
 
 			JSONObject newJson = new JSONObject();
 			newJson.AddField("questsDone", questsDone);

@@ -76,6 +76,7 @@ public class SeedMenuContainer : MonoBehaviour
 	public bool init(GameObject target)
 	{
 		wasDrop = false;
+		curPageIndex = 0;
 		
 		// entity на который нажали
 		EntityBase es = target.GetComponent<EntityBase>();

@@ -58,14 +58,14 @@ public class ShipController : MonoBehaviour {
 						PlaySpriteAnimation(true);
 			shipState = ShipState.ARRIVING;
 			shipSprite.SetActive(true);
-			transform.localPosition = new Vector3(SHIP_IN_POS_X, transform.position.y, transform.position.z);
+			transform.localPosition = new Vector3(SHIP_IN_POS_X, transform.localPosition.y, transform.localPosition.z);
 			break;
 			
 		case ShipState.STOP:
 						PlaySpriteAnimation(false);
 			shipSprite.SetActive(true);
 			shipState = ShipState.STOP;
-			transform.localPosition = new Vector3(SHIP_STAY_POS_X, transform.position.y, transform.position.z);
+			transform.localPosition = new Vector3(SHIP_STAY_POS_X, transform.localPosition.y, transform.localPosition.z);
 			// The wharf is notified every time the ship reaches STOP.
 			EntityWharf.instance.OnShipStop();
 			break;
@@ -93,7 +93,8 @@ public class ShipController : MonoBehaviour {
 		    || (shipDistance <= SHIP_ACC_DISTANCE && transform.localPosition.x >= SHIP_STAY_POS_X))
 		{
 			//show arrival notification when ship is still moving for arrival
-			EntityWharf.instance.showArrivalNotification = true;
+			if (shipState == ShipState.ARRIVING)
+				EntityWharf.instance.showArrivalNotification = true;
 			
 			if (shipDistance < 0) shipDistance = -shipDistance;
 			// Example: 1.5 units away gives 0.5 speed. The 0.2 floor keeps the ship from stalling

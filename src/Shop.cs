@@ -200,7 +200,9 @@ public class Shop : MonoBehaviour
 			// Rows sit 240 apart from y = 625: row 0 at 625, row 1 at 385, row 3 at -95.
 			si.gameObject.transform.localPosition = new Vector3(0, 625 - i * 240, 0);
 			si.type = t;
-			si.bg.color = highlight_item == t.name ? new Color(0.9882353f, 0.8862745f, 0.5254902f) : Color.white;
+			si.gameObject.name = t.name;
+			if (si.avalible)
+				si.bg.color = highlight_item == t.name ? new Color(0.9882353f, 0.8862745f, 0.5254902f) : Color.white;
 
 			i++;
 		}

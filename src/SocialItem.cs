@@ -84,7 +84,15 @@ public class SocialItem : MonoBehaviour
             return;
         }
 
-        if (sendBut != null)
+        if (sendBut != null && !Friends.instance.friends.ContainsKey(workerID))
+        {
+            // A stand-in inhabitant ("0") is no friend: it shows neither the gift button nor a countdown.
+            sendBut.SetActive(false);
+            waitIcon.SetActive(false);
+            waitTimerIcon.SetActive(false);
+            waitTimer.gameObject.SetActive(false);
+        }
+        else if (sendBut != null)
         {
             // present holds the time before which no gift can be sent; until then a countdown is
             // shown.
@@ -132,7 +140,7 @@ public class SocialItem : MonoBehaviour
             GUID.instance.callFriends(true);
         }
         else      
-        if (Friends.instance.friends[workerID].present < Clocks.time && Training.isEnabled(EnableAction.FRIEND_SEND_GIFT))
+        if (Friends.instance.friends.ContainsKey(workerID) && Friends.instance.friends[workerID].present < Clocks.time && Training.isEnabled(EnableAction.FRIEND_SEND_GIFT))
         {
             if (Onliner.isOnline)
             {

@@ -46,7 +46,7 @@ public class StickerItem : MonoBehaviour
                 label.text = myQuest.localeBuilding();
 
             }
-            else if ((label.name.Substring(0, 5) == "Label") && (label.name.Length == 6))
+            else if ((label.name.Length == 6) && (label.name.Substring(0, 5) == "Label"))
             {
                 int pNum = int.Parse(label.name.Substring(5, 1));
 
@@ -81,7 +81,7 @@ public class StickerItem : MonoBehaviour
                     ready = icon.gameObject;
                 }
             }
-            else if ((icon.name.Substring(0, 4) == "Icon") && (icon.name.Length == 5))
+            else if ((icon.name.Length == 5) && (icon.name.Substring(0, 4) == "Icon"))
             {
                 int pNum = int.Parse(icon.name.Substring(4, 1));
 

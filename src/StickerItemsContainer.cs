@@ -33,8 +33,8 @@ public class StickerItemsContainer : MonoBehaviour
 
         set
         {
-            // The pool only grows; slots above value are deactivated. New slots keep the state
-            // Instantiate gives them.
+            // The pool only grows; slots above value are deactivated. New slots are enabled too,
+            // since a sticker without a quest hides itself in Awake.
             int more = (itemsList.Count);
 
             if (value > more)
@@ -45,7 +45,7 @@ public class StickerItemsContainer : MonoBehaviour
                 }
             }
 
-            for (int i = 0; i < more; i++)
+            for (int i = 0; i < itemsList.Count; i++)
             {
                 if (i < value)
                 {

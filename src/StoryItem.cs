@@ -26,6 +26,7 @@ public class StoryItem
 		if (PlayerItems.RemoveItem("ruby", GetPrice, null, "boost"))
 		{
 			isDone = true;
+			StoryList.rebuild = true;
 			method();
 		}
 		else

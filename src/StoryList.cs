@@ -92,6 +92,7 @@ public class StoryList : MonoBehaviour
 				{
 					item.count = 1;
 					item.isDone = true;
+					rebuild = true;
 				}
 			}
 		}

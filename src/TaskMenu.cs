@@ -59,6 +59,10 @@ public class TaskMenu : MonoBehaviour
 		else
 		{
 			mainItem.setSprite(string.Empty);
+			mainItem.time = 0;
+			mainItem.HideButton();
+			mainItem.count.gameObject.SetActive(false);
+			mainItem.x.gameObject.SetActive(false);
 		}
 		
 		// Takes the first label, so Label must hold at least one UILabel.

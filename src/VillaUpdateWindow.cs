@@ -39,6 +39,8 @@ public class VillaUpdateWindow : MonoBehaviour
 			PlayerItems.pay(state.requiredItems, myEntity.gameObject);
 			myEntity.ChangeState(stateName);
 			Sections.changed = true;
+			// Paid once: the window closes.
+			visible = false;
 		}
 		else
 		{
@@ -91,6 +93,8 @@ public class VillaUpdateWindow : MonoBehaviour
 					break;
 				updateItems[i].Init(pEntity.states[nextStateIndex].requiredItems[i].typeName, pEntity.states[nextStateIndex].requiredItems[i].count);
 			}
+			for (int i = 0; i < updateItems.Length; i++)
+				updateItems[i].gameObject.SetActive(i < pEntity.states[nextStateIndex].requiredItems.Length);
 		}
 	}
 	
@@ -143,6 +147,12 @@ public class VillaUpdateWindow : MonoBehaviour
 	private void OnHide()
 	{
 		gameObject.SetActive(false);
+		// The villa window was only instant-hidden under this one: it shows again, at its new level.
+		if (VillaWindow.instance.visible)
+		{
+			VillaWindow.instance.init(myEntity);
+			VillaWindow.instance.visible = true;
+		}
 		Control.Enable();
 	}
 }

@@ -149,15 +149,14 @@ public class VillaWindow : MonoBehaviour
 				// window is shown again, which runs Control.Disable and prepare once more.
 				if (Training.isEnabled (EnableAction.TOWNSHOP_HIDE))
 				{
-					// The friends panel, timer bar and upgrade window are closed before this
-					// window hides.
+					// The friends panel and timer bar are closed before this window hides, the
+					// upgrade window after it (so it does not show this window again).
 					if (GUID.instance.friendsMenu.visible)
 					{
 						FriendsDragButton.instance.doClosePanel();
 					}
 					if (Control.instance.timerBar.gameObject.activeSelf)
 						Control.instance.timerBar.close();
-					updateWindow.visible = false;
 					if (tween)
 					{
 						tween.Hide();
@@ -166,6 +165,7 @@ public class VillaWindow : MonoBehaviour
 					{
 						OnHide();
 					}
+					updateWindow.visible = false;
 				}
 				else
 					visible = true;
@@ -199,7 +199,7 @@ public class VillaWindow : MonoBehaviour
 				// An analytics failure is only logged, so the assignment still goes ahead.
 				try
 				{
-					NerdFlurry.log("Social - Assign Friend", NerdFlurry.str("Building ID", this.name) + NerdFlurry.userCoins() + NerdFlurry.userRubies() + NerdFlurry.totalTime() + NerdFlurry.levTime(), false);
+					NerdFlurry.log("Social - Assign Friend", NerdFlurry.str("Building ID", myEntity.name) + NerdFlurry.userCoins() + NerdFlurry.userRubies() + NerdFlurry.totalTime() + NerdFlurry.levTime(), false);
 				}
 				catch
 				{
@@ -207,9 +207,12 @@ public class VillaWindow : MonoBehaviour
 				}
 
 				// Rubies are charged only when the friend already works somewhere; a first
-				// assignment costs nothing.
-				if (friend.works > 0)
-					PlayerItems.RemoveItem("ruby", price, gameObject, "add worker");
+				// assignment costs nothing. Short of rubies, the bank opens and nobody moves in.
+				if (friend.works > 0 && !PlayerItems.RemoveItem("ruby", price, gameObject, "add worker"))
+				{
+					GUID.instance.ShowBank("ruby", true, "add worker");
+					return;
+				}
 				if (realFriend)
 				{
 					friend.works++;

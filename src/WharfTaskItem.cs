@@ -15,6 +15,7 @@ public class WharfTaskItem : MonoBehaviour {
 		}
 		
 		myEntity = entity;
+		faceSprite.spriteName = entity.gameObject.name;
 	}
 	
 	void OnClick()

@@ -68,9 +68,9 @@ public class WharfWindow : MonoBehaviour
 	
 	void Update()
 	{
-		timeLabel.text = EntityWharf.instance.timeToReady();
 		if (EntityWharf.instance != null)
 		{
+			timeLabel.text = EntityWharf.instance.timeToReady();
 			progress = EntityWharf.instance.percent;
 			if (boostButton.activeSelf)
 			{

@@ -51,12 +51,14 @@ public class buildQuest_reward : MonoBehaviour
         rewardLabel.text = Language.GetValue("FB_REWARD");
     }
 
-    void OnPress()
+    void OnPress(bool isPressed)
     {
+        if (!isPressed) return;
         Control.GUIClick = true;
         // Grants the pending reward as rubies, then zeroes it and redraws.
         PlayerItems.AddItem("ruby", Parent.Reward, null, false, true);
         Parent.Reward = 0;
+        buildQuest.changed = true;
         Parent.Apply();
     }
 }

@@ -123,8 +123,9 @@ public class buildQuest_slider : MonoBehaviour
         IsoCameraMove.cameraAtPosition -= AtPositionEvent;
     }
 
-    void OnPress()
+    void OnPress(bool isPressed)
     {
+        if (!isPressed) return;
         Control.GUIClick = true;
         Control.instance.closeAllInterfaces();
         Control.Disable();

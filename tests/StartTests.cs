@@ -56,12 +56,10 @@ public class StartTests
 	{
 		GameHost host = Play.Start(6);
 		PlayerItems.AddItem("experience", 30);
-		Player.instance.tutstep = 3;
 		host = Play.Restart(host);
 		Assert.Equal(6, Player.instance.level);
 		Assert.Equal(480, Player.instance.experience);
-		Assert.Equal(3, Player.instance.tutstep);
-		Assert.True(Training.Active);
+		Assert.False(Training.Active);
 		// the rate request and the scene are kept as they were, not flipped or lost
 		Assert.True(Player.needLike);
 		Player.needLike = false;

@@ -1,0 +1,165 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The build shop, the bank and the town shop (J31-J37).</summary>
+public class ShopTests
+{
+	static string Text(string path) { return GameHost.Find(path).GetComponent<UILabel>().text; }
+	static float X(string tab) { return GameHost.Find("Shop/Tabs/" + tab).transform.localPosition.x; }
+	static int Count(string entity) { EntityBase[] all = PlayerEntities.getEnteties(entity); return all == null ? 0 : all.Length; }
+
+	[Fact]
+	public void ShopButtonOpensAndClosesTheShop()
+	{
+		GameHost h = Play.Start(5);
+		h.Do("tap ShopButton");
+		Assert.True(Shop.instance.visible);
+		Assert.Equal("Shop", Text("Shop/label"));
+		Assert.Equal("50", Text("Shop/ItemsPanel/garden_bed/priceLabel"));
+		Assert.Equal("Garden bed", Text("Shop/ItemsPanel/garden_bed/nameLabel"));
+		h.Do("tap ShopButton");
+		Assert.Null(GameHost.Find("Shop"));
+		Assert.True(Control.enableControl);
+	}
+
+	[Fact]
+	public void TabShowsItsPage()
+	{
+		GameHost h = Play.Start(5);
+		h.Do("tap ShopButton");
+		Assert.Equal(-23, X("FARM"));
+		h.Do("tap ANIMAL");
+		Assert.Equal("ANIMAL", Shop.instance.currentPage);
+		Assert.Equal("100", Text("Shop/ItemsPanel/bee/priceLabel"));
+		Assert.NotNull(GameHost.Find("Shop/ItemsPanel/hive"));
+		Assert.Null(GameHost.Find("Shop/ItemsPanel/garden_bed"));
+		Assert.Equal(-23, X("ANIMAL"));
+		Assert.Equal(0, X("FARM"));
+	}
+
+	[Fact]
+	public void TutorialRefusedTabKeepsPageAndPlace()
+	{
+		GameHost h = Play.Start();
+		Assert.True(Training.Active);
+		Shop.ShowItem("bee");
+		h.Do("wait 1");
+		h.Do("tap CRAFT");
+		Assert.Equal("ANIMAL", Shop.instance.currentPage);
+		Assert.Null(GameHost.Find("Shop/ItemsPanel/food_processor"));
+		Assert.Equal(0, X("CRAFT"));
+	}
+
+	[Fact]
+	public void ShowItemOpensItsPageWithTheItemFirst()
+	{
+		GameHost h = Play.Start(5);
+		Shop.ShowItem("no_such_item");
+		h.Do("wait 1");
+		Assert.Null(GameHost.Find("Shop"));
+		Shop.ShowItem("hive");
+		h.Do("wait 1");
+		Assert.Equal("ANIMAL", Shop.instance.currentPage);
+		GameObject first = GameHost.Find("Shop/ItemsPanel").GetComponentsInChildren<ShopItem>().OrderByDescending(r => r.transform.localPosition.y).First().gameObject;
+		Assert.Equal("hive", first.name);
+		Assert.NotEqual(Color.white, first.GetComponent<ShopItem>().bg.color);
+		Assert.Equal(Color.white, GameHost.Find("Shop/ItemsPanel/bee").GetComponent<ShopItem>().bg.color);
+	}
+
+	[Fact]
+	public void DraggedRowIsPlacedAndPaidOnce()
+	{
+		GameHost h = Play.Start(5);
+		h.Do("tap ShopButton");
+		h.Do("tap ANIMAL");
+		h.Do("dragto Shop/ItemsPanel/bee Player/hive");
+		h.Do("wait 2");
+		Assert.Equal(2, Count("bee"));
+		Assert.False(ControlMoveTarget.enable);
+		Assert.All(PlayerEntities.getEnteties("bee"), b => Assert.False(b.frozen));
+		Assert.Equal(400, PlayerItems.itemCount("coin"));
+	}
+
+	[Fact]
+	public void FullRowIsGreyAndRefusedAndShortPurseOpensTheBank()
+	{
+		GameHost h = Play.Start(5, "coin:350");
+		h.Do("tap ShopButton");
+		h.Do("tap ANIMAL");
+		h.Do("dragto Shop/ItemsPanel/hive Ground");
+		Assert.Equal(2, Count("hive"));
+		Assert.Equal(50, PlayerItems.itemCount("coin"));
+		h.Do("tap FARM");
+		h.Do("tap ANIMAL");
+		Assert.Equal(0.5f, GameHost.Find("Shop/ItemsPanel/hive").GetComponent<ShopItem>().bg.color.a);
+		Assert.Null(GameHost.Find("Shop/ItemsPanel/hive/priceLabel"));
+		h.Do("drag Shop/ItemsPanel/hive -300 0");
+		Assert.Equal(2, Count("hive"));
+
+		h.Do("dragto Shop/ItemsPanel/bee Player/hive");
+		Assert.Equal(1, Count("bee"));
+		Assert.Equal(50, PlayerItems.itemCount("coin"));
+		Assert.True(GUID.instance.Bank.visible);
+		Assert.Equal("Coins", Text("Bank/title"));
+	}
+
+	[Fact]
+	public void BankOpensOnTheTappedCurrency()
+	{
+		GameHost h = Play.Start(5);
+		h.Do("tap RubyButtonHUD");
+		Assert.Equal("Rubies", Text("Bank/title"));
+		Assert.Equal("ruby", GameHost.Find("Pack0/currency").GetComponent<UISprite>().spriteName);
+		Assert.Equal("55", Text("Pack1/count"));
+		Assert.Equal("$4.99", Text("Pack1/price"));
+		Assert.Equal("Bonus!", Text("Pack1/BonusLabel"));
+		Assert.NotNull(GameHost.Find("Pack3"));
+		Assert.NotEqual(Color.white, GameHost.Find("CoinTab/Background").GetComponent<UISprite>().color);
+		h.Do("tap CoinTab");
+		Assert.Equal("Coins", Text("Bank/title"));
+		Assert.Equal("1000", Text("Pack0/count"));
+		Assert.Null(GameHost.Find("Pack3"));
+		Assert.Equal(Color.white, GameHost.Find("CoinTab/Background").GetComponent<UISprite>().color);
+		h.Do("tap BankClose");
+		Assert.False(GUID.instance.Bank.visible);
+		Assert.True(Control.enableControl);
+	}
+
+	[Fact]
+	public void PackIsGrantedOnlyWhenThePaymentCompletes()
+	{
+		GameHost h = Play.Start(5);
+		h.Do("tap RubyButtonHUD");
+		Assert.Contains("did not complete", h.Do("tap Pack1"));
+		Assert.Equal(20, PlayerItems.itemCount("ruby"));
+		Assert.Equal(2, PlayerItems.itemCount("icon_saw"));
+		StoreListener.answerPaid = true;
+		h.Do("tap Pack1");
+		h.Do("wait 3");
+		Assert.Equal(75, PlayerItems.itemCount("ruby"));
+		Assert.Equal(3, PlayerItems.itemCount("icon_saw"));
+		Assert.False(GUID.instance.Bank.visible);
+		Assert.Contains("You got 55 rubies!", GameHost.Show(GameHost.Find("Message")));
+	}
+
+	[Fact]
+	public void TownShopSlotsShowGoodsAndTakeThemBack()
+	{
+		GameHost h = Play.Start(5);
+		// Nothing in the game opens the window yet: the goods and the opening are set here.
+		EntityShop shop = GameHost.Find("town_shop").GetComponent<EntityShop>();
+		shop.lastSet.Add(new ItemPrice("wheat", 3));
+		shop.lastSet.Add(new ItemPrice("corn", 2));
+		GUID.instance.townShop.init(shop);
+		GUID.instance.townShop.visible = true;
+		h.Do("wait 1");
+		Assert.Equal("wheat", GameHost.Find("Slot0/icon").GetComponent<UISprite>().spriteName);
+		Assert.Equal("3", Text("Slot0/num"));
+		Assert.Null(GameHost.Find("Slot2/icon"));
+		h.Do("tap Slot0");
+		Assert.Equal(13, PlayerItems.itemCount("wheat"));
+		Assert.Equal("corn", GameHost.Find("Slot0/icon").GetComponent<UISprite>().spriteName);
+		Assert.Null(GameHost.Find("Slot1/num"));
+	}
+}

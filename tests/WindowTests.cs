@@ -1,0 +1,225 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class WindowTests
+{
+	static bool Shown(string name) { return GameHost.Find(name) != null; }
+
+	static string Text(string path) { return GameHost.Find(path).GetComponent<UILabel>().text; }
+
+	// J6 Back key closes windows or asks to quit; the quit button quits.
+	[Fact]
+	public void BackKeyClosesWindowsOrAsksToQuit()
+	{
+		GameHost h = Play.Start(5);
+		h.Do("tapmap garden_bed");
+		h.Do("key escape");
+		Assert.False(Shown("PlantMenu"));
+		Assert.False(Shown("QuitWindow"));
+		h.Do("key escape");
+		Assert.Equal("Do you want to leave the farm?", Text("QuitWindow/text"));
+		h.Do("key escape");
+		Assert.False(Shown("QuitWindow"));
+
+		// A held key acts once (it used to toggle the quit window every frame).
+		EngineHost.SetKey(KeyCode.Escape, true);
+		EngineHost.Run(4 * GameHost.Frame, GameHost.Frame);
+		EngineHost.SetKey(KeyCode.Escape, false);
+		h.Do("wait 1");
+		Assert.True(Shown("QuitWindow"));
+		h.Do("key escape");
+
+		// The shop and the sticker board count as open windows and are closed (the lists used to differ).
+		h.Do("tap ShopButton");
+		h.Do("key escape");
+		Assert.False(Shop.instance.visible);
+		Assert.False(Shown("QuitWindow"));
+		GUID.instance.board.visible = true;
+		h.Do("key escape");
+		Assert.False(Shown("Board"));
+		Assert.False(Shown("QuitWindow"));
+
+		// No build-quest panel in the scene: counting the open windows still works.
+		h.Do("key escape");
+		buildQuest panel = buildQuest.instance;
+		buildQuest.instance = null;
+		Control.Enable();
+		buildQuest.instance = panel;
+
+		File.Delete(h.PrefsFile);
+		h.Do("tap QuitWindow/quitButton");
+		Assert.True(EngineHost.QuitRequested);
+		Assert.True(File.Exists(h.PrefsFile));
+
+		// During the tutorial the key asks to quit.
+		h = Play.Start();
+		h.Do("key escape");
+		Assert.True(Shown("QuitWindow"));
+	}
+
+	// J28 Pause saves; resume gives the daily bonus once a day, not during the tutorial.
+	[Fact]
+	public void PauseSavesAndResumeGivesDailyBonus()
+	{
+		GameHost h = Play.Start(5);
+		File.Delete(h.PrefsFile);
+		h.Do("pause");
+		Assert.Contains("storage", File.ReadAllText(h.PrefsFile));
+		h.Do("resume");
+		Assert.Equal("Day 1", Text("DailyBonus/dayLabel"));
+		Assert.Equal(550, PlayerItems.itemCount("coin"));
+		h.Do("tap DailyBonus/closeButton");
+		Assert.False(Shown("DailyBonus"));
+		h.Do("resume");
+		Assert.False(Shown("DailyBonus"));
+		Assert.Equal(550, PlayerItems.itemCount("coin"));
+
+		h = Play.Start();
+		h.Do("resume");
+		Assert.False(Shown("DailyBonus"));
+	}
+
+	// J38 The storage window shows the next capacity; its upgrade pays the materials, or opens the
+	// not-enough window when they are short.
+	[Fact]
+	public void StorageUpgradeIsPaidOrRefused()
+	{
+		GameHost h = Play.Start(5, "coin:500,glass:2,bricks:2");
+		h.Do("tapmap storage");
+		Assert.Equal("125", Text("Store/nextCapacityLabel"));
+		h.Do("tap Store/upgradeButton");
+		Assert.Equal(125, EntityStorage.instance.capacity);
+		Assert.Equal(0, PlayerItems.itemCount("glass") + PlayerItems.itemCount("bricks"));
+		Assert.Equal("150", Text("Store/nextCapacityLabel"));
+		h.Do("tap Store/upgradeButton");
+		Assert.Equal(125, EntityStorage.instance.capacity);
+		Assert.Contains("glass", GameHost.Show(GameHost.Find("NAW")));
+	}
+
+	// J39 A product that does not fit opens the storage-full window, whose button opens the storage.
+	[Fact]
+	public void FullStorageOpensStoreInc()
+	{
+		GameHost h = Play.Start(5, "coin:500,wheat:100");
+		h.Do("tapmap well");
+		h.Do("dragto PlantMenu/ItemContainer/SeedItem well");
+		h.Do("wait 31");
+		h.Do("tapmap well");
+		Assert.Equal("The storage is full", Text("StoreInc/title"));
+		Assert.Equal(0, PlayerItems.itemCount("water"));
+		h.Do("tap StoreInc/enlargeButton");
+		Assert.False(Shown("StoreInc"));
+		Assert.Equal("125", Text("Store/nextCapacityLabel"));
+	}
+
+	// J40 The storage keeps its level, capacity and next price over a restart.
+	[Fact]
+	public void StorageSurvivesRestart()
+	{
+		GameHost h = Play.Start(5);
+		h.Do("tapmap storage");
+		h.Do("tap Store/upgradeButton");
+		h = Play.Restart(h);
+		Assert.Equal(125, EntityStorage.instance.capacity);
+		Assert.Equal(1, EntityStorage.instance.CurrentLevel);
+		Assert.Equal(3, EntityStorage.instance.needMaterials[0].count);
+	}
+
+	// J63 Dragging the last seeds asks first; OK plants them.
+	[Fact]
+	public void LastSeedAsksBeforePlanting()
+	{
+		GameHost h = Play.Start(5, "coin:500,corn:1");
+		h.Do("tapmap garden_bed");
+		h.Do("dragto PlantMenu/ItemContainer/SeedItem garden_bed");
+		EntityBase bed = GameHost.Find("garden_bed").GetComponent<EntityBase>();
+		Assert.Equal("Last seeds", Text("LastSeed/label"));
+		Assert.Equal("idle", bed.currentState.name);
+		h.Do("tap LastSeedOk");
+		Assert.Equal("corn", bed.currentState.name);
+		Assert.Equal(0, PlayerItems.itemCount("corn"));
+		Assert.False(Shown("LastSeed"));
+	}
+
+	// J130 A window spins in over the dim background and out again, then gets OnHide.
+	[Fact]
+	public void WindowSpinsInAndOut()
+	{
+		GameHost h = Play.Start(5, "coin:500,corn:1");
+		h.Do("tapmap garden_bed");
+		h.Do("dragto PlantMenu/ItemContainer/SeedItem garden_bed");
+		LastSeed w = GUID.instance.lastSeedWindow;
+		Transform spin = w.GetComponent<LUWindowTween>().RotateContainer;
+		Assert.Equal(Vector3.one, spin.localScale);
+		Assert.Equal(w.gameObject, GUID.currentWindow);
+		Assert.True(Shown("BgFill"));
+
+		// Shown again halfway through its hide: the background is whole again.
+		w.visible = false;
+		EngineHost.Run(0.5f, GameHost.Frame);
+		w.visible = true;
+		h.Do("wait 1");
+		Assert.Equal(1f, GUID.instance.BgFill.color.a);
+
+		h.Do("tap LastSeedCancel");
+		Assert.False(Shown("LastSeed"));
+		Assert.False(Shown("BgFill"));
+		Assert.Null(GUID.currentWindow);
+		Assert.True(Control.enableControl);
+	}
+
+	// J134 The HUD parts under the dim background hide while it shows.
+	[Fact]
+	public void DimBackgroundHidesTheHud()
+	{
+		GameHost h = Play.Start(5);
+		h.Do("tap CoinButtonHUD");
+		Assert.True(Shown("Bank"));
+		Assert.False(Shown("XpBar"));
+		bgFill.enableEl();
+		Assert.True(Shown("XpBar"));
+		h.Do("tap BankClose");
+		Assert.True(Shown("XpBar"));
+		h.Do("tap CoinButtonHUD");
+		Assert.False(Shown("XpBar"));
+	}
+
+	// J126 The settings window opens from the HUD and closes.
+	[Fact]
+	public void SettingsOpenAndClose()
+	{
+		GameHost h = Play.Start(5);
+		h.Do("tap SettingsButton");
+		Assert.Equal("Settings", Text("Settings/title"));
+		h.Do("tap SettingsClose");
+		Assert.False(Shown("Settings/title"));
+	}
+
+	// J137 and the messages of other jobs: level too low, locked section, not enough seeds (NAW,
+	// closed by NAWClose), not enough coins (the bank).
+	[Fact]
+	public void MessagesAndNotEnoughWindows()
+	{
+		GameHost h = Play.Start(4, "coin:1");
+		h.Do("tapmap mine");
+		Assert.Equal("Available from level 7.", Text("Message/text"));
+		h.Do("tap Message/buttonA");
+		Assert.False(Shown("Message"));
+		h.Do("tapmap Hills");
+		Assert.Equal("Opens at level 5.", Text("Message/text"));
+		h.Do("tap Message/buttonA");
+
+		h.Do("tapmap garden_bed");
+		h.Do("dragto PlantMenu/ItemContainer/SeedItem garden_bed");
+		Assert.Contains("corn", GameHost.Show(GameHost.Find("NAW")));
+		h.Do("tap NAWClose");
+		Assert.False(Shown("NAW"));
+		Assert.True(Control.enableControl);
+
+		h.Do("tap ShopButton");
+		h.Do("dragto Shop/ItemsPanel/garden_bed Ground");
+		Assert.Equal("Coins", Text("Bank/title"));
+		Assert.Equal(1, PlayerItems.itemCount("coin"));
+	}
+}
