@@ -122,22 +122,6 @@ public class HiddenObjectProcessor : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// The saved hunt is loaded once the farm is in place (entities, level, tutorial state). Where no
-	/// hunt may run, the flowers spawned by the load are left alone.
-	/// </summary>
-	IEnumerator Start()
-	{
-		while (!Profile.loaded)
-		{
-			yield return null;
-		}
-		if (Profile.MyFarm && Training.isEnabled(EnableAction.HIDDEN_GEN))
-		{
-			Regenerate(true);
-		}
-	}
-	
 	static List<string> myPlaces;
 	public static List<string> places
 	{

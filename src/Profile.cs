@@ -62,6 +62,11 @@ public class Profile : MonoBehaviour {
 		Quests.Unserialize();
 		StoryList.unSerialize();
 		buildQuest.Unserialize();
+		// The saved hunt comes back once the farm is in place; where no hunt may run, the flowers
+		// the load placed stay.
+		if(Training.isEnabled(EnableAction.HIDDEN_GEN)){
+			HiddenObjectProcessor.instance.Regenerate(true);
+		}
 		preloader.instance.hide();
 	}
 	
