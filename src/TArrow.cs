@@ -174,6 +174,8 @@ public class TArrow : MonoBehaviour
         {
 			instance.ArrowSprite.spriteName = CURSOR_HAND;
 			instance.ArrowSprite.MakePixelPerfect();
+			// A one-point arrow leaves the pointer squashed or mirrored; the hand is drawn unscaled.
+			instance.transform.localScale = Vector3.one;
 			instance.ArrowSprite.transform.localPosition = new Vector2(HAND_OFFSET_X, HAND_OFFSET_Y);
 			float coef = UIRoot.list[0].pixelSizeAdjustment;
 			// The hand starts 15 scaled pixels off the first point, fully transparent.

@@ -554,7 +554,7 @@ public class Training
 				Control.instance.closeAllInterfaces();
 				// Advancing inside the setter calls the setter again. The nested step's setup and
 				// the tail at the end of this setter both run before this case returns. After
-				// that, the tail runs a second time with mCurState already set to the new step.
+				// that, this call's tail runs for its own step (value), not the new one.
 				state += 1;
 				break;
 
@@ -647,7 +647,7 @@ public class Training
 
 			case TranStateNums.PET_1:
                 count = 0;
-				entities = PlayerEntities.getEnteties("bee", "ready");
+				entities = PlayerEntities.getEnteties("bee", "ready") ?? new EntityBase[0];
 				foreach (EntityBase entity in entities)
 				{
 					targetEs = entity;
@@ -743,7 +743,7 @@ public class Training
 			
 			case TranStateNums.FEED_1:
 				count = 0;
-				entities = PlayerEntities.getEnteties("bee", "idle");
+				entities = PlayerEntities.getEnteties("bee", "idle") ?? new EntityBase[0];
 				foreach (EntityAnimal entity in entities)
 				{
 					if (entity.currentState.plaintState == 0)
@@ -1219,7 +1219,7 @@ public class Training
 				GUID.instance.traningWindow.Button.SetActive(false);
 				break;
 			case TranStateNums.WHARF_END:
-				TArrow.waitFlag = true;
+				TArrow.waitFlag = false;
 				GUID.instance.traningWindow.Button.SetActive(true);
 				break;
 			default:
@@ -1227,9 +1227,9 @@ public class Training
 			}
 			// Any active step disables the game's own controls. Returning to NONE gives them back
 			// and shows the rate window.
-			if (mCurState != TranStateNums.NONE)
+			if (value != TranStateNums.NONE)
 			{
-				NerdFlurry.log("Gameplay - Tutorial Part Completed " + (int)mCurState + ". " + mCurState.ToString(), 
+				NerdFlurry.log("Gameplay - Tutorial Part Completed " + (int)value + ". " + value.ToString(), 
 				               NerdFlurry.userCoins() + NerdFlurry.userRubies() + NerdFlurry.totalTime() + NerdFlurry.levTime());
                 Control.Disable();
             }
@@ -1759,10 +1759,14 @@ public class Training
 	/// Maps a saved step number to the first step of its section, so a player never resumes in the
 	/// middle of a sequence. The thresholds are the integer values of TranStateNums, so renumbering
 	/// or reordering the enum moves every range. Example: a saved 40 falls in 39..43 and restarts
-	/// at MAKEFOOD_1; 13 restarts at PLANTSEED_1; anything from 76 up goes to
-	/// END_FIRST_TRANING_BYE.
+	/// at MAKEFOOD_1; 13 restarts at PLANTSEED_1; a FAIL step restarts its lesson; anything else
+	/// from 76 up goes to END_FIRST_TRANING_BYE.
 	/// </summary>
 	static public void resume(TranStateNums pState) {
+		// A FAIL step resumes the lesson it belongs to.
+		TranStateNums[] failed = { TranStateNums.HARVEST_1, TranStateNums.PLANTSEED_1, TranStateNums.PET_1, TranStateNums.FEED_1, TranStateNums.MAKEFOOD_1 };
+		if (pState >= TranStateNums.HARVEST_FAIL && pState <= TranStateNums.MAKEFOOD_HARVEST_FAIL)
+			pState = failed[pState - TranStateNums.HARVEST_FAIL];
 		if ((int)pState < 12)
 		{
 			state = TranStateNums.TRAIN_FOLLOW;
@@ -1809,7 +1813,7 @@ public class Training
 		}
 		else if ((int)pState < 59)
 		{
-			state = TranStateNums.VILLA_5;
+			state = TranStateNums.VILLA_6;
 		}
 		else if ((int)pState < 64)
 		{
