@@ -15,12 +15,6 @@ public class DeliveryMansionIcon : MonoBehaviour
 	
 	public void init(QuestType pItem, int t = -1)
 	{
-		// Stores the original sprite name once, before the lock sprite can replace it, so Activate
-		// can restore it.
-		if(string.IsNullOrEmpty(myIconName))
-		{
-			myIconName = mySprite.spriteName;
-		}
 		// The rate at the car's level; 0.05 would read "5%".
 		specialDropChance.countLabel.text = string.Format("{0}%", GUID.instance.Car.GetSpecialDropChance(GUID.instance.Car.carLevel) * 100);
 		myQuest = pItem;
@@ -32,6 +26,12 @@ public class DeliveryMansionIcon : MonoBehaviour
 	
 	void Awake()
 	{
+		// Stores the original sprite name once, before the lock sprite can replace it, so Activate
+		// can restore it.
+		if(string.IsNullOrEmpty(myIconName))
+		{
+			myIconName = mySprite.spriteName;
+		}
 		if(myQuest == null)
 		{
 			Activate(false);

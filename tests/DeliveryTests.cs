@@ -28,6 +28,7 @@ public class DeliveryTests
 		DeliveryMansionIcon open = B.mansionItems[0], shut = B.mansionItems[3];
 		Assert.Equal("v_mexico", open.myQuest.building);
 		Assert.True(open.collider.enabled);
+		Assert.Equal("house_ico", open.mySprite.spriteName);
 		Assert.Null(shut.myQuest);
 		Assert.False(shut.collider.enabled);
 		Assert.Equal(0.83f, shut.GetComponent<UIPanel>().alpha);
