@@ -355,6 +355,9 @@ public abstract class EntityBase : MonoBehaviour
 		EntityStorage storage;
 		if (EntityStorage.instance != null && !PlayerItems.CanAccommodate(currentState.dropItems, out storage))
 		{
+			// A drag ends first, so its release does not close the window again.
+			if (Control.instance.activeItem)
+				Control.instance.closeAllInterfaces();
 			GUID.instance.ShowStoreInc(storage);
 			return;
 		}
