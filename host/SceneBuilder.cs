@@ -367,10 +367,12 @@ public static partial class SceneBuilder
 		{
 			List<EntityStateType> levels = new List<EntityStateType>();
 			levels.Add(State("lvl_0", PlaintState.BROKEN, 0, "bricks:2", "", 0, "lvl_1"));
-			// a level is entered by its upgrade only (its timer is the building time); level 1 stands built
+			// a level is entered by its upgrade only (its timer is the building time). A new farm's villas stand broken:
+			// the tutorial repairs v_mexico and waits for its building (VILLA_6..9), the only villa whose order the
+			// tutorial rewrites (CAR_0); v_antique's level 1 stands built at once.
 			for (int i = 1; i <= 5; i++)
-				levels.Add(State("lvl_" + i, PlaintState.NONE, i == 1 ? 0 : 60 * i, "bricks:" + i + ",glass:" + i));
-			EntityVilla villa = Entity<EntityVilla>(name, town.transform, EntityTypes.BUILDING, "lvl_1", 3, levels.ToArray());
+				levels.Add(State("lvl_" + i, PlaintState.NONE, i == 1 && name != "v_mexico" ? 0 : 60 * i, "bricks:" + i + ",glass:" + i));
+			EntityVilla villa = Entity<EntityVilla>(name, town.transform, EntityTypes.BUILDING, "lvl_0", 3, levels.ToArray());
 			villa.transform.localPosition = name == "v_mexico" ? new Vector3(-7, 0, 0) : new Vector3(-7, 0, -5);
 			villa.texturedObject.AddComponent<StatePlayerStatic>().symbolName = name + "_1";
 			villa.texturedObject.AddComponent<StaticMovieClipBehaviour>().swf = name;

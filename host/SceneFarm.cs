@@ -19,11 +19,13 @@ public static partial class SceneBuilder
 		Prefab<EntityGardenBed>("garden_bed", EntityTypes.GARDENBED, "idle", 1.2f, bed.ToArray());
 		Prefab<EntityFactory>("bakery", EntityTypes.FACTORY, "idle", 2, State("idle", PlaintState.EMPTY),
 			State("batton", PlaintState.SOW, 120, "wheat:2", "batton:1,experience:2", 0, "", "batton"),
-			State("corn_bread", PlaintState.SOW, 180, "corn:2", "corn_bread:2,experience:3", 0, "", "corn_bread")).dropType = DropType.TABLE;
+			State("corn_bread", PlaintState.SOW, 180, "corn:2", "corn_bread:2,experience:3", 0, "", "corn_bread"),
+			State("cookies", PlaintState.SOW, 180, "wheat:1,honey:1", "cookies:1,experience:3", 0, "", "cookies")).dropType = DropType.TABLE;
+		// The food processor makes bee feed of the flowers the tutorial picks (MAKEFOOD), and sugar.
 		Prefab<EntityFactory>("food_processor", EntityTypes.FACTORY, "build", 2, State("build", PlaintState.BROKEN, 300, "", "", 0, "idle"),
 			State("idle", PlaintState.EMPTY),
-			State("sugar", PlaintState.SOW, 120, "beet:2", "sugar:1,experience:2", 0, "", "sugar"),
-			State("cookies", PlaintState.SOW, 180, "wheat:1,honey:1", "cookies:1,experience:3", 0, "", "cookies")).dropType = DropType.TABLE;
+			State("feed_bee", PlaintState.SOW, 120, "f_knapweed:2", "feed_bee:2,experience:3", 0, "", "feed_bee"),
+			State("sugar", PlaintState.SOW, 120, "beet:2", "sugar:1,experience:2", 0, "", "sugar")).dropType = DropType.TABLE;
 
 		// The hive pools its bees' menu; bees walk between its four corners and are hit before the hive.
 		EntityYard hive = Prefab<EntityYard>("hive", EntityTypes.PADDOCK, "idle", 2, State("idle", PlaintState.NONE));
@@ -39,7 +41,7 @@ public static partial class SceneBuilder
 
 		// A fruit hangs on its bush (moved with it) and ripens again after each picking.
 		Flat(Prefab<EntityDecor>("bush", EntityTypes.BUILDING, "bush", 1, State("bush", PlaintState.NONE)));
-		Prefab<EntityFruit>("bush_knapweed", EntityTypes.FRUIT, "grow", 1, State("grow", PlaintState.SOW, 300, "", "f_knapweed:2", 0, "grow"))
+		Prefab<EntityFruit>("bush_knapweed", EntityTypes.FRUIT, "grow", 1, State("grow", PlaintState.SOW, 300, "", "f_knapweed:2", 0, "grow", "f_knapweed"))
 			.gameObject.layer = ChildClickLayer;
 
 		// Stones and trees stay where they are; the seed menu offers the tool that clears them.
@@ -49,16 +51,14 @@ public static partial class SceneBuilder
 			State("tree", PlaintState.READY, 0, "icon_saw:1", "log:3,experience:2", 0, "", "icon_saw"));
 		stone.movable = tree.movable = false;
 
-		// Mines "name:product:level" are repaired, then worked with a pick (RepairWindow pays the next state's items).
-		foreach (string mine in new[] { "quarry:granite:3", "mine:mine_ore:7" })
-		{
-			string[] m = mine.Split(':');
-			int level = int.Parse(m[2]);
-			Prefab<EntityFactory>(m[0], EntityTypes.MINE, "broken", 2, State("broken", PlaintState.BROKEN, 0, "", "", level, "idle"),
-				State("idle", PlaintState.EMPTY, 0, "bricks:2", "", level, m[1]),
-				State(m[1], PlaintState.GROW, 60, "icon_pick:1", "", level, m[1] + "_ready"),
-				State(m[1] + "_ready", PlaintState.READY, 0, "", m[1] + ":1,experience:3", level, "idle")).dropType = DropType.TABLE;
-		}
+		// The quarry works like the bakery: a pick's job gives stone (the tutorial's CARRIER lesson). The mine is repaired,
+		// then worked with a pick (RepairWindow pays the next state's items).
+		Prefab<EntityFactory>("quarry", EntityTypes.FACTORY, "idle", 2, State("idle", PlaintState.EMPTY),
+			State("stone", PlaintState.SOW, 60, "icon_pick:1", "stone:2,experience:3", 0, "", "stone")).dropType = DropType.TABLE;
+		Prefab<EntityFactory>("mine", EntityTypes.MINE, "broken", 2, State("broken", PlaintState.BROKEN, 0, "", "", 7, "idle"),
+			State("idle", PlaintState.EMPTY, 0, "bricks:2", "", 7, "mine_ore"),
+			State("mine_ore", PlaintState.GROW, 60, "icon_pick:1", "", 7, "mine_ore_ready"),
+			State("mine_ore_ready", PlaintState.READY, 0, "", "mine_ore:1,experience:3", 7, "idle")).dropType = DropType.TABLE;
 		Prefab<EntityFactory>("well", EntityTypes.WELL, "empty", 1, State("empty", PlaintState.EMPTY),
 			State("water", PlaintState.GROW, 30, "", "", 0, "water_ready"),
 			State("water_ready", PlaintState.READY, 0, "", "water:1", 0, "empty")).dropType = DropType.TABLE;

@@ -130,7 +130,12 @@ public abstract class EntityBase : MonoBehaviour
 		if (currentState == null)
 			ChangeState(defaultState);
 		else
+		{
+			// A record's timer 0 marks a just-entered state (as EntityShop reads it): its countdown starts now.
+			if (currentTimer == 0)
+				currentTimer = currentState.timer > 0 ? Clocks.time + currentState.timer : -1;
 			ChangeViewState(AnimationSituation.DEFAULT);
+		}
 	}
 
 	public virtual void stop()

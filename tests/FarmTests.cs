@@ -7,7 +7,7 @@ public class FarmTests
 {
 	// The default farm's three beds as saved: the middle one ripe with wheat, the others empty.
 	const string Beds = "{\"asset\":\"garden_bed\",\"ID\":1001,\"X\":0,\"Z\":-2},{\"asset\":\"garden_bed\",\"ID\":1002,\"X\":-0.4,\"Z\":-3.8,"
-		+ "\"state\":\"wheat\",\"timer\":\"0\"},{\"asset\":\"garden_bed\",\"ID\":1003,\"X\":-0.8,\"Z\":-5.6}";
+		+ "\"state\":\"wheat\",\"timer\":\"-1\"},{\"asset\":\"garden_bed\",\"ID\":1003,\"X\":-0.8,\"Z\":-5.6}";
 
 	static string Q(string s) { return "\"" + s.Replace("\"", "\\\"") + "\""; }
 
@@ -62,7 +62,7 @@ public class FarmTests
 		Assert.Equal("Bakery", Text("TaskMenu/Label/name"));
 		h.Do("tapmap Ground");
 		h.Do("tapmap hive");
-		Assert.Contains("Icon [feed_bee]", Show("PlantMenu"));
+		Assert.Contains("Icon [honey]", Show("PlantMenu"));
 		h.Do("tapmap Ground");
 		h.Do("tapmap Tree");
 		Assert.Contains("Icon [icon_saw]", Show("PlantMenu"));
@@ -192,7 +192,7 @@ public class FarmTests
 		Assert.Equal(new[] { "corn:10", "wheat:10", "cabbage:0", "beet:0", "garden_stawbery:0" }, Icons());
 		Assert.Null(GameHost.Find("PlantMenu/NavBar"));
 		// the bees of one hive share a menu: the hungry one's feed, the ready one's honey
-		h = Farm("{\"asset\":\"bee\",\"ID\":1018,\"X\":2,\"Z\":3,\"p_id\":1005,\"state\":\"ready\"}");
+		h = Farm("{\"asset\":\"bee\",\"ID\":1018,\"X\":2,\"Z\":3,\"p_id\":1005}");
 		h.Do("tapmap hive");
 		Assert.Equal(new[] { "feed_bee:5", "honey:0" }, Icons().OrderBy(i => i));
 	}

@@ -21,7 +21,11 @@ public static class Play
 	{
 		int[] exp = { 0, 0, 40, 90, 180, 300, 450, 650, 900, 1200, 1600, 2100, 2700, 3400, 4200, 5100 };
 		string list = string.Join(",", items.Split(',').Select(i => "{\\\"type\\\":\\\"" + i.Split(':')[0] + "\\\",\\\"count\\\":" + i.Split(':')[1] + "}"));
-		return "{\"profile\":\"{\\\"experience\\\":" + exp[level] + ",\\\"level\\\":" + level + "}\",\"items\":\"[" + list + "]\"}";
+		// past the tutorial: the villas stand repaired, the bakery's first baking and the bee's honey are collected
+		string villas = "[{'sectionNumber':0,'entities':[{'asset':'v_mexico','state':'lvl_1','timer':'-1'},{'asset':'v_antique','state':'lvl_1','timer':'-1'}]}]";
+		string farm = "[{'asset':'bakery','ID':1004,'X':-2,'Z':2},{'asset':'bee','ID':1006,'X':2.5,'Z':2.5,'p_id':1005}]";
+		return "{\"profile\":\"{\\\"experience\\\":" + exp[level] + ",\\\"level\\\":" + level + "}\",\"items\":\"[" + list + "]\",\"sections\":\""
+			+ villas.Replace("'", "\\\"") + "\",\"entities\":\"" + farm.Replace("'", "\\\"") + "\"}";
 	}
 
 	/// <summary>Quits (saving) and starts again on the same save.</summary>

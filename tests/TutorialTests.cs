@@ -11,7 +11,7 @@ public class TutorialTests
 
 	static string Q(string s) { return "\"" + s.Replace("'", "\\\"") + "\""; }
 
-	/// <summary>A farm saved at a step: items, entity records (after bed 1001; beds 1002-3 and stone 1008 removed), v_mexico's record.</summary>
+	/// <summary>A farm saved at a step: items, entity records (after bed 1001; beds 1002-3 and stone 1008 removed), v_mexico's record (default: repaired).</summary>
 	static GameHost At(S step, string items, string ents = "", int exp = 0, string villa = "", string bed = "")
 	{
 		string list = "";
@@ -20,7 +20,7 @@ public class TutorialTests
 		string prefs = Path.GetTempFileName();
 		File.WriteAllText(prefs, "{\"profile\":" + Q("{'experience':" + exp + ",'tutstep':" + (int)step + "}") + ",\"items\":" + Q("[" + list.Substring(1) + "]")
 			+ ",\"entities\":" + Q("[{'asset':'del','ids':'1002,1003,1008,'}" + E("garden_bed", 1001, 0, -2, bed) + ents + "]")
-			+ ",\"sections\":" + Q("[{'sectionNumber':0,'entities':[{'asset':'v_mexico'" + villa + "}]}]") + "}");
+			+ ",\"sections\":" + Q("[{'sectionNumber':0,'entities':[{'asset':'v_mexico'" + (villa == "" ? St("lvl_1") : villa) + "}]}]") + "}");
 		return new GameHost(prefs);
 	}
 
@@ -33,6 +33,7 @@ public class TutorialTests
 
 	static S Step { get { return (S)Player.instance.tutstep; } }
 	static void Do(GameHost h, string cmds) { foreach (string c in cmds.Split(';')) h.Do(c); }
+	static string J(params string[] cmds) { return string.Join(";", cmds); }
 	static void Go(GameHost h, string cmds, S step) { Do(h, cmds); Assert.Equal(step, Step); }
 	static int N(string item) { return PlayerItems.itemCount(item); }
 	static string Arrow() { GameObject a = GameHost.Find("TArrow/ArrowSprite"); return a == null ? "" : a.GetComponent<UISprite>().spriteName; }
@@ -170,11 +171,11 @@ public class TutorialTests
 	[Fact]
 	public void J111_BuildAFoodProcessorByTheCoop()
 	{
-		GameHost h = At(S.BUILD_1, "coin:600", "", 100);
+		GameHost h = At(S.BUILD_1, "coin:100", "", 100);
 		Go(h, "tap ShopButton;tap CRAFT", S.BUILD_3);
 		DragTo(h, "Shop/ItemsPanel/food_processor", GameObject.Find("coop"), S.BUILD_4, 450, 50);
 		Assert.Equal("build", State("food_processor"));
-		Assert.Equal(100, N("coin"));
+		Assert.Equal(0, N("coin"));
 		Assert.False(Shop.instance.visible);
 	}
 
@@ -192,12 +193,13 @@ public class TutorialTests
 	[Fact]
 	public void J113_PickFlowersAndMakeFood()
 	{
-		GameHost h = At(S.MAKEFOOD_1, "wheat:2,honey:2", E("food_processor", 2000, 6, -4, St("idle")), 100);
+		GameHost h = At(S.MAKEFOOD_1, "coin:1", E("food_processor", 2000, 6, -4, St("idle")), 100);
 		Go(h, OK + ";tapmap bush_knapweed;" + Away, S.MAKEFOOD_HARVEST_FAIL);
 		Do(h, OK + ";tapmap bush_knapweed;dragto " + Item + " bush_knapweed");
 		Assert.Equal(2, N("f_knapweed"));
 		Go(h, "tapmap food_processor", S.MAKEFOOD_6);
 		Go(h, "drag " + Item + " 0 250", S.LEVELUP_3);
+		Assert.Equal("feed_bee", State("food_processor"));
 		Go(h, "tap LevelUp/takeButton", S.VILLA_1);
 	}
 
@@ -226,7 +228,7 @@ public class TutorialTests
 		Go(h, "tap RepairWindow/buttonOk", S.VILLA_8);
 		Assert.Equal("lvl_1", State("v_mexico"));
 		Go(h, "tapmap v_mexico", S.VILLA_9);
-		Go(h, "tap TraningWindow/SpeedBut;wait 1", S.HIREJAMES_1);
+		Go(h, "tap TraningWindow/SpeedBut;wait 2", S.HIREJAMES_1);
 	}
 
 	[Fact]
@@ -242,15 +244,43 @@ public class TutorialTests
 	[Fact]
 	public void J116_SendTheCarAndSellToAGuest()
 	{
-		GameHost h = At(S.HIREJAMES_1, "honey:2,corn:2,batton:1", "", 200);
+		GameHost h = At(S.HIREJAMES_1, "honey:2,corn:3,batton:1", "", 200);
 		Go(h, OK + ";tapmap v_mexico;tap SocialItem0;tap FriendsMenu/friendsContainer/inhabitant/button;" + OK, S.CAR_1);
 		Assert.Equal("honey", Quests.quests[0].requiredItems[0].itemName);
 		Go(h, "tapmap desk;dragto dropItem0 carIcon", S.CAR_3);
+		Assert.Equal(1, N("honey"));
 		Go(h, OK + ";" + OK + ";" + OK + ";tapmap v_mexico_mob_1", S.MOB_4);
 		Go(h, "tap QuestWindow/butSell", S.MOB_5);
 		Assert.Equal(0, N("batton"));
 		Go(h, OK + ";wait 60", S.CAR_4);
 		Go(h, "tapmap car", S.CAR_5);
+		Assert.Equal(1, N("metal"));
+	}
+
+	[Fact]
+	public void NewPlayerPlaysTheFirstTutorialToTheEnd()
+	{
+		// "tapmap Camera" taps the screen centre (the UI camera's point), where each step brings its target
+		const string Tap = "tapmap Camera", Put = "drag " + Item + " 0 250", Boost = "tap TaskMenu/mainItem/speedUpButton", Up = "tap LevelUp/takeButton";
+		GameHost h = Play.Start();
+		Go(h, J(Intro, Tap, "dragto " + Item + " garden_bed", OK, Tap, "dragto " + Item + " garden_bed"), S.PLANTSEED_3);
+		Assert.Equal(3, PlayerEntities.getEnteties("garden_bed", "corn").Length);
+		Go(h, J(OK, Tap, Boost, Tap, Up, Tap, Put, "tapmap bee"), S.PET_2);
+		DragTo(h, Item, Control.currentTarget, S.PET_3);
+		Go(h, J(OK, "tap ShopButton", "tap ANIMAL", "dragto Shop/ItemsPanel/bee Player/hive", OK, "tapmap bee"), S.FEED_2);
+		DragTo(h, Item, Control.currentTarget, S.FEED_FAIL);
+		DragTo(h, Item, PlayerEntities.getEnteties("bee", "idle")[0].gameObject, S.LEVELUP_2);
+		Go(h, J(Up, "tap ShopButton", "tap CRAFT"), S.BUILD_3);
+		DragTo(h, "Shop/ItemsPanel/food_processor", GameObject.Find("coop"), S.BUILD_4, 450, 50);
+		Go(h, J(OK, Tap, "tap TraningWindow/SpeedBut", OK, Tap, "dragto " + Item + " bush_knapweed", "tapmap food_processor"), S.MAKEFOOD_6);
+		Go(h, J(Put, Up, OK, OK, Tap, "drag " + Item + " 30 0", OK, Tap, Put, Boost, Tap), S.VILLA_6);
+		Assert.Equal("feed_bee", State("food_processor"));
+		Go(h, J(Tap, "tap RepairWindow/RubyButton", "tap RepairWindow/buttonOk", Tap, "tap TraningWindow/SpeedBut", "wait 2"), S.HIREJAMES_1);
+		Assert.Equal("lvl_1", State("v_mexico"));
+		Go(h, J(OK, Tap, "tap SocialItem0", "tap FriendsMenu/friendsContainer/inhabitant/button", OK, Tap, "dragto dropItem0 carIcon"), S.CAR_3);
+		Assert.Equal(0, N("honey"));
+		Go(h, J(OK, OK, OK, Tap, "tap QuestWindow/butSell", OK, "wait 60", "tapmap car", OK, OK, OK), S.NONE);
+		Assert.Equal(4, Player.instance.level);
 		Assert.Equal(1, N("metal"));
 	}
 
