@@ -15,16 +15,13 @@ namespace UnityEngine
 	{
 		internal static bool mouseDown, mouseUp, lastMouse;
 		internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), lastKeys = new HashSet<KeyCode>(),
-			keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+			keysDown = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get { return EngineHost.MousePosition; } }
 		public static int touchCount { get { return EngineHost.TouchCount; } }
-		public static bool GetMouseButton(int button) { return button == 0 && EngineHost.MouseHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 
 		// Start of a frame: edges from the held states since the last frame.
 		internal static void NextFrame()
@@ -33,9 +30,7 @@ namespace UnityEngine
 			mouseUp = !EngineHost.MouseHeld && lastMouse;
 			lastMouse = EngineHost.MouseHeld;
 			keysDown.Clear();
-			keysUp.Clear();
 			foreach (KeyCode k in keys) if (!lastKeys.Contains(k)) keysDown.Add(k);
-			foreach (KeyCode k in lastKeys) if (!keys.Contains(k)) keysUp.Add(k);
 			lastKeys.Clear();
 			lastKeys.UnionWith(keys);
 		}
@@ -43,7 +38,7 @@ namespace UnityEngine
 		internal static void Clear()
 		{
 			mouseDown = mouseUp = lastMouse = false;
-			keys.Clear(); lastKeys.Clear(); keysDown.Clear(); keysUp.Clear();
+			keys.Clear(); lastKeys.Clear(); keysDown.Clear();
 		}
 	}
 

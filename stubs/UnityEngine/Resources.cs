@@ -66,7 +66,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { EngineHost.Out.WriteLine(message ?? "Null"); }
-		public static void LogWarning(object message) { EngineHost.Out.WriteLine("WARNING: " + (message ?? "Null")); }
 		public static void LogError(object message) { EngineHost.Out.WriteLine("ERROR: " + (message ?? "Null")); }
 	}
 }
