@@ -26,8 +26,6 @@ public static partial class SceneBuilder
 			tab.AddComponent<ShopTab>().pageName = pages[i];
 		}
 		shop.gameObject.SetActive(true);
-		// That Start runs in the first frame, before Profile loads the tables: they are read with the scene.
-		Game().GetComponent<Tables>().LoadTables();
 
 		// Bank: six pack tiles Bank/Items/Pack0..Pack5, the tabs RubyTab/CoinTab (they reopen the bank on their
 		// currency), a close button BankClose; in the HUD the bank openers RubyButtonHUD and CoinButtonHUD.

@@ -35,6 +35,8 @@ public class Profile : MonoBehaviour {
 	}
 	
 	void Start(){
+		// The tables are read before any other Start needs them (the shop builds its first page).
+		Tables.Load();
 		StartCoroutine(load());
 	}
 	
@@ -45,7 +47,6 @@ public class Profile : MonoBehaviour {
 	IEnumerator load(){
 		yield return null;
 		NetworkProfile.loading = true;
-		Tables.Load();
 		Player.instance.serializedProfile = PlayerPrefs.GetString("profile", "{}");
 		Player.Unserialize();
 		PlayerItems.instance.serializedItems = PlayerPrefs.GetString("items", string.Empty);
