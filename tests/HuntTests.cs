@@ -9,7 +9,6 @@ public class HuntTests
 	static int Count(string item) { return PlayerItems.itemCount(item); }
 	static string Sprite(string name) { return Find(name).GetComponent<UISprite>().spriteName; }
 	// Hours of game time in one-minute frames (the host's wait runs 30 frames a second).
-	static void Later(int seconds) { EngineHost.Run(seconds, 60); }
 	static List<hiddenGameObject> Bushes() { return Object.FindObjectsOfType<hiddenGameObject>().Where(b => b.name == "flower").ToList(); }
 	static string[] BushNames() { return Bushes().Select(b => b.spriteName).OrderBy(n => n).ToArray(); }
 
@@ -96,7 +95,7 @@ public class HuntTests
 		GameHost h = Play.Start(5);
 		h.Do("wait 2");
 		Assert.StartsWith("11:59:5", Find("HuntPanel/hoButton0/rubyCnt").GetComponent<UILabel>().text);
-		Later(3600);
+		h.Do("wait 3600");
 		Assert.StartsWith("10:59:5", Find("HuntPanel/hoButton0/rubyCnt").GetComponent<UILabel>().text);
 	}
 
@@ -107,14 +106,14 @@ public class HuntTests
 		hiddenGameObject old = HiddenObjectProcessor.HObjects[0];
 		h.Do("tapmap hidden");
 		long end = -HiddenObjectProcessor.timeStatus;
-		Later(43260);
+		h.Do("wait 43260");
 		Assert.True(-HiddenObjectProcessor.timeStatus > end);
 		Assert.Equal(4, HiddenObjectProcessor.HObjects.Count);
 		Assert.Null(Find("HuntPanel/hoButton1/okIcon"));
 		for (int i = 0; i < 4; i++)
 			h.Do("tapmap hidden");
 		Assert.True(HiddenObjectProcessor.timeStatus > 0);
-		Later(43260);
+		h.Do("wait 43260");
 		Assert.True(HiddenObjectProcessor.timeStatus < 0);
 		Assert.Equal(4, HiddenObjectProcessor.HObjects.Count);
 		Assert.NotNull(Find("HuntPanel"));
@@ -178,7 +177,7 @@ public class HuntTests
 		GameHost h = Flowers();
 		List<hiddenGameObject> old = Bushes();
 		h.Do("tapmap flower");
-		Later(43260);
+		h.Do("wait 43260");
 		Assert.All(old, b => Assert.True(b == null));
 		Assert.Equal(new[] { "bush_camomile", "bush_campanula" }, BushNames());
 	}
@@ -191,7 +190,7 @@ public class HuntTests
 		h = Play.Restart(h);
 		Assert.Equal(new[] { "bush_camomile" }, BushNames());
 		Assert.Contains("bush_campanula", FlowersProcessor.serialized);
-		Later(360);
+		h.Do("wait 360");
 		Assert.DoesNotContain("bush_campanula", FlowersProcessor.serialize(true));
 		Assert.Contains("\"active\":true", FlowersProcessor.serialized);
 	}
