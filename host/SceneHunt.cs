@@ -40,7 +40,7 @@ public static partial class SceneBuilder
 		casino.reel3 = Many<CasinoStuff>("reel3_", casino.transform, 3);
 		ButtonClick open = Add<ButtonClick>("CasinoButton", ui);
 		open.gameObject.AddComponent<UISprite>().spriteName = "casino";
-		open.clickAction = delegate { gui.casinoWindow.visible = true; };
+		open.clickAction = gui.ShowCasino;
 	}
 
 	/// <summary>A hidden object or bush prefab: its sprite (named by the code), a box so nothing else is placed on it, the hide tween.</summary>

@@ -335,4 +335,9 @@ public class GUID : MonoBehaviour
 	{
 		settingsWindow.visible = show;
 	}
+
+	public void ShowCasino()
+	{
+		casinoWindow.visible = true;
+	}
 }

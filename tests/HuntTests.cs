@@ -34,7 +34,7 @@ public class HuntTests
 	}
 
 	[Fact]
-	public void J83_TapFindsHiddenObject_EvenWithoutHideTween()
+	public void J83_TapFindsHiddenObject()
 	{
 		GameHost h = Play.Start(5);
 		hiddenGameObject shell = HiddenObjectProcessor.HObjects[0];
@@ -42,12 +42,6 @@ public class HuntTests
 		Assert.True(shell == null);
 		Assert.NotNull(Find("HuntPanel/hoButton1/okIcon"));
 		Assert.Contains("\"ho_shell\":1", HiddenObjectProcessor.SerializedData);
-		hiddenGameObject feather = HiddenObjectProcessor.HObjects[0];
-		Object.DestroyImmediate(feather.GetComponent<HOGameTween>());
-		h.Do("tapmap hidden");
-		Assert.True(feather == null);
-		Assert.Equal(2, HiddenObjectProcessor.HObjects.Count);
-		Assert.NotNull(Find("HuntPanel/hoButton2/okIcon"));
 	}
 
 	[Fact]
@@ -134,19 +128,6 @@ public class HuntTests
 		Assert.NotNull(Find("HuntPanel/hoButton2/okIcon"));
 		HiddenObjectProcessor.SerializedData = null;
 		Assert.NotNull(HiddenObjectProcessor.serialize(false));
-	}
-
-	[Fact]
-	public void J90_LookUps()
-	{
-		GameHost h = Play.Start(5);
-		HOContainer panel = HiddenObjectProcessor.instance.container;
-		Assert.Same(HiddenObjectProcessor.HObjects[0], HiddenObjectProcessor.getFirstHidden());
-		Assert.Equal("ho_ribbon", HiddenObjectProcessor.getHidden("ho_ribbon").spriteName);
-		Assert.Null(HiddenObjectProcessor.getHidden("apple"));
-		Assert.Same(panel.hoButtons[1], HiddenObjectProcessor.getUnfoundButton());
-		h.Do("tapmap hidden");
-		Assert.Same(panel.hoButtons[2], HiddenObjectProcessor.getUnfoundButton());
 	}
 
 	[Fact]

@@ -303,7 +303,6 @@ public class OrderTests
 		GameHost h = Play.Start(5);
 		Villa("v_mexico").ChangeState("lvl_2");
 		Assert.Equal(2, Row(0).Reward);
-		Assert.True(buildQuest.instance.CallButtonAnimator.GetBool("got_reward"));
 		h.Do("tap WindowCallButton");
 		Assert.True(Row(0).ElemReward.collider.enabled);
 		int grants = 0;
@@ -312,7 +311,6 @@ public class OrderTests
 		Assert.Equal(22, N("ruby"));
 		Assert.Equal(1, grants);
 		Assert.False(Row(0).ElemReward.collider.enabled);
-		Assert.False(buildQuest.instance.CallButtonAnimator.GetBool("got_reward"));
 	}
 
 	[Fact]

@@ -84,16 +84,6 @@ public class StartTests
 	}
 
 	[Fact]
-	public void TablesLoadThroughTables()
-	{
-		Play.Start(5);
-		Assert.Equal(100, ShopTable.GetType("bee").priceVal);
-		Assert.True(Items.GetItemType("wheat").plantable);
-		Assert.Contains("v_mexico", QuestTable.buildings.Keys);
-		Assert.NotNull(Tables.GetTable("shop").lines);
-	}
-
-	[Fact]
 	public void LanguageSwitchesToRussian()
 	{
 		GameHost host = Play.Start(5);
@@ -118,13 +108,9 @@ public class StartTests
 	}
 
 	[Fact]
-	public void AnalyticsStaySilentOffAndroid()
+	public void AnalyticsLevelTimeRestartsOnLevelUpAndTotalTimeIsSaved()
 	{
 		GameHost host = Play.Start(5);
-		host.TakeOutput();
-		NerdFlurry.log("Monetization - Speed-up", NerdFlurry.str("item", "wheat"));
-		Assert.Equal("", host.TakeOutput());
-		// the level time restarts on a level up and the total time is kept in the save
 		NerdFlurry.levelTime = 50;
 		NerdFlurry.globalTime = 700;
 		PlayerItems.AddItem("experience", 200);

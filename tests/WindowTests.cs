@@ -126,15 +126,14 @@ public class WindowTests
 		Assert.Equal(3, EntityStorage.instance.needMaterials[0].count);
 	}
 
-	// J63 Dragging the last seeds asks first; OK plants them.
+	// J63's entity branch: OK on the last seeds plants the bed (the board branch is in DeliveryTests).
 	[Fact]
-	public void LastSeedAsksBeforePlanting()
+	public void LastSeedOkPlantsTheBed()
 	{
 		GameHost h = Play.Start(5, "coin:500,corn:1");
 		h.Do("tapmap garden_bed");
 		h.Do("dragto PlantMenu/ItemContainer/SeedItem garden_bed");
 		EntityBase bed = GameHost.Find("garden_bed").GetComponent<EntityBase>();
-		Assert.Equal("Last seeds", Text("LastSeed/label"));
 		Assert.Equal("idle", bed.currentState.name);
 		h.Do("tap LastSeedOk");
 		Assert.Equal("corn", bed.currentState.name);

@@ -22,10 +22,8 @@ public class UIRoot : MonoBehaviour
 
 public class UICamera : MonoBehaviour
 {
-	// The object under the pointer; nothing hovers unless the host sets it.
-	public static GameObject hoveredObject;
-
-	public static bool IsHighlighted (GameObject go) { return go != null && hoveredObject == go; }
+	// Touch input has no pointer hovering over an object.
+	public static bool IsHighlighted (GameObject go) { return false; }
 }
 
 public class UIDraggablePanel : MonoBehaviour

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
+	public enum Method { Linear, EaseIn, EaseOut, BounceIn }
 
 	public delegate void OnFinished (UITweener tween);
 
@@ -44,9 +44,7 @@ public abstract class UITweener : MonoBehaviour
 		{
 			case Method.EaseIn: return t * t;
 			case Method.EaseOut: return 1f - (1f - t) * (1f - t);
-			case Method.EaseInOut: return t * t * (3f - 2f * t);
 			case Method.BounceIn: return 1f - Bounce(1f - t);
-			case Method.BounceOut: return Bounce(t);
 		}
 		return t;
 	}

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): renderers, materials, Animator and sound; they keep their values and
 // draw or play nothing.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -26,9 +25,8 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) { bool b; return bools.TryGetValue(name, out b) && b; }
+		// Plays no animation: a parameter set here has nothing to drive.
+		public void SetBool(string name, bool value) { }
 	}
 
 	public class AudioClip : Object { }

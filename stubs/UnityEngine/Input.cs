@@ -3,12 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319,
-		Mouse0 = 323, Mouse1 = 324
-	}
+	public enum KeyCode { Escape = 27 }
 
 	// The mouse button is button 0; Down/Up are true during the frame where the held state changed.
 	public static class Input

@@ -21,9 +21,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public struct LayerMask
@@ -65,7 +63,7 @@ namespace UnityEngine
 					if (box == null || !box.enabled || !Hit(box, ray, out d) || d > best) continue;
 					best = d;
 					found = true;
-					hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = box };
+					hitInfo = new RaycastHit { point = ray.GetPoint(d), collider = box };
 				}
 			}
 			return found;
@@ -136,6 +134,5 @@ namespace UnityEngine
 		public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
 		// Starts on the near plane and runs along forward.
 		public Ray ViewportPointToRay(Vector3 v) { return new Ray(ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane)), transform.forward); }
-		public Ray ScreenPointToRay(Vector3 s) { return ViewportPointToRay(new Vector3(s.x / Screen.width, s.y / Screen.height, 0)); }
 	}
 }

@@ -47,7 +47,7 @@ namespace UnityEngine
 		public string error { get; }
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+	public enum RuntimePlatform { Android, LinuxPlayer }
 
 	public static class Application
 	{
