@@ -309,7 +309,7 @@ public static partial class SceneBuilder
 
 		g.bonusWindow = Win<DailyBonusWindow>("DailyBonus");
 		g.bonusWindow.days = Prices("coin:50,coin:100,ruby:1,coin:200,ruby:2");
-		g.buyTerrWND = Win<GUIWindow>("TerrainWindow");
+		g.buyTerrWND = Win<TerrainWindow>("TerrainWindow");
 		g.casinoWindow = Win<CasinoWindow>("Casino");
 		g.friendsMenu = Win<FriendsMenu>("FriendsMenu");
 		g.messageWindow = Win<MessageWindow>("Message");

@@ -67,9 +67,10 @@ public static partial class SceneBuilder
 		storage.capacity = 100;
 		Prefab<EntityDecor>("fence", EntityTypes.BUILDING, "fence", 1, State("fence", PlaintState.NONE));
 
-		// The locked plot belongs to Terrains (plot 1).
+		// The locked plot belongs to Terrains (plot 1) and sells for 100 coins.
 		Transform plot = scene.Find("terrain_1");
 		plot.GetComponent<closedTerrain>().id = 1;
+		plot.GetComponent<closedTerrain>().price = 100;
 		plot.parent = game.transform;
 
 		// Control catches dragged items on bees and fruits too.

@@ -26,6 +26,7 @@ public static partial class SceneBuilder
 		Caption(gui.rateWnd.rateButton, "RATE");
 		Caption(gui.levelUpWindow.takeButton, "TAKE");
 		Caption(gui.repairWindow.buttonOk, "REPAIR");
+		Caption(gui.buyTerrWND.buyButton, "BUY");
 
 		// The not-enough window closes through NAWClose, which also tells the tutorial.
 		Label(Obj("NAWClose", gui.naw.transform), "CLOSE").gameObject.AddComponent<NAWClose>();

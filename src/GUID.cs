@@ -20,7 +20,7 @@ public class GUID : MonoBehaviour
 	public bool blackScreen;
 	public BoardDelivery boardObject;
 	public DailyBonusWindow bonusWindow;
-	public GUIWindow buyTerrWND;
+	public TerrainWindow buyTerrWND;
 	public CarBehaviour Car;
 	public CarWindow carWindow;
 	public CasinoWindow casinoWindow;
@@ -281,16 +281,23 @@ public class GUID : MonoBehaviour
 
 	public void showTerrainWindow(closedTerrain terrain)
 	{
+		buyTerrWND.terrain = terrain;
 		buyTerrWND.visible = true;
 	}
 
 	public void showTerrainWindow(int territoryId)
 	{
-		buyTerrWND.visible = true;
+		showTerrainWindow(Terrains.instance.getTerrain(territoryId));
 	}
 
+	// bought opens the window's plot.
 	public void hideTerrainWindow(bool bought)
 	{
+		if (bought)
+		{
+			Terrains.instance.enTerrs[buyTerrWND.terrain.id] = true;
+			Terrains.instance.disableColliders();
+		}
 		buyTerrWND.visible = false;
 	}
 

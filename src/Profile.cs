@@ -3,8 +3,8 @@ using System.Collections;
 
 /// <summary>
 /// Owns the save. Each part is kept under its own PlayerPrefs key: profile, items, entities,
-/// sections, quests, story, buildQuest, hidden, flowers, storage (and buys, the SKUs bought). With
-/// no save a new farm starts: the default entities and PlayerItems' starter kit.
+/// sections, quests, story, buildQuest, hidden, flowers, storage, terrains (and buys, the SKUs
+/// bought). With no save a new farm starts: the default entities and PlayerItems' starter kit.
 /// </summary>
 public class Profile : MonoBehaviour {
 	public static Profile instance;
@@ -51,6 +51,7 @@ public class Profile : MonoBehaviour {
 		Player.Unserialize();
 		PlayerItems.instance.serializedItems = PlayerPrefs.GetString("items", string.Empty);
 		PlayerItems.Unserialize();
+		Terrains.instance.Unserialize(PlayerPrefs.GetString("terrains", string.Empty));
 		Entities.LoadEntities(new JSONObject(PlayerPrefs.GetString("entities", "[]")));
 	}
 	
@@ -89,6 +90,7 @@ public class Profile : MonoBehaviour {
 		PlayerPrefs.SetString("hidden", HiddenObjectProcessor.serialize(now));
 		PlayerPrefs.SetString("flowers", FlowersProcessor.serialize(now));
 		PlayerPrefs.SetString("storage", EntityStorage.instance.Serialize().print());
+		PlayerPrefs.SetString("terrains", Terrains.instance.Serialize());
 		PlayerPrefs.Save();
 	}
 	

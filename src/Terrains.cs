@@ -21,4 +21,28 @@ public class Terrains : MonoBehaviour
 				terrain.collider.enabled = !terrain.terrainEnabled;
 		}
 	}
+
+	public closedTerrain getTerrain(int id)
+	{
+		foreach (closedTerrain terrain in GetComponentsInChildren<closedTerrain>(true))
+			if (terrain.id == id)
+				return terrain;
+		return null;
+	}
+
+	// The open plots' ids, comma separated.
+	public string Serialize()
+	{
+		string open = string.Empty;
+		for (int i = 0; i < enTerrs.Length; i++)
+			if (enTerrs[i])
+				open += i + ",";
+		return open;
+	}
+
+	public void Unserialize(string open)
+	{
+		foreach (string id in open.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries))
+			enTerrs[int.Parse(id)] = true;
+	}
 }

@@ -91,6 +91,27 @@ public class FarmTests
 	}
 
 	[Fact]
+	public void J2_TheLockedPlotIsBoughtForCoins()
+	{
+		// too few coins: the coin bank opens and the plot stays locked
+		GameHost h = Play.Start(5, "coin:50");
+		h.Do("tapmap garland_table");
+		Assert.Equal("Plot 1 opens for 100 coins.", Text("TerrainWindow/text"));
+		h.Do("tap TerrainWindow/buyButton");
+		Assert.Equal("Coins", Text("Bank/title"));
+		Assert.False(Terrains.instance.enTerrs[1]);
+		h = Play.Start(5);
+		h.Do("tapmap terrain_1");
+		h.Do("tap TerrainWindow/buyButton");
+		Assert.Equal(400, PlayerItems.itemCount("coin"));
+		Assert.Null(GameHost.Find("TerrainWindow"));
+		// still open after a restart: the workshop on it opens its menu
+		h = Play.Restart(h);
+		h.Do("tapmap garland_table");
+		Assert.Equal("garland_table", Text("TaskMenu/Label/name"));
+	}
+
+	[Fact]
 	public void J4_LongPressMovesAndPlaces()
 	{
 		GameHost h = Play.Start(5);
