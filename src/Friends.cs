@@ -23,6 +23,25 @@ public class Friends : MonoBehaviour {
 	
 	void Awake(){
 		instance = this;
+		// A session the sign-in kept signs in again before the farm loads, so the friends are known to the
+		// villas and shops that load their workers.
+		WrapperBase.instance.init();
+	}
+	
+	/// <summary>
+	/// The sign-in's answer: the account's friends join the list (those known already keep their works and
+	/// gift times). The first sign-in, the one the player asked for, completes the sign-in quest.
+	/// </summary>
+	public void onLogin(List<Friend> list){
+		foreach(Friend f in list){
+			if(!friends.ContainsKey(f.FBid)){
+				friends[f.FBid] = f;
+			}
+		}
+		if(WrapperBase.firstLogin){
+			WrapperBase.firstLogin = false;
+			FBButtonPressed(1);
+		}
 	}
 	
 	public void showQuestWindow(){

@@ -1,5 +1,10 @@
-// Stand-in for the social network sign-in wrapper: nobody is signed in and signing in fails with a
-// message.
+// Stand-in for the social network sign-in wrapper (not rebuilt): reLogin signs in a local account and
+// hands the game its friends, read from stubs/friends.json; the session is kept in PlayerPrefs, so init
+// signs the account in again at start, as the network's SDK keeps its session.
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
 public class WrapperBase {
 	public static Friend myAcc = null;
 	public static bool firstLogin;
@@ -12,10 +17,22 @@ public class WrapperBase {
 			}
 			return mInstance;
 		}
-		set { mInstance = value; }
+	}
+	
+	public void init(){
+		if(PlayerPrefs.GetString("session") != string.Empty){
+			reLogin();
+		}
 	}
 	
 	public virtual void reLogin(){
-		GUID.instance.message(Language.GetValue("FB_LOGIN"), Language.GetValue("FB_NOT_AVAILABLE"));
+		PlayerPrefs.SetString("session", "me");
+		myAcc = new Friend { FBid = "me", Name = "Me" };
+		List<Friend> friends = new List<Friend>();
+		string data = new StreamReader(typeof(WrapperBase).Assembly.GetManifestResourceStream("friends.json")).ReadToEnd();
+		foreach(JSONObject f in new JSONObject(data).list){
+			friends.Add(new Friend { FBid = f.GetField("id").str, Name = f.GetField("name").str });
+		}
+		Friends.instance.onLogin(friends);
 	}
 }
