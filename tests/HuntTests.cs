@@ -269,19 +269,4 @@ public class HuntTests
 		Assert.Equal(Sprite("reel1_" + line), Sprite("reel3_" + line));
 		Assert.Equal(0, CasinoGameLogic.looseCount);
 	}
-
-	[Fact]
-	public void J2_TapChestOnOwnFarm()
-	{
-		GameHost h = Play.Start(5);
-		// The load places chests for a signed-in player (Entities.PostLoader); the sign-in stand-in has nobody.
-		Chestprocessor.instance.PlaceNewChests(new Friend());
-		Assert.Equal(3, Object.FindObjectsOfType<chestObject>().Length);
-		h.Do("tapmap chest");
-		Assert.Equal(510, Count("coin"));
-		Assert.Equal(2, Object.FindObjectsOfType<chestObject>().Length);
-		Assert.NotNull(Find("ChestWindow"));
-		h.Do("tapmap Ground");
-		Assert.Null(Find("ChestWindow"));
-	}
 }

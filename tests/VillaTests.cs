@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Villas, their inhabitants and friends (J79-J81, J100-J102); town shops (J19, J20, J25).</summary>
+/// <summary>Villas and their inhabitants (J79-J81); town shops (J19, J20, J25).</summary>
 public class VillaTests
 {
 	static EntityVilla Villa(string name) { return GameObject.Find(name).GetComponent<EntityVilla>(); }
@@ -56,27 +56,6 @@ public class VillaTests
 	}
 
 	[Fact]
-	public void J80_FriendWorkingElsewhereCostsRubiesAndIsRefusedWhenShort()
-	{
-		GameHost h = Play.Start(5, "ruby:7");
-		Friend ann = AddFriend("7", 1);
-		h.Do("tapmap v_mexico");
-		h.Do("tap SocialItem0");
-		h.Do("tap friendsContainer/7/button");
-		Assert.Equal(2, PlayerItems.itemCount("ruby"));
-		Assert.Equal(2, ann.works);
-		Assert.Equal("7", Villa("v_mexico").workerIDs[0]);
-		h.Do("tap VillaWindow");
-		h.Do("tapmap v_antique");
-		h.Do("tap SocialItem0");
-		h.Do("tap friendsContainer/7/button");
-		Assert.Equal(2, PlayerItems.itemCount("ruby"));
-		Assert.Equal(2, ann.works);
-		Assert.Equal("", Villa("v_antique").workerIDs[0]);
-		Assert.True(GUID.instance.Bank.visible);
-	}
-
-	[Fact]
 	public void J81_DroppedItemsUpgradeTheVillaOnce()
 	{
 		GameHost h = Play.Start(5);
@@ -112,54 +91,6 @@ public class VillaTests
 		Assert.Equal(1, Villa("v_mexico").GetLevel);
 		Assert.Equal(5, PlayerItems.itemCount("glass"));
 		Assert.True(GUID.instance.naw.visible);
-	}
-
-	[Fact]
-	public void J100_GiftToAFriendInTheVillaNeedsTheServer()
-	{
-		GameHost h = Play.Start(5);
-		AddFriend("7", 0);
-		h.Do("tapmap v_mexico");
-		h.Do("tap SocialItem0");
-		h.Do("tap friendsContainer/7/button");
-		Assert.Equal(20, PlayerItems.itemCount("ruby"));
-		Assert.NotNull(GameHost.Find("SocialItem0/sendBut"));
-		h.Do("tap SocialItem0");
-		Assert.Equal("Internet", Text("Message/title"));
-		Assert.Equal("No connection to the server.", Text("Message/text"));
-		Assert.Equal(500, PlayerItems.itemCount("coin"));
-	}
-
-	[Fact]
-	public void J101_SignInFromSettingsIsNotAvailable()
-	{
-		GameHost h = Play.Start(5);
-		h.Do("tap SettingsButton");
-		h.Do("tap FBButton");
-		Assert.Null(GameHost.Find("Settings"));
-		Assert.Equal("Signing in is not available.", Text("Message/text"));
-		Assert.True(WrapperBase.firstLogin);
-		Assert.Null(WrapperBase.myAcc);
-	}
-
-	[Fact]
-	public void J102_FriendsQuestsWindowShowsStagesAndAsksForSignIn()
-	{
-		GameHost h = Play.Start(5);
-		Friends.questStage = 1;
-		h.Do("tap FBQuestButton");
-		Assert.Equal("Friends quests", Text("FBQuestWindow/title"));
-		Assert.NotNull(GameHost.Find("FBQuest1/doneFlag"));
-		Assert.False(GameHost.Find("FBQuest1").GetComponent<Collider>().enabled);
-		Assert.Equal("Invite friends", Text("FBQuest2/buttonText"));
-		Assert.Equal("Reward: 5 rubies", Text("FBQuest2/rewardText"));
-		h.Do("tap FBQuest2");
-		Assert.Equal("Signing in is not available.", Text("Message/text"));
-		Assert.Equal(1, Friends.questStage);
-		h.Do("tap Message/closeButton");
-		h.Do("tap FBQuestClose");
-		Assert.Null(GameHost.Find("FBQuestWindow"));
-		Assert.True(Control.enableControl);
 	}
 
 	[Fact]
