@@ -47,9 +47,11 @@ public static partial class SceneBuilder
 		Add<BankOpener>("RubyButtonHUD", ui);
 		Add<BankOpener>("CoinButtonHUD", ui).RubyCoin = false;
 
-		// Town shop: three sale slots TownShop/slots/Slot0..Slot2.
+		// Town shop: three sale slots TownShop/slots/Slot0..Slot2, the goods to choose (TownShop/goods/wheat/button), sellButton.
 		TownShop town = gui.townShop;
 		town.slots.SlotItems = Many<Slot>("Slot", town.slots.transform, 3);
-		town.titleKey = "TOWN_SHOP";
+		town.goods.NAItemPrefab.button.AddComponent<ButtonClick>();
+		Texts(town, "TOWN_SHOP", null, "CLOSE");
+		Caption(town.sellButton, "SELL");
 	}
 }

@@ -17,12 +17,14 @@ public static partial class SceneBuilder
 			}
 		}
 
-		// A town shop in the town (and its prefab): it sells a minute, then its takings are ready for the car; then it sleeps.
+		// A town shop in the town (and its prefab): it sleeps until goods are put on sale, sells a minute, then its takings
+		// are ready for the car; then it sleeps again.
 		foreach (bool prefab in new[] { false, true })
 		{
-			EntityStateType[] states = { State("sell", PlaintState.GROW, 60, "", "", 0, "ready"), State("ready", PlaintState.READY), State("sleep", PlaintState.EMPTY) };
-			EntityShop shop = prefab ? Prefab<EntityShop>("town_shop", EntityTypes.BUILDING, "sell", 2, states)
-				: Entity<EntityShop>("town_shop", scene.Find("Sections/Town"), EntityTypes.BUILDING, "sell", 2, states);
+			EntityStateType[] states = { State("sleep", PlaintState.EMPTY, 0, "", "", 0, "sell"), State("sell", PlaintState.GROW, 60, "", "", 0, "ready"), State("ready", PlaintState.READY) };
+			EntityShop shop = prefab ? Prefab<EntityShop>("town_shop", EntityTypes.BUILDING, "sleep", 2, states)
+				: Entity<EntityShop>("town_shop", scene.Find("Sections/Town"), EntityTypes.BUILDING, "sleep", 2, states);
+			shop.myGoods = new[] { "wheat", "corn", "cabbage" };
 			shop.transform.localPosition = new Vector3(-3, 0, -9);
 			shop.coinMark = Obj("coinMark", shop.transform, 0, 2).AddComponent<SpriteSheetMovieClipBehaviour>();
 			shop.coinMark.gameObject.SetActive(false);

@@ -591,6 +591,11 @@ public class EntityShop : EntityBase
 			
 			GUID.instance.showRepairWindow(this, "repair");
 		}
+		else if (currentState.plaintState == PlaintState.EMPTY) // Not selling: choose goods in the shop window
+		{
+			TownShop.instance.init(this);
+			TownShop.instance.visible = true;
+		}
 		else if (currentState.plaintState == PlaintState.READY)
 		{ // поехать за деньгами
 			if (GUID.instance.Car.carState == CarState.WaitCommand)

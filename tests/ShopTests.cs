@@ -144,22 +144,36 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void TownShopSlotsShowGoodsAndTakeThemBack()
+	public void TownShopSellsChosenGoodsAndTheCarFetchesTheTakingsOnce()
 	{
 		GameHost h = Play.Start(5);
-		// Nothing in the game opens the window yet: the goods and the opening are set here.
 		EntityShop shop = GameHost.Find("town_shop").GetComponent<EntityShop>();
-		shop.lastSet.Add(new ItemPrice("wheat", 3));
-		shop.lastSet.Add(new ItemPrice("corn", 2));
-		GUID.instance.townShop.init(shop);
-		GUID.instance.townShop.visible = true;
-		h.Do("wait 1");
-		Assert.Equal("wheat", GameHost.Find("Slot0/icon").GetComponent<UISprite>().spriteName);
-		Assert.Equal("3", Text("Slot0/num"));
-		Assert.Null(GameHost.Find("Slot2/icon"));
-		h.Do("tap Slot0");
-		Assert.Equal(13, PlayerItems.itemCount("wheat"));
-		Assert.Equal("corn", GameHost.Find("Slot0/icon").GetComponent<UISprite>().spriteName);
-		Assert.Null(GameHost.Find("Slot1/num"));
+		h.Do("tapmap town_shop");
+		Assert.Null(GameHost.Find("TownShop/goods/cabbage"));
+		h.Do("tap sellButton");
+		Assert.Equal("sleep", shop.currentState.name);
+		h.Do("tap TownShop/goods/wheat/button");
+		h.Do("tap TownShop/goods/wheat/button");
+		h.Do("tap TownShop/goods/corn/button");
+		Assert.Equal("corn", GameHost.Find("Slot1/icon").GetComponent<UISprite>().spriteName);
+		h.Do("tap Slot1");
+		Assert.Null(GameHost.Find("Slot1/icon"));
+		Assert.Equal("2", Text("Slot0/num"));
+		h.Do("tap sellButton");
+		Assert.Null(GameHost.Find("TownShop"));
+		Assert.Equal(carDestEnum.SHOP_PRODUCT, GUID.instance.Car.dest);
+		h = Play.Restart(h);
+		shop = GameHost.Find("town_shop").GetComponent<EntityShop>();
+		Assert.Equal(8, PlayerItems.itemCount("wheat"));
+		Assert.Equal(10, PlayerItems.itemCount("corn"));
+		Assert.Equal(CarState.MoveToTarget, GUID.instance.Car.carState);
+		h.Do("wait 70");
+		Assert.Equal("tableReady", shop.coinMark.symbolName);
+		h.Do("tapmap town_shop");
+		Assert.Equal(carDestEnum.SHOP_MONEY, GUID.instance.Car.dest);
+		h.Do("wait 61");
+		Assert.Equal(504, PlayerItems.itemCount("coin"));
+		Assert.Equal(8, PlayerItems.itemCount("wheat"));
+		Assert.Equal("tableSleep", shop.coinMark.symbolName);
 	}
 }

@@ -1,8 +1,7 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Villas, their inhabitants and friends (J79-J81, J100-J102); town shops (J19, J20, J25).</summary>
+/// <summary>Villas, their inhabitants and friends (J79-J81, J100-J102); town shops (J19, J25).</summary>
 public class VillaTests
 {
 	static EntityVilla Villa(string name) { return GameObject.Find(name).GetComponent<EntityVilla>(); }
@@ -187,22 +186,10 @@ public class VillaTests
 	}
 
 	[Fact]
-	public void J20_TownShopSellsThenHasItsTakingsReady()
-	{
-		GameHost h = Play.Start(5);
-		EntityShop shop = Shop();
-		Assert.Equal("sell", shop.currentState.name);
-		Assert.False(shop.coinMark.gameObject.activeSelf);
-		h.Do("wait 61");
-		Assert.Equal("ready", shop.currentState.name);
-		Assert.Equal("tableReady", shop.coinMark.symbolName);
-		Assert.True(shop.coinMark.gameObject.activeSelf);
-	}
-
-	[Fact]
 	public void J19_SellingShopShowsItsTimerAndReadyOneWithoutSaleSendsNoCar()
 	{
 		GameHost h = Play.Start(5);
+		Shop().ChangeState("sell");
 		h.Do("tapmap town_shop");
 		Assert.NotNull(GameHost.Find("TimerBar"));
 		h.Do("key escape");
@@ -213,22 +200,13 @@ public class VillaTests
 	}
 
 	[Fact]
-	public void J19_J25_TownShopKeepsItsSaleAcrossRestartAndTheCarFetchesIt()
+	public void J25_TownShopDropsWorkersWhoAreNoLongerFriends()
 	{
 		GameHost h = Play.Start(5);
 		AddFriend("7", 0);
-		Shop().currentQuest = new QuestType("sale", "town_shop", new List<QuestItem>(), new List<QuestItem> { new QuestItem("coin", 30) });
 		Shop().workerIDs[0] = "7";
 		h = Play.Restart(h);
-		Assert.Equal("sale", Shop().currentQuest.name);
 		Assert.Equal("", Shop().workerIDs[0]);
-		h.Do("wait 70");
-		h.Do("tapmap town_shop");
-		Assert.Equal(CarState.MoveToTarget, GUID.instance.Car.carState);
-		Assert.Equal("sleep", Shop().currentState.name);
-		h.Do("wait 31");
-		Assert.Equal(530, PlayerItems.itemCount("coin"));
-		Assert.Equal("tableSleep", Shop().coinMark.symbolName);
 	}
 
 	[Fact]
