@@ -46,6 +46,9 @@ public static partial class SceneBuilder
 		ButtonClick cancel = Add<ButtonClick>("cancelButton", board.itemsContainer.transform);
 		cancel.transform.localPosition = new Vector3(0, -100, 0);
 		cancel.clickAction = board.cancelQuest;
+		ButtonClick notebook = Add<ButtonClick>("notebookButton", parts.bottomPart.transform);
+		notebook.transform.localPosition = new Vector3(-400, 0, 0);
+		notebook.clickAction = board.openNotebook;
 
 		// The wharf windows: the bar's widths, the tourists' task icons and the buttons.
 		gui.wharfWindow.FillMinWidth = 10;

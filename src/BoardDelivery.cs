@@ -122,6 +122,16 @@ public class BoardDelivery : MonoBehaviour
 		}
 	}
 	
+	public void openNotebook()
+	{
+		// Closes the board and opens the sticker notebook of the same orders.
+		if(Training.isEnabled(EnableAction.CAR_DESK_CLOSE, string.Empty))
+		{
+			GUID.instance.CloseBoard();
+			Board.instance.visible = true;
+		}
+	}
+	
 	public void ChoiceItem(DeliveryMansionIcon selectedItem)
 	{
 		myItem.init(selectedItem.myQuest);

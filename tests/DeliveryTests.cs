@@ -150,6 +150,27 @@ public class DeliveryTests
 		Assert.True(Control.enableControl);
 	}
 
+	// The board's notebook button opens the sticker notebook; its cancel removes the chosen order, not one on its way.
+	[Fact]
+	public void BoardOpensNotebook()
+	{
+		GameHost h = Play.Start(5);
+		h.Do("tapmap desk");
+		h.Do("tap notebookButton");
+		Assert.Null(F("BoardDelivery"));
+		Assert.Equal(Quests.quests, GUID.instance.board.stickers.getItems().ConvertAll(s => s.myQuest));
+		QuestType q = ReqItemsContainer.instance.myQuest;
+		Assert.Same(Quests.quests[0], q);
+		h.Do("tap CancelButton");
+		Assert.DoesNotContain(q, Quests.quests);
+		Assert.Equal(Quests.quests, GUID.instance.board.stickers.getItems().ConvertAll(s => s.myQuest));
+		q = ReqItemsContainer.instance.myQuest;
+		q.onWay = true;
+		h.Do("tap CancelButton");
+		Assert.Contains(q, Quests.quests);
+		Assert.False(Control.enableControl);
+	}
+
 	[Fact]
 	public void J67_LockCountdown()
 	{

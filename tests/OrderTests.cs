@@ -98,8 +98,8 @@ public class OrderTests
 	public void J44_StickerBoardShowsChosenOrder()
 	{
 		GameHost h = Play.Start(5);
-		Board.instance.visible = true;
-		h.Do("wait 1");
+		h.Do("tapmap desk");
+		h.Do("tap notebookButton");
 		List<StickerItem> stickers = Board.instance.stickers.getItems();
 		Assert.Equal(2, stickers.Count);
 		QuestType q = stickers[1].myQuest;
@@ -116,18 +116,6 @@ public class OrderTests
 		q.onWay = true;
 		Tap(h, stickers[1], "sticker1");
 		Assert.False(req.CancelButton.activeSelf);
-	}
-
-	[Fact]
-	public void J45_CancelOrderOnBoard()
-	{
-		GameHost h = Play.Start(5);
-		Board.instance.visible = true;
-		QuestType q = ReqItemsContainer.instance.myQuest;
-		h.Do("tap CancelButton");
-		Assert.DoesNotContain(q, Quests.quests);
-		Assert.NotNull(Order(q.building));
-		Assert.True(Board.instance.visible);
 	}
 
 	[Fact]

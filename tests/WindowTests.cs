@@ -31,13 +31,14 @@ public class WindowTests
 		h.Do("key escape");
 
 		// The shop and the sticker board count as open windows and are closed (the lists used to differ).
+		h.Do("tapmap desk");
+		h.Do("tap notebookButton");
+		h.Do("key escape");
+		Assert.False(Shown("Board"));
+		Assert.False(Shown("QuitWindow"));
 		h.Do("tap ShopButton");
 		h.Do("key escape");
 		Assert.False(Shop.instance.visible);
-		Assert.False(Shown("QuitWindow"));
-		GUID.instance.board.visible = true;
-		h.Do("key escape");
-		Assert.False(Shown("Board"));
 		Assert.False(Shown("QuitWindow"));
 
 		// No build-quest panel in the scene: counting the open windows still works.
