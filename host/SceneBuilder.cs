@@ -331,6 +331,7 @@ public static partial class SceneBuilder
 		g.settingsWindow = Win<GUIWindow>("Settings");
 		Add<UIPopupList>("Language", g.settingsWindow.transform).gameObject.AddComponent<SwitchLanguage>();
 		g.quitWindow = Win<QuitWindow>("QuitWindow");
+		g.specialOffer = Win<SpecialOffer>("SpecialOffer");
 		game.AddComponent<Friends>().questWindow = Win<FBQuestWindow>("FBQuestWindow");
 
 		Control control = Obj("Control").AddComponent<Control>();

@@ -20,12 +20,17 @@ public static partial class SceneBuilder
 		Texts(gui.buyTerrWND, "TERRAIN", "TERRAIN_TEXT", "CLOSE");
 		Texts(gui.presents, "PRESENTS", "", "CLOSE");
 		Texts(gui.settingsWindow, "SETTINGS", "", null);
+		Texts(gui.specialOffer, "SPECIAL_OFFER", "SPECIAL_OFFER_TEXT", "CLOSE");
 		Caption(gui.store.upgradeButton, "UPGRADE");
 		Caption(gui.storeInc.enlargeButton, "UPGRADE");
 		Caption(gui.quitWindow.quitButton, "QUIT");
 		Caption(gui.rateWnd.rateButton, "RATE");
 		Caption(gui.levelUpWindow.takeButton, "TAKE");
 		Caption(gui.repairWindow.buttonOk, "REPAIR");
+		Caption(gui.specialOffer.buyButton, "BUY");
+
+		// The special offer sells one pack of the bank's table.
+		gui.specialOffer.sku = "ruby_120";
 
 		// The not-enough window closes through NAWClose, which also tells the tutorial.
 		Label(Obj("NAWClose", gui.naw.transform), "CLOSE").gameObject.AddComponent<NAWClose>();

@@ -18,7 +18,7 @@ public class FarmTests
 		File.WriteAllText(prefs, "{\"profile\":" + Q("{\"experience\":300,\"level\":5}")
 			+ ",\"items\":" + Q("[{\"type\":\"corn\",\"count\":10},{\"type\":\"feed_bee\",\"count\":5}]")
 			+ ",\"entities\":" + Q("[" + entities + "]") + "}");
-		return new GameHost(prefs);
+		return Play.Boot(prefs);
 	}
 
 	static EntityBase Ent(string name) { return PlayerEntities.getEnteties(name)[0]; }

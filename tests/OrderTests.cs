@@ -316,7 +316,7 @@ public class OrderTests
 		Tap(h, Row(0).ElemReward, "reward0");
 		// a save that keeps cached parts (as a purchase or a car upgrade makes), then the app is killed
 		Profile.instance.SaveNow(false);
-		h = new GameHost(h.PrefsFile);
+		h = Play.Boot(h.PrefsFile);
 		Assert.Equal(0, Row(0).Reward);
 	}
 }

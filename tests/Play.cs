@@ -14,7 +14,15 @@ public static class Play
 	{
 		string prefs = Path.GetTempFileName();
 		File.WriteAllText(prefs, level == 0 ? "{}" : Save(level, items));
-		return new GameHost(prefs);
+		return Boot(prefs);
+	}
+
+	/// <summary>Starts the host on a save; the special offer that greets a farm past the tutorial is closed.</summary>
+	public static GameHost Boot(string prefs)
+	{
+		GameHost h = new GameHost(prefs);
+		SpecialOffer.hideOffer();
+		return h;
 	}
 
 	static string Save(int level, string items)
@@ -32,6 +40,6 @@ public static class Play
 	public static GameHost Restart(GameHost host)
 	{
 		host.Do("quit");
-		return new GameHost(host.PrefsFile);
+		return Boot(host.PrefsFile);
 	}
 }

@@ -21,7 +21,7 @@ public class TutorialTests
 		File.WriteAllText(prefs, "{\"profile\":" + Q("{'experience':" + exp + ",'tutstep':" + (int)step + "}") + ",\"items\":" + Q("[" + list.Substring(1) + "]")
 			+ ",\"entities\":" + Q("[{'asset':'del','ids':'1002,1003,1008,'}" + E("garden_bed", 1001, 0, -2, bed) + ents + "]")
 			+ ",\"sections\":" + Q("[{'sectionNumber':0,'entities':[{'asset':'v_mexico'" + (villa == "" ? St("lvl_1") : villa) + "}]}]") + "}");
-		return new GameHost(prefs);
+		return Play.Boot(prefs);
 	}
 
 	static string E(string asset, int id, float x, float z, string more = "") { return ",{'asset':'" + asset + "','ID':" + id + ",'X':" + x + ",'Z':" + z + more + "}"; }

@@ -186,6 +186,28 @@ public class WindowTests
 		Assert.False(Shown("XpBar"));
 	}
 
+	// The special offer greets a loaded farm past the tutorial; its purchase goes to the store (unpaid here, the save
+	// stays); Back or its close button closes it and the farm answers taps. None in the tutorial.
+	[Fact]
+	public void SpecialOfferGreetsTheLoadedFarm()
+	{
+		GameHost h = new GameHost(Play.Start(5).PrefsFile);
+		Assert.Equal("120 rubies, 2 saws and a dynamite", Text("SpecialOffer/text"));
+		string save = File.ReadAllText(h.PrefsFile);
+		Assert.Contains("ruby_120", h.Do("tap SpecialOffer/buyButton"));
+		Assert.Equal(save, File.ReadAllText(h.PrefsFile));
+		h.Do("key escape");
+		Assert.False(Shown("SpecialOffer"));
+		h.Do("tapmap garden_bed");
+		Assert.True(Shown("PlantMenu"));
+		h = new GameHost(h.PrefsFile);
+		h.Do("tap SpecialOffer/closeButton");
+		Assert.False(Shown("SpecialOffer"));
+		Assert.True(Control.enableControl);
+		new GameHost();
+		Assert.False(Shown("SpecialOffer"));
+	}
+
 	// J126 The settings window opens from the HUD and closes.
 	[Fact]
 	public void SettingsOpenAndClose()
