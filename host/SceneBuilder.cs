@@ -329,7 +329,9 @@ public static partial class SceneBuilder
 		g.naw = Win<NAW>("NAW");
 		g.levelUpWindow = Win<LevelUpWindow>("LevelUp");
 		g.settingsWindow = Win<GUIWindow>("Settings");
-		Add<UIPopupList>("Language", g.settingsWindow.transform).gameObject.AddComponent<SwitchLanguage>();
+		UIPopupList languages = Add<UIPopupList>("Language", g.settingsWindow.transform);
+		languages.items.AddRange(new[] { "English", "Russian" });
+		languages.gameObject.AddComponent<SwitchLanguage>();
 		g.quitWindow = Win<QuitWindow>("QuitWindow");
 		g.specialOffer = Win<SpecialOffer>("SpecialOffer");
 		game.AddComponent<Friends>().questWindow = Win<FBQuestWindow>("FBQuestWindow");

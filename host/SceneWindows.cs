@@ -71,12 +71,14 @@ public static partial class SceneBuilder
 	static void Caption(ButtonClick b, string key)
 	{
 		b.label.text = Language.GetValue(key);
+		b.label.gameObject.AddComponent<UILocalize>().key = key;
 	}
 
 	static UILabel Label(GameObject go, string key)
 	{
 		UILabel l = go.AddComponent<UILabel>();
 		l.text = Language.GetValue(key);
+		go.AddComponent<UILocalize>().key = key;
 		return l;
 	}
 }

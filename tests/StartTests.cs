@@ -94,20 +94,6 @@ public class StartTests
 	}
 
 	[Fact]
-	public void LanguageSwitchesToRussian()
-	{
-		GameHost host = Play.Start(5);
-		GUID.instance.ShowSettingsWindow(true);
-		host.Do("wait 0.1");
-		GameHost.Find("Language").GetComponent<UIPopupList>().selection = "Russian";
-		Assert.Equal("ru", Language.curLang);
-		Assert.Equal("Russian", Localization.instance.currentLanguage);
-		Assert.NotEqual("Mexican villa", Language.GetValue("v_mexico"));
-		GameHost.Find("Language").GetComponent<UIPopupList>().selection = "English";
-		Assert.Equal("Mexican villa", Language.GetValue("v_mexico"));
-	}
-
-	[Fact]
 	public void RateOpensTheStorePage()
 	{
 		GameHost host = Play.Start(5);

@@ -219,6 +219,31 @@ public class WindowTests
 		Assert.False(Shown("Settings/title"));
 	}
 
+	// J127 Settings -> Language -> Russian turns the windows' texts and the scene's captions Russian, and back;
+	// the language already shown changes nothing.
+	[Fact]
+	public void LanguageListSwitchesTheTexts()
+	{
+		GameHost h = Play.Start(5);
+		h.Do("tap SettingsButton");
+		h.Do("tap Language");
+		Assert.DoesNotContain("English", h.Do("tap English"));
+		h.Do("tap Language");
+		h.Do("tap Russian");
+		Assert.Equal("Закрыть", Text("SettingsClose"));
+		h.Do("tap SettingsClose");
+		h.Do("key escape");
+		Assert.Equal("Вы хотите покинуть ферму?", Text("QuitWindow/text"));
+		Assert.Equal("Выйти", Text("QuitWindow/quitButton/label"));
+		h.Do("key escape");
+		h.Do("tap SettingsButton");
+		Assert.Equal("Настройки", Text("Settings/title"));
+		h.Do("tap Language");
+		h.Do("tap English");
+		Assert.Equal("Close", Text("SettingsClose"));
+		Assert.Equal("Mexican villa", Language.GetValue("v_mexico"));
+	}
+
 	// J137 and the messages of other jobs: level too low, locked section, not enough seeds (NAW,
 	// closed by NAWClose), not enough coins (the bank).
 	[Fact]

@@ -1,4 +1,4 @@
-// Stand-in for NGUI (the UI library): panels, roots, anchors, the UI camera, scroll panels and popup lists.
+// Stand-in for NGUI (the UI library): panels, roots, anchors, the UI camera, scroll panels, popup lists and event listeners.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -38,9 +38,11 @@ public class UIPopupList : MonoBehaviour
 {
 	public delegate void OnSelectionChange (string item);
 
+	public List<string> items = new List<string>();
 	public GameObject eventReceiver;
 	public OnSelectionChange onSelectionChange;
 	string mSelectedItem = "";
+	GameObject mChild;
 
 	// Choosing another entry tells onSelectionChange.
 	public string selection
@@ -53,4 +55,35 @@ public class UIPopupList : MonoBehaviour
 			if (onSelectionChange != null) onSelectionChange(value);
 		}
 	}
+
+	// A tap opens the entries, a label each under the list; a tap on one picks it and closes them.
+	void OnClick ()
+	{
+		if (mChild != null) return;
+		mChild = new GameObject("Drop-down List");
+		mChild.transform.SetParent(transform, false);
+		foreach (string item in items)
+		{
+			GameObject go = new GameObject(item);
+			go.transform.SetParent(mChild.transform, false);
+			go.AddComponent<UILabel>().text = item;
+			go.AddComponent<UIEventListener>().onClick = OnItemClick;
+		}
+	}
+
+	void OnItemClick (GameObject go)
+	{
+		Destroy(mChild);
+		selection = go.name;
+	}
+}
+
+// Forwards a widget's click to a delegate.
+public class UIEventListener : MonoBehaviour
+{
+	public delegate void VoidDelegate (GameObject go);
+
+	public VoidDelegate onClick;
+
+	void OnClick () { if (onClick != null) onClick(gameObject); }
 }
