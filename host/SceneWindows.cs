@@ -20,6 +20,7 @@ public static partial class SceneBuilder
 		Texts(gui.buyTerrWND, "TERRAIN", "TERRAIN_TEXT", "CLOSE");
 		Texts(gui.presents, "PRESENTS", "", "CLOSE");
 		Texts(gui.settingsWindow, "SETTINGS", "", null);
+		Texts(gui.specialOffer, "SPECIAL_OFFER", "SPECIAL_OFFER_TEXT", "CLOSE");
 		Caption(gui.store.upgradeButton, "UPGRADE");
 		Caption(gui.storeInc.enlargeButton, "UPGRADE");
 		Caption(gui.quitWindow.quitButton, "QUIT");
@@ -27,6 +28,10 @@ public static partial class SceneBuilder
 		Caption(gui.levelUpWindow.takeButton, "TAKE");
 		Caption(gui.repairWindow.buttonOk, "REPAIR");
 		Caption(gui.buyTerrWND.buyButton, "BUY");
+		Caption(gui.specialOffer.buyButton, "BUY");
+
+		// The special offer sells one pack of the bank's table.
+		gui.specialOffer.sku = "ruby_120";
 
 		// The not-enough window closes through NAWClose, which also tells the tutorial.
 		Label(Obj("NAWClose", gui.naw.transform), "CLOSE").gameObject.AddComponent<NAWClose>();
@@ -67,12 +72,14 @@ public static partial class SceneBuilder
 	static void Caption(ButtonClick b, string key)
 	{
 		b.label.text = Language.GetValue(key);
+		b.label.gameObject.AddComponent<UILocalize>().key = key;
 	}
 
 	static UILabel Label(GameObject go, string key)
 	{
 		UILabel l = go.AddComponent<UILabel>();
 		l.text = Language.GetValue(key);
+		go.AddComponent<UILocalize>().key = key;
 		return l;
 	}
 }

@@ -31,13 +31,14 @@ public class WindowTests
 		h.Do("key escape");
 
 		// The shop and the sticker board count as open windows and are closed (the lists used to differ).
+		h.Do("tapmap desk");
+		h.Do("tap notebookButton");
+		h.Do("key escape");
+		Assert.False(Shown("Board"));
+		Assert.False(Shown("QuitWindow"));
 		h.Do("tap ShopButton");
 		h.Do("key escape");
 		Assert.False(Shop.instance.visible);
-		Assert.False(Shown("QuitWindow"));
-		GUID.instance.board.visible = true;
-		h.Do("key escape");
-		Assert.False(Shown("Board"));
 		Assert.False(Shown("QuitWindow"));
 
 		// No build-quest panel in the scene: counting the open windows still works.
@@ -184,6 +185,28 @@ public class WindowTests
 		Assert.False(Shown("XpBar"));
 	}
 
+	// The special offer greets a loaded farm past the tutorial; its purchase goes to the store (unpaid here, the save
+	// stays); Back or its close button closes it and the farm answers taps. None in the tutorial.
+	[Fact]
+	public void SpecialOfferGreetsTheLoadedFarm()
+	{
+		GameHost h = new GameHost(Play.Start(5).PrefsFile);
+		Assert.Equal("120 rubies, 2 saws and a dynamite", Text("SpecialOffer/text"));
+		string save = File.ReadAllText(h.PrefsFile);
+		Assert.Contains("ruby_120", h.Do("tap SpecialOffer/buyButton"));
+		Assert.Equal(save, File.ReadAllText(h.PrefsFile));
+		h.Do("key escape");
+		Assert.False(Shown("SpecialOffer"));
+		h.Do("tapmap garden_bed");
+		Assert.True(Shown("PlantMenu"));
+		h = new GameHost(h.PrefsFile);
+		h.Do("tap SpecialOffer/closeButton");
+		Assert.False(Shown("SpecialOffer"));
+		Assert.True(Control.enableControl);
+		new GameHost();
+		Assert.False(Shown("SpecialOffer"));
+	}
+
 	// J126 The settings window opens from the HUD and closes.
 	[Fact]
 	public void SettingsOpenAndClose()
@@ -193,6 +216,31 @@ public class WindowTests
 		Assert.Equal("Settings", Text("Settings/title"));
 		h.Do("tap SettingsClose");
 		Assert.False(Shown("Settings/title"));
+	}
+
+	// J127 Settings -> Language -> Russian turns the windows' texts and the scene's captions Russian, and back;
+	// the language already shown changes nothing.
+	[Fact]
+	public void LanguageListSwitchesTheTexts()
+	{
+		GameHost h = Play.Start(5);
+		h.Do("tap SettingsButton");
+		h.Do("tap Language");
+		Assert.DoesNotContain("English", h.Do("tap English"));
+		h.Do("tap Language");
+		h.Do("tap Russian");
+		Assert.Equal("Закрыть", Text("SettingsClose"));
+		h.Do("tap SettingsClose");
+		h.Do("key escape");
+		Assert.Equal("Вы хотите покинуть ферму?", Text("QuitWindow/text"));
+		Assert.Equal("Выйти", Text("QuitWindow/quitButton/label"));
+		h.Do("key escape");
+		h.Do("tap SettingsButton");
+		Assert.Equal("Настройки", Text("Settings/title"));
+		h.Do("tap Language");
+		h.Do("tap English");
+		Assert.Equal("Close", Text("SettingsClose"));
+		Assert.Equal("Mexican villa", Language.GetValue("v_mexico"));
 	}
 
 	// J137 and the messages of other jobs: level too low, locked section, not enough seeds (NAW,
