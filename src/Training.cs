@@ -1759,31 +1759,36 @@ public class Training
 	/// Maps a saved step number to the first step of its section, so a player never resumes in the
 	/// middle of a sequence. The thresholds are the integer values of TranStateNums, so renumbering
 	/// or reordering the enum moves every range. Example: a saved 40 falls in 39..43 and restarts
-	/// at MAKEFOOD_1; 13 restarts at PLANTSEED_1; a FAIL step restarts its lesson; anything else
-	/// from 76 up goes to END_FIRST_TRANING_BYE.
+	/// at MAKEFOOD_1; 13 restarts at PLANTSEED_1; a lesson's last hint restarts the next lesson
+	/// (14, PLANTSEED_3, at BAKE_1A); a FAIL step restarts its lesson; anything else from 76 up
+	/// goes to END_FIRST_TRANING_BYE.
 	/// </summary>
 	static public void resume(TranStateNums pState) {
 		// A FAIL step resumes the lesson it belongs to.
 		TranStateNums[] failed = { TranStateNums.HARVEST_1, TranStateNums.PLANTSEED_1, TranStateNums.PET_1, TranStateNums.FEED_1, TranStateNums.MAKEFOOD_1 };
 		if (pState >= TranStateNums.HARVEST_FAIL && pState <= TranStateNums.MAKEFOOD_HARVEST_FAIL)
 			pState = failed[pState - TranStateNums.HARVEST_FAIL];
-		if ((int)pState < 12)
+		if ((int)pState < 11)
 		{
 			state = TranStateNums.TRAIN_FOLLOW;
 		}
-		else if ((int)pState < 15)
+		else if ((int)pState < 14)
 		{
 			state = TranStateNums.PLANTSEED_1;
+		}
+		else if ((int)pState < 15)
+		{
+			state = TranStateNums.BAKE_1A;
 		}
 		else if ((int)pState < 22)
 		{
 			state = TranStateNums.BAKE_2;
 		}
-		else if ((int)pState < 25)
+		else if ((int)pState < 24)
 		{
 			state = TranStateNums.PET_1;
 		}
-		else if ((int)pState < 29)
+		else if ((int)pState < 28)
 		{
 			state = TranStateNums.PETBUY_1;
 		}
@@ -1791,7 +1796,7 @@ public class Training
 		{
 			state = TranStateNums.FEED_1;
 		}
-		else if ((int)pState < 37)
+		else if ((int)pState < 36)
 		{
 			state = TranStateNums.BUILD_1;
 		}
@@ -1811,15 +1816,15 @@ public class Training
 		{
 			state = TranStateNums.CARRIER_1;
 		}
-		else if ((int)pState < 59)
+		else if ((int)pState < 58)
 		{
 			state = TranStateNums.VILLA_6;
 		}
-		else if ((int)pState < 64)
+		else if ((int)pState < 63)
 		{
 			state = TranStateNums.HIREJAMES_1;
 		}
-		else if ((int)pState < 68)
+		else if ((int)pState < 67)
 		{
 			state = TranStateNums.CAR_0;
 		}

@@ -126,13 +126,9 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void J108_CollectHoneyAndResumeWithoutReadyBee()
+	public void J108_CollectHoneyWithOneFailedDrag()
 	{
-		// saved after the honey was taken: PET_1 has no target but does not fail
-		GameHost h = At(S.PET_3, "coin:1", Bee("idle"));
-		Assert.Equal(S.PET_1, Step);
-		Assert.DoesNotContain("ERROR", h.TakeOutput());
-		h = At(S.PET_1, "coin:1", Bee("ready"));
+		GameHost h = At(S.PET_1, "coin:1", Bee("ready"));
 		Go(h, "tapmap bee", S.PET_2);
 		Go(h, Away, S.PET_FAIL);
 		Assert.Equal("hand1", Arrow());
@@ -282,6 +278,15 @@ public class TutorialTests
 		Go(h, J(OK, OK, OK, Tap, "tap QuestWindow/butSell", OK, "wait 60", "tapmap car", OK, OK, OK), S.NONE);
 		Assert.Equal(4, Player.instance.level);
 		Assert.Equal(1, N("metal"));
+	}
+
+	[Fact]
+	public void RestartOnALessonsLastHintGoesOnWithTheNextLesson()
+	{
+		GameHost h = Play.Start();
+		Go(h, J(Intro, "tapmap Camera", "dragto " + Item + " garden_bed", OK, "tapmap Camera", "dragto " + Item + " garden_bed"), S.PLANTSEED_3);
+		h = Play.Restart(h);
+		Go(h, "tapmap bakery", S.BAKE_1B);
 	}
 
 	[Fact]
