@@ -66,8 +66,7 @@ public static partial class SceneBuilder
 		tw.Button.AddComponent<TraningButtonClose>();
 		tw.Button.transform.localPosition = new Vector3(350, -60, 0);
 		tw.UIbuttonText.transform.parent = tw.Button.transform;
-		// The hint's speed-up button finishes the timer of the object the player has just tapped (BOOST_2, VILLA_9).
-		tw.SpeedBut.AddComponent<ButtonClick>().clickAction = delegate { Control.currentTargetEntity.boost(); };
+		tw.SpeedBut.AddComponent<ButtonClick>().clickAction = tw.SpeedUp;
 		tw.SpeedBut.transform.localPosition = new Vector3(350, 60, 0);
 		tw.SetLayout(TraningWindow.WindowLayout.DEFAULT);
 		tw.CarBut.SetActive(false);

@@ -45,6 +45,15 @@ public class TraningWindow : MonoBehaviour
         face.transform.localScale = new Vector3(face.transform.localScale.x * 3, face.transform.localScale.y * 3, 1);
     }
 
+	/// <summary>
+	/// The speed-up button finishes the timer of the object the player has just tapped (BOOST_2,
+	/// VILLA_9).
+	/// </summary>
+	public void SpeedUp()
+	{
+		Control.currentTargetEntity.boost();
+	}
+
 	void OnHide()
 	{
 	gameObject.SetActive(false);
