@@ -37,10 +37,4 @@ public class FriendsMenu : GUIWindow
 		if (GUID.instance.villaWindow.visible)
 			GUID.instance.villaWindow.addWorker(friend, hirePrice, real);
 	}
-
-	protected override void OnHide()
-	{
-		base.OnHide();
-		Training.changeState(EnableAction.FRIENDS_GO_HOME);
-	}
 }

@@ -335,6 +335,17 @@ public class TutorialTests
 	}
 
 	[Fact]
+	public void ClosingTheFriendsPanelAtLevel13StartsNoWharfLesson()
+	{
+		GameHost h = Play.Start(13);
+		h.Do("tap FriendsButton");
+		Assert.NotNull(GameHost.Find("FriendsMenu"));
+		h.Do("tap FriendsButton");
+		Assert.Null(GameHost.Find("FriendsMenu"));
+		Assert.False(Training.Active);
+	}
+
+	[Fact]
 	public void J120_J118_WharfAtLevel13ThenFlowers()
 	{
 		GameHost h = At(S.NONE, "coin:1", E("flowerbed", 2003, -4, -6, St("build", 20)), 3390);
