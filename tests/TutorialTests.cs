@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using S = TranStateNums;
@@ -346,22 +347,30 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void J120_J118_WharfAtLevel13ThenFlowers()
+	public void J120_WharfAtLevel13()
 	{
-		GameHost h = At(S.NONE, "coin:1", E("flowerbed", 2003, -4, -6, St("build", 20)), 3390);
+		GameHost h = At(S.NONE, "coin:1", "", 3390);
 		PlayerItems.AddItem("experience", 20);
 		Go(h, "tap LevelUp/takeButton", S.WHARF_TRAINING);
 		Do(h, "tapmap wharf;" + OK);
 		Assert.True(EntityWharf.instance.trainingComplete);
 		Assert.False(Training.Active);
-		// the flowerbed grows: the flowers lesson starts without an arrow, then points at the first flower
-		Go(h, "wait 20", S.FLOWERS_INIT);
+	}
+
+	[Fact]
+	public void J118_ABoughtFlowerbedGrowsThenTheFlowersLessonThenFlowersByLevel()
+	{
+		GameHost h = Play.Start(5);
+		// the flowers lesson starts without an arrow, then points at the first flower
+		Go(h, "tap ShopButton;tap DECOR;dragto Shop/ItemsPanel/flowerbed Ground;wait 60", S.FLOWERS_INIT);
 		Assert.Null(GameHost.Find("TArrow"));
 		Assert.Contains("flowerbed", h.Do("show TraningWindow"));
 		Do(h, OK + ";" + OK);
 		Assert.NotNull(GameHost.Find("TArrow"));
-		Do(h, "tapmap flower;tapmap flower;tapmap flower");
+		Do(h, "tapmap flower;tapmap flower;tapmap flower;wait 1800");
 		Assert.False(Training.Active);
 		Assert.Equal(1, N("f_campanula"));
+		h = Play.Restart(h);
+		Assert.Equal(new[] { "bush_campanula", "bush_camomile" }, Object.FindObjectsOfType<hiddenGameObject>().Where(f => f.name == "flower").Select(f => f.spriteName));
 	}
 }
