@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using S = TranStateNums;
 
-/// <summary>The first tutorial lesson by lesson from a saved step, the later tutorials and the gates (J8, J103-J124).</summary>
+/// <summary>The first tutorial end to end, the branches it does not take (from a saved step), the later tutorials and the gates (J8, J103-J124).</summary>
 public class TutorialTests
 {
 	const string OK = "tap TraningWindow/Button", Item = "PlantMenu/ItemContainer/SeedItem", Away = "drag " + Item + " 0 -1500";
@@ -106,24 +106,6 @@ public class TutorialTests
 		Go(h, "tapmap garden_bed", S.PLANTSEED_2);
 		Go(h, Away, S.PLANTSEED_FAIL);
 		Go(h, OK + ";tapmap garden_bed;dragto " + Item + " garden_bed", S.PLANTSEED_3);
-		Assert.Equal("corn", State("garden_bed"));
-	}
-
-	[Fact]
-	public void J107_BakeryBoostedFreeThenBaking()
-	{
-		GameHost h = At(S.PLANTSEED_1, "ruby:10,wheat:8", E("bakery", 1004, -2, 2, St("batton", 9000)));
-		Go(h, "tapmap garden_bed;dragto " + Item + " garden_bed;" + OK + ";tapmap bakery", S.BAKE_1B);
-		Assert.Equal("help_arrow_right", Arrow());
-		Assert.Contains("boostPrice \"Free\"", h.Do("show TaskMenu"));
-		Go(h, "tap TaskMenu/mainItem/speedUpButton", S.BAKE_1C);
-		Assert.Equal(10, N("ruby"));
-		Go(h, "tapmap bakery", S.LEVELUP_1);
-		Assert.Equal(1, N("batton"));
-		Assert.Equal(2, Player.instance.level);
-		Go(h, "tap LevelUp/takeButton;tapmap bakery", S.BAKE_3);
-		Go(h, "drag " + Item + " 0 250", S.PET_1);
-		Assert.Equal("batton", State("bakery"));
 	}
 
 	[Fact]
@@ -138,120 +120,41 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void J109_BuyABeeForTheHive()
+	public void J109_OnlyTheAnimalPageLeadsOnToTheBee()
 	{
 		GameHost h = At(S.PETBUY_1, "coin:300", Bee("idle"));
 		Go(h, "tap ShopButton;tap CRAFT", S.PETBUY_2);
 		Go(h, "tap ANIMAL", S.PETBUY_3);
 		// the hand after the one-point tab arrow is drawn unscaled
 		Assert.Equal(Vector3.one, GameHost.Find("TArrow").transform.localScale);
-		Go(h, "dragto Shop/ItemsPanel/bee Player/hive", S.PETBUY_4);
-		Assert.Equal(2, PlayerEntities.getEnteties("bee").Length);
-		Assert.Equal(200, N("coin"));
-		Assert.False(Shop.instance.visible);
 	}
 
 	[Fact]
-	public void J110_FeedTheBeeAndResumeWhileItEats()
+	public void J110_ResumeFeedingWhileTheBeeEats()
 	{
 		GameHost h = At(S.FEED_2, "coin:1", Bee("eat", 9000));
 		Assert.Equal(S.FEED_1, Step);
 		Assert.DoesNotContain("ERROR", h.TakeOutput());
-		h = At(S.FEED_1, "feed_bee:2", Bee("idle"), 20);
-		Go(h, "tapmap bee;" + Away, S.FEED_FAIL);
-		DragTo(h, Item, Control.currentTarget, S.LEVELUP_2);
-		Assert.Equal("eat", State("bee"));
-		Assert.Equal(68, Player.instance.experience);
-		Go(h, "tap LevelUp/takeButton", S.BUILD_1);
 	}
 
 	[Fact]
-	public void J111_BuildAFoodProcessorByTheCoop()
-	{
-		GameHost h = At(S.BUILD_1, "coin:100", "", 100);
-		Go(h, "tap ShopButton;tap CRAFT", S.BUILD_3);
-		DragTo(h, "Shop/ItemsPanel/food_processor", GameObject.Find("coop"), S.BUILD_4, 450, 50);
-		Assert.Equal("build", State("food_processor"));
-		Assert.Equal(0, N("coin"));
-		Assert.False(Shop.instance.visible);
-	}
-
-	[Fact]
-	public void J112_SpeedUpTheConstruction()
-	{
-		GameHost h = At(S.BOOST_1, "ruby:10", E("food_processor", 2000, 6, -4, St("build", 300)), 100);
-		Go(h, "tapmap food_processor", S.BOOST_2);
-		Assert.NotNull(GameHost.Find("TimerBar"));
-		Go(h, "tap TraningWindow/SpeedBut", S.MAKEFOOD_1);
-		Assert.True(N("ruby") < 10);
-		Assert.Equal("idle", State("food_processor"));
-	}
-
-	[Fact]
-	public void J113_PickFlowersAndMakeFood()
+	public void J113_PickFlowersWithOneFailedDrag()
 	{
 		GameHost h = At(S.MAKEFOOD_1, "coin:1", E("food_processor", 2000, 6, -4, St("idle")), 100);
 		Go(h, OK + ";tapmap bush_knapweed;" + Away, S.MAKEFOOD_HARVEST_FAIL);
 		Do(h, OK + ";tapmap bush_knapweed;dragto " + Item + " bush_knapweed");
 		Assert.Equal(2, N("f_knapweed"));
-		Go(h, "tapmap food_processor", S.MAKEFOOD_6);
-		Go(h, "drag " + Item + " 0 250", S.LEVELUP_3);
-		Assert.Equal("feed_bee", State("food_processor"));
-		Go(h, "tap LevelUp/takeButton", S.VILLA_1);
 	}
 
 	[Fact]
-	public void J114_ClearTheStoneAndWorkTheQuarry()
+	public void J114_ClearTheStoneWithOneFailedDrag()
 	{
-		GameHost h = At(S.VILLA_1, "icon_pick:2", E("quarry", 1010, 9, 3, St("idle")), 200);
+		GameHost h = At(S.VILLA_1, "icon_pick:2", "", 200);
 		Go(h, OK + ";" + OK, S.VILLA_3);
 		Assert.Equal("help_arrow_down", Arrow());
 		Go(h, "tapmap Stone;" + Away, S.VILLA_4);
 		Go(h, "tapmap Stone;dragto " + Item + " Stone", S.VILLA_5);
 		Assert.Equal(1, N("icon_pick"));
-		Go(h, OK + ";tapmap quarry", S.CARRIER_2);
-		Go(h, "drag " + Item + " 0 250", S.CARRIER_3);
-		Go(h, "tap TaskMenu/mainItem/speedUpButton", S.CARRIER_4);
-		Go(h, "tapmap quarry", S.VILLA_6);
-	}
-
-	[Fact]
-	public void J114_RepairTheVillaWithRubies()
-	{
-		GameHost h = At(S.VILLA_6, "ruby:10", "", 200, St("lvl_0"));
-		Go(h, "tapmap v_mexico", S.VILLA_7);
-		Go(h, "tap RepairWindow/RubyButton", S.VILLA_7A);
-		Assert.True(N("ruby") < 10);
-		Go(h, "tap RepairWindow/buttonOk", S.VILLA_8);
-		Assert.Equal("lvl_1", State("v_mexico"));
-		Go(h, "tapmap v_mexico", S.VILLA_9);
-		Go(h, "tap TraningWindow/SpeedBut;wait 2", S.HIREJAMES_1);
-	}
-
-	[Fact]
-	public void J115_HireAVillaWorker()
-	{
-		GameHost h = At(S.HIREJAMES_1, "coin:1", "", 200);
-		Go(h, OK + ";tapmap v_mexico;tap SocialItem0", S.HIREJAMES_4);
-		Go(h, "tap FriendsMenu/friendsContainer/inhabitant/button", S.HIREJAMES_5);
-		Assert.Null(GameHost.Find("VillaWindow"));
-		Assert.Equal("0", Sections.GetEntity<EntityVilla>("v_mexico").workerIDs[0]);
-	}
-
-	[Fact]
-	public void J116_SendTheCarAndSellToAGuest()
-	{
-		GameHost h = At(S.HIREJAMES_1, "honey:2,corn:3,batton:1", "", 200);
-		Go(h, OK + ";tapmap v_mexico;tap SocialItem0;tap FriendsMenu/friendsContainer/inhabitant/button;" + OK, S.CAR_1);
-		Assert.Equal("honey", Quests.quests[0].requiredItems[0].itemName);
-		Go(h, "tapmap desk;dragto dropItem0 carIcon", S.CAR_3);
-		Assert.Equal(1, N("honey"));
-		Go(h, OK + ";" + OK + ";" + OK + ";tapmap v_mexico_mob_1", S.MOB_4);
-		Go(h, "tap QuestWindow/butSell", S.MOB_5);
-		Assert.Equal(0, N("batton"));
-		Go(h, OK + ";wait 60", S.CAR_4);
-		Go(h, "tapmap car", S.CAR_5);
-		Assert.Equal(1, N("metal"));
 	}
 
 	[Fact]
@@ -260,9 +163,12 @@ public class TutorialTests
 		// "tapmap Camera" taps the screen centre (the UI camera's point), where each step brings its target
 		const string Tap = "tapmap Camera", Put = "drag " + Item + " 0 250", Boost = "tap TaskMenu/mainItem/speedUpButton", Up = "tap LevelUp/takeButton";
 		GameHost h = Play.Start();
+		int rubies = N("ruby");
 		Go(h, J(Intro, Tap, "dragto " + Item + " garden_bed", OK, Tap, "dragto " + Item + " garden_bed"), S.PLANTSEED_3);
 		Assert.Equal(3, PlayerEntities.getEnteties("garden_bed", "corn").Length);
 		Go(h, J(OK, Tap, Boost, Tap, Up, Tap, Put, "tapmap bee"), S.PET_2);
+		// the bakery's first speed-up is free
+		Assert.Equal(rubies, N("ruby"));
 		DragTo(h, Item, Control.currentTarget, S.PET_3);
 		Go(h, J(OK, "tap ShopButton", "tap ANIMAL", "dragto Shop/ItemsPanel/bee Player/hive", OK, "tapmap bee"), S.FEED_2);
 		DragTo(h, Item, Control.currentTarget, S.FEED_FAIL);
