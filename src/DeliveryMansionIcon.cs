@@ -16,7 +16,7 @@ public class DeliveryMansionIcon : MonoBehaviour
 	public void init(QuestType pItem, int t = -1)
 	{
 		// The rate at the car's level; 0.05 would read "5%".
-		specialDropChance.countLabel.text = string.Format("{0}%", GUID.instance.Car.GetSpecialDropChance(GUID.instance.Car.carLevel) * 100);
+		specialDropChance.countLabel.text = string.Format("{0:G7}%", GUID.instance.Car.GetSpecialDropChance(GUID.instance.Car.carLevel) * 100);
 		myQuest = pItem;
 		time = t;
 		// Called by hand to refresh the slot. Unity also calls it once when the slot first becomes

@@ -77,7 +77,7 @@ public class VillaUpdateWindow : MonoBehaviour
 		myEntity = pEntity;
 		int level = pEntity.GetLevel;
 		// Shows the profit of the next level, e.g. GetProfit returning 0.15 prints "+15%".
-		entityProfit.text =  string.Format("+{0}%", EntityVilla.GetProfit(level + 1) * 100);
+		entityProfit.text =  string.Format("+{0:G7}%", EntityVilla.GetProfit(level + 1) * 100);
 		entityClip.swf = pEntity.player.AnimationFile();
 		entityClip.symbolName = pEntity.name + "_fence" + (level + 1).ToString();
 		entityClip.Awake();

@@ -31,7 +31,7 @@ public class VillaWindow : MonoBehaviour
 
 		villaNameLabel.text = Language.GetValue(myEntity.name);
 		entityLevel.text = (pEntity.GetLevel).ToString();
-		entityProfit.text = string.Format("+{0}%", EntityVilla.GetProfit(pEntity.GetLevel) * 100);
+		entityProfit.text = string.Format("+{0:G7}%", EntityVilla.GetProfit(pEntity.GetLevel) * 100);
 		updateButton.label.text = Language.GetValue("UPGRADE");
 
 		// The upgrade button is hidden at the last state or when the caller suppresses it.

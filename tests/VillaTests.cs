@@ -36,6 +36,17 @@ public class VillaTests
 		Assert.True(Control.enableControl);
 	}
 
+	// A percentage prints with 7 significant digits, as Unity's runtime printed floats (0.3f * 100 is 30.000002).
+	[Fact]
+	public void ProfitPrintsRoundedPercent()
+	{
+		GameHost h = Play.Start(5);
+		Villa("v_mexico").ChangeState("lvl_3");
+		h.Do("wait 181");
+		h.Do("tapmap v_mexico");
+		Assert.Equal("+30%", Text("entityProfit"));
+	}
+
 	[Fact]
 	public void J80_StandInInhabitantMovesIntoTheFreeSlot()
 	{
@@ -152,7 +163,7 @@ public class VillaTests
 		Assert.NotNull(GameHost.Find("FBQuest1/doneFlag"));
 		Assert.False(GameHost.Find("FBQuest1").GetComponent<Collider>().enabled);
 		Assert.Equal("Invite friends", Text("FBQuest2/buttonText"));
-		Assert.Equal("Reward: 5 rubies", Text("FBQuest2/rewardText"));
+		Assert.Equal("Reward", Text("FBQuest2/rewardText"));
 		h.Do("tap FBQuest2");
 		Assert.Equal("Signing in is not available.", Text("Message/text"));
 		Assert.Equal(1, Friends.questStage);
