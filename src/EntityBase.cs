@@ -297,6 +297,7 @@ public abstract class EntityBase : MonoBehaviour
 				foreach (EntityDropItem d in currentState.dropItems)
 					if (d.itemType != "coin" && d.itemType != "ruby")
 						StoryList.speedUp(d.itemType);
+				GUID.instance.facedQList.init();
 			}
 			Sections.changed = true;
 			Control.Enable();

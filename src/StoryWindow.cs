@@ -23,6 +23,7 @@ public class StoryWindow : GUIWindow
 		base.Prepare();
 		quest.seen = true;
 		StoryList.rebuild = true;
+		GUID.instance.facedQList.init();
 		title.text = Language.GetValue(quest.name);
 		text.text = Language.GetValue(quest.name + "_DESC");
 		requests.numItems = quest.request.Length;

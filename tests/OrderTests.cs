@@ -219,6 +219,19 @@ public class OrderTests
 		Assert.False(Story("SQ_FARM").request[0].isDone);
 	}
 
+	// The HUD list refreshes when a story window is seen and when a ruby speed-up finishes the last request.
+	[Fact]
+	public void StoryListRefreshesOnSeenAndSpeedUp()
+	{
+		GameHost h = OpenStory("coin:500,ruby:20,honey:2");
+		h.Do("tap StoryWindow/closer");
+		Assert.Contains("altLabel \"\"", h.Do("show QuestList"));
+		GameObject.Find("bakery").GetComponent<EntityBase>().ChangeState("batton");
+		h.Do("tapmap bakery");
+		h.Do("tap TaskMenu/mainItem/speedUpButton");
+		Assert.Contains("altLabel \"Done!\"", h.Do("show QuestList"));
+	}
+
 	[Fact]
 	public void J53_StoryProgressSurvivesRestart()
 	{
