@@ -47,10 +47,12 @@ public static partial class SceneBuilder
 		cancel.transform.localPosition = new Vector3(0, -100, 0);
 		cancel.clickAction = board.cancelQuest;
 
-		// The wharf windows: the bar's widths, the tourists' task icons and the buttons.
+		// The car and wharf windows: prices under what hides them, the bar's widths, the tourists' task icons and the buttons.
+		gui.carWindow.priceLabel.transform.parent = gui.carWindow.currSprite.transform.parent = gui.carWindow.priceContainer.transform;
 		gui.wharfWindow.FillMinWidth = 10;
 		gui.wharfWindow.FillMaxWitdh = 210;
-		gui.wharfWindow.taskIcons = Many<WharfTaskItem>("task", gui.wharfWindow.transform, 3);
+		gui.wharfWindow.taskIcons = Many<WharfTaskItem>("task", gui.wharfWindow.transform, 1);
+		gui.wharfWindow.costLabel.transform.parent = gui.wharfWindow.rubyIcon.transform.parent = gui.wharfWindow.boostButton.transform;
 		gui.wharfWindow.boostButton.AddComponent<ButtonClick>().clickAction = gui.wharfWindow.doBoost;
 		Obj("closeButton", gui.wharfWindow.transform).AddComponent<CloseWharfWindow>();
 		Obj("getButton", gui.wharfRewardWindow.transform).AddComponent<CloseWharfRewardWindow>();

@@ -186,7 +186,7 @@ public class DeliveryTests
 		h.Do("tapmap car");
 		Assert.NotNull(F("CarWindow"));
 		Assert.Equal("Delivery car", Text("UI/CarWindow/mainLabel"));
-		Assert.Equal("500", Text("UI/CarWindow/priceLabel"));
+		Assert.Equal("500", Text("UI/CarWindow/priceContainer/priceLabel"));
 		Assert.Equal("coin", GUID.instance.carWindow.currSprite.spriteName);
 		Assert.Equal("car1", GUID.instance.carWindow.carIcon.symbolName);
 		Assert.Equal("Upgrade: speed +10%, rare goods chance 10%", GUID.instance.carWindow.textLabel.text);
