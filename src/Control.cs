@@ -580,7 +580,7 @@ public class Control : MonoBehaviour
             return true;
         if (GUID.Hint.visible)
             return true;
-        if (Shop.instance && Shop.instance.visible)
+        if (!outerClick && Shop.instance && Shop.instance.visible)
             return true;
         if (Store.instance && Store.instance.visible)
             return true;

@@ -60,6 +60,7 @@ public static class ControlMoveTarget
 				return;
 			}
 			entity.placed();
+			Shop.instance.changePage(Shop.instance.currentPage);
 			Profile.instance.SaveNow(false);
 		}
 		Control.Enable();

@@ -81,6 +81,18 @@ public class ShopTests
 		Assert.Equal(400, PlayerItems.itemCount("coin"));
 	}
 
+	// After placing a purchase the open shop shows the new count and a map tap closes it, as when opened from its button.
+	[Fact]
+	public void PlacedPurchaseLeavesTheMapOn()
+	{
+		GameHost h = Play.Start(5);
+		h.Do("tap ShopButton");
+		h.Do("dragto Shop/ItemsPanel/garden_bed Ground");
+		Assert.Equal("4/9", Text("Shop/ItemsPanel/garden_bed/countLabel"));
+		h.Do("tapmap well");
+		Assert.False(Shop.instance.visible);
+	}
+
 	[Fact]
 	public void FullRowIsGreyAndRefusedAndShortPurseOpensTheBank()
 	{
