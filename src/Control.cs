@@ -137,7 +137,9 @@ public class Control : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             Profile.instance.SaveNow(true);
-            if (anyWindowOpened(false) && !Training.Active)
+            if (GUID.instance.levelUpWindow.visible && !Training.Active)
+                GUID.instance.levelUpWindow.visible = false;
+            else if (anyWindowOpened(false) && !Training.Active)
                 closeAllInterfaces();
             else
                 QuitWindow.visible = true;
@@ -630,6 +632,8 @@ public class Control : MonoBehaviour
             return true;
         if (buildQuest.instance != null && buildQuest.instance.questWindow.visible)
             return true;
+        if (GUID.instance.settingsWindow.visible || GUID.instance.naw.visible || GUID.instance.lastSeedWindow.gameObject.activeSelf)
+            return true;
         if (QuitWindow.visible)
             return true;
 
@@ -678,6 +682,9 @@ public class Control : MonoBehaviour
         if (buildQuest.instance != null)
             buildQuest.instance.HideQuestWindow();
         if (GUID.instance.trainWindow != null && GUID.instance.trainWindow.visible) GUID.instance.trainWindow.visible = false;
+        if (GUID.instance.settingsWindow.visible) GUID.instance.settingsWindow.visible = false;
+        if (GUID.instance.naw.visible) GUID.instance.closeNAW();
+        if (GUID.instance.lastSeedWindow.gameObject.activeSelf) GUID.instance.closeLastSeed();
         if (QuitWindow.visible) QuitWindow.visible = false;
         Enable();
     }

@@ -58,6 +58,28 @@ public class WindowTests
 		Assert.True(Shown("QuitWindow"));
 	}
 
+	// Back closes the level-up, settings, not-enough and last-seeds windows instead of asking to quit.
+	[Fact]
+	public void BackKeyClosesTheSmallWindows()
+	{
+		GameHost h = Play.Start(5, "coin:500,corn:1");
+		GUID.instance.showLevelUp();
+		h.Do("key escape");
+		Assert.False(Shown("LevelUp"));
+		h.Do("tap SettingsButton");
+		h.Do("key escape");
+		Assert.False(Shown("Settings"));
+		h.Do("tapmap storage");
+		h.Do("tap Store/upgradeButton");
+		h.Do("key escape");
+		Assert.False(Shown("NAW"));
+		h.Do("tapmap garden_bed");
+		h.Do("dragto PlantMenu/ItemContainer/SeedItem garden_bed");
+		h.Do("key escape");
+		Assert.False(Shown("LastSeed"));
+		Assert.False(Shown("QuitWindow"));
+	}
+
 	// J28 Pause saves; resume gives the daily bonus once a day, not during the tutorial.
 	[Fact]
 	public void PauseSavesAndResumeGivesDailyBonus()
