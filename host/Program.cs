@@ -23,7 +23,7 @@ public static class Program
 				Console.Write(host.TakeOutput());
 				Console.WriteLine("error: " + e.Message);
 			}
-			if (line.Trim() == "quit")
+			if (line.Trim() == "quit" || UnityEngine.EngineHost.QuitRequested)
 				break;
 		}
 		return 0;
