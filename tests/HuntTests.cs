@@ -246,11 +246,29 @@ public class HuntTests
 		Assert.StartsWith("You won", Find("Casino/resultLabel").GetComponent<UILabel>().text);
 	}
 
+	// The engine's Random is seeded differently at each start: two sessions spin other reels.
+	[Fact]
+	public void EachStartSpinsOtherReels()
+	{
+		string[] reels = { "", "" };
+		for (int s = 0; s < 2; s++)
+		{
+			GameHost h = Play.Start(5, "coin:5000");
+			h.Do("tap CasinoButton");
+			for (int i = 0; i < 4; i++)
+			{
+				h.Do("tap spinButton");
+				reels[s] += Sprite("reel1_0/icon") + Sprite("reel2_1/icon") + Sprite("reel3_2/icon");
+			}
+		}
+		Assert.NotEqual(reels[0], reels[1]);
+	}
+
 	[Fact]
 	public void J98_RandomLineWinsAfterLosses_LineWithinThree()
 	{
-		// From its seed, draw 5800139 of Random.Range(0f, 3f) is 3.0 (the end is included).
-		EngineHost.Reset();
+		// From seed 0, draw 5800139 of Random.Range(0f, 3f) is 3.0 (the end is included).
+		EngineHost.Seed(0);
 		int outside = 0;
 		for (int i = 0; i < 6000000; i++)
 		{
@@ -273,6 +291,7 @@ public class HuntTests
 	[Fact]
 	public void J2_TapChestOnOwnFarm()
 	{
+		EngineHost.Seed(0);
 		GameHost h = Play.Start(5);
 		// The load places chests for a signed-in player (Entities.PostLoader); the sign-in stand-in has nobody.
 		Chestprocessor.instance.PlaceNewChests(new Friend());

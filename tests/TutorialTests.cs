@@ -262,6 +262,7 @@ public class TutorialTests
 	{
 		// "tapmap Camera" taps the screen centre (the UI camera's point), where each step brings its target
 		const string Tap = "tapmap Camera", Put = "drag " + Item + " 0 250", Boost = "tap TaskMenu/mainItem/speedUpButton", Up = "tap LevelUp/takeButton";
+		EngineHost.Seed(0);
 		GameHost h = Play.Start();
 		Go(h, J(Intro, Tap, "dragto " + Item + " garden_bed", OK, Tap, "dragto " + Item + " garden_bed"), S.PLANTSEED_3);
 		Assert.Equal(3, PlayerEntities.getEnteties("garden_bed", "corn").Length);

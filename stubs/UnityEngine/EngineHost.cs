@@ -21,6 +21,8 @@ namespace UnityEngine
 		public static int TouchCount;
 		public static bool QuitRequested { get; internal set; }
 		public static void SetKey(KeyCode k, bool held) { if (held) Input.keys.Add(k); else Input.keys.Remove(k); }
+		// A fixed seed for Random, for a test that needs fixed draws.
+		public static void Seed(int seed) { Random.rng = new System.Random(seed); }
 
 		// While true nothing is woken; setting it false is the scene load: Awake/OnEnable of every active object
 		// created meanwhile, in creation order.
@@ -47,7 +49,6 @@ namespace UnityEngine
 			Time.time = Time.deltaTime = 0; Time.frameCount = 0;
 			MousePosition = Vector3.zero; MouseHeld = false; TouchCount = 0; Input.Clear();
 			GUIUtility.hotControl = 0;
-			Random.rng = new System.Random(0);
 			Screen.width = 1024; Screen.height = 768;
 			PlayerPrefs.Forget();
 			loading = false;

@@ -173,10 +173,10 @@ namespace UnityEngine
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	}
 
-	// Seeded the same on every EngineHost.Reset, so a run repeats.
+	// Seeded differently at each start, as Unity's (EngineHost.Seed sets a fixed seed).
 	public static class Random
 	{
-		internal static System.Random rng = new System.Random(0);
+		internal static System.Random rng = new System.Random();
 		// min inclusive, max exclusive (max when min == max)
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		// both ends inclusive
