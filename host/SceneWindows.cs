@@ -9,23 +9,28 @@ public static partial class SceneBuilder
 	{
 		// Title/text keys (GUIWindow fills them when shown) and the button captions of the plain windows.
 		Texts(gui.messageWindow, "", "", "CLOSE");
-		Texts(gui.naw, "NOT_ENOUGH", "", null);
+		Texts(gui.naw, "NOT_ENOUGH", "NOT_ENOUGH_TEXT", null);
 		Texts(gui.store, "storage", "STORE_TEXT", "CLOSE");
 		Texts(gui.storeInc, "STORE_FULL", "STORE_FULL_TEXT", "CLOSE");
 		Texts(gui.quitWindow, "QUIT_TITLE", "QUIT_TEXT", "CANCEL");
 		Texts(gui.rateWnd, "RATE_TITLE", "RATE_TEXT", "LATER");
 		Texts(gui.bonusWindow, "DAILY_BONUS", "", "OK");
-		Texts(gui.levelUpWindow, "LEVELUP", "", "CLOSE");
+		Texts(gui.levelUpWindow, "LEVELUP", "LEVELUP_TEXT", "CLOSE");
 		Texts(gui.repairWindow, "", "", "CLOSE");
 		Texts(gui.buyTerrWND, "TERRAIN", "TERRAIN_TEXT", "CLOSE");
 		Texts(gui.presents, "PRESENTS", "", "CLOSE");
 		Texts(gui.settingsWindow, "SETTINGS", "", null);
+		Texts(gui.casinoWindow, "CASINO", "CASINO_TEXT", "CLOSE");
+		Texts(gui.friendsMenu, "FRIENDS", "FRIENDS_TEXT", "CLOSE");
 		Caption(gui.store.upgradeButton, "UPGRADE");
 		Caption(gui.storeInc.enlargeButton, "UPGRADE");
 		Caption(gui.quitWindow.quitButton, "QUIT");
 		Caption(gui.rateWnd.rateButton, "RATE");
 		Caption(gui.levelUpWindow.takeButton, "TAKE");
 		Caption(gui.repairWindow.buttonOk, "REPAIR");
+		Caption(gui.casinoWindow.spinButton, "SPIN");
+		Caption(gui.storyWind.closeButton, "CLOSE");
+		Caption(gui.ShopButton, "SHOP");
 
 		// The not-enough window closes through NAWClose, which also tells the tutorial.
 		Label(Obj("NAWClose", gui.naw.transform), "CLOSE").gameObject.AddComponent<NAWClose>();
