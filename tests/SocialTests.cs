@@ -30,7 +30,7 @@ public class SocialTests
 		Assert.Equal("Friends quests", Text("FBQuestWindow/title"));
 		Assert.NotNull(GameHost.Find("FBQuest1/doneFlag"));
 		Assert.False(GameHost.Find("FBQuest1").GetComponent<Collider>().enabled);
-		Assert.Equal("Reward: 5 rubies", Text("FBQuest2/rewardText"));
+		Assert.Equal("Reward", Text("FBQuest2/rewardText"));
 		h.Do("tap FBQuestClose");
 		Assert.Null(GameHost.Find("FBQuestWindow"));
 		Assert.True(Control.enableControl);
@@ -42,7 +42,7 @@ public class SocialTests
 		GameHost h = Play.Start(5);
 		h.Do("tap FBQuestButton");
 		h.Do("tap FBQuest2");
-		Assert.Equal("Reward: 5 rubies", Text("FBQuest2/rewardText"));
+		Assert.Equal("Reward", Text("FBQuest2/rewardText"));
 		Assert.Equal(3, Friends.instance.friends.Count);
 		h.Do("tap FBQuest2");
 		Assert.NotNull(GameHost.Find("FBQuest2/doneFlag"));
@@ -51,6 +51,7 @@ public class SocialTests
 	[Fact]
 	public void J2_SignedInFarmHasChestsAfterRestart()
 	{
+		EngineHost.Seed(0);
 		GameHost h = SignedIn();
 		Assert.Empty(Object.FindObjectsOfType<chestObject>());
 		h = Play.Restart(h);

@@ -35,6 +35,17 @@ public class VillaTests
 		Assert.True(Control.enableControl);
 	}
 
+	// A percentage prints with 7 significant digits, as Unity's runtime printed floats (0.3f * 100 is 30.000002).
+	[Fact]
+	public void ProfitPrintsRoundedPercent()
+	{
+		GameHost h = Play.Start(5);
+		Villa("v_mexico").ChangeState("lvl_3");
+		h.Do("wait 181");
+		h.Do("tapmap v_mexico");
+		Assert.Equal("+30%", Text("entityProfit"));
+	}
+
 	[Fact]
 	public void J80_StandInInhabitantMovesIntoTheFreeSlot()
 	{
