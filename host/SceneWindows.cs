@@ -20,6 +20,7 @@ public static partial class SceneBuilder
 		Texts(gui.buyTerrWND, "TERRAIN", "TERRAIN_TEXT", "CLOSE");
 		Texts(gui.presents, "PRESENTS", "", "CLOSE");
 		Texts(gui.settingsWindow, "SETTINGS", "", null);
+		UnityEngine.Object.DestroyImmediate(gui.settingsWindow.text.gameObject);
 		Texts(gui.specialOffer, "SPECIAL_OFFER", "SPECIAL_OFFER_TEXT", "CLOSE");
 		Texts(gui.casinoWindow, "CASINO", "CASINO_TEXT", "CLOSE");
 		Texts(gui.friendsMenu, "FRIENDS", "FRIENDS_TEXT", "CLOSE");
@@ -29,6 +30,7 @@ public static partial class SceneBuilder
 		Caption(gui.rateWnd.rateButton, "RATE");
 		Caption(gui.levelUpWindow.takeButton, "TAKE");
 		Caption(gui.repairWindow.buttonOk, "REPAIR");
+		Caption(gui.carWindow.closeButton, "CLOSE");
 		Caption(gui.buyTerrWND.buyButton, "BUY");
 		Caption(gui.specialOffer.buyButton, "BUY");
 
