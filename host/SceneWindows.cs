@@ -33,12 +33,12 @@ public static partial class SceneBuilder
 		Caption(gui.carWindow.closeButton, "CLOSE");
 		Caption(gui.buyTerrWND.buyButton, "BUY");
 		Caption(gui.specialOffer.buyButton, "BUY");
-
-		// The special offer sells one pack of the bank's table.
-		gui.specialOffer.sku = "ruby_120";
 		Caption(gui.casinoWindow.spinButton, "SPIN");
 		Caption(gui.storyWind.closeButton, "CLOSE");
 		Caption(gui.ShopButton, "SHOP");
+
+		// The special offer sells one pack of the bank's table.
+		gui.specialOffer.sku = "ruby_120";
 
 		// The not-enough window closes through NAWClose, which also tells the tutorial.
 		Label(Obj("NAWClose", gui.naw.transform), "CLOSE").gameObject.AddComponent<NAWClose>();
