@@ -1760,15 +1760,22 @@ public class Training
 	/// middle of a sequence. The thresholds are the integer values of TranStateNums, so renumbering
 	/// or reordering the enum moves every range. Example: a saved 40 falls in 39..43 and restarts
 	/// at MAKEFOOD_1; 13 restarts at PLANTSEED_1; a lesson's last hint restarts the next lesson
-	/// (14, PLANTSEED_3, at BAKE_1A); a FAIL step restarts its lesson; anything else from 76 up
-	/// goes to END_FIRST_TRANING_BYE.
+	/// (14, PLANTSEED_3, at BAKE_1A); the bakery lesson restarts at BAKE_1A, or at BAKE_1C once the
+	/// baking is sped up; a level-up step shows its window again; a FAIL step restarts its lesson;
+	/// anything else from 76 up goes to END_FIRST_TRANING_BYE.
 	/// </summary>
 	static public void resume(TranStateNums pState) {
 		// A FAIL step resumes the lesson it belongs to.
 		TranStateNums[] failed = { TranStateNums.HARVEST_1, TranStateNums.PLANTSEED_1, TranStateNums.PET_1, TranStateNums.FEED_1, TranStateNums.MAKEFOOD_1 };
 		if (pState >= TranStateNums.HARVEST_FAIL && pState <= TranStateNums.MAKEFOOD_HARVEST_FAIL)
 			pState = failed[pState - TranStateNums.HARVEST_FAIL];
-		if ((int)pState < 11)
+		// A level-up step's experience is saved already: only its window, whose Take grants the bonus, comes back.
+		if (pState == TranStateNums.LEVELUP_1 || pState == TranStateNums.LEVELUP_2)
+		{
+			mCurState = pState;
+			GUID.instance.showLevelUp();
+		}
+		else if ((int)pState < 11)
 		{
 			state = TranStateNums.TRAIN_FOLLOW;
 		}
@@ -1776,9 +1783,13 @@ public class Training
 		{
 			state = TranStateNums.PLANTSEED_1;
 		}
-		else if ((int)pState < 15)
+		else if ((int)pState < 17)
 		{
 			state = TranStateNums.BAKE_1A;
+		}
+		else if ((int)pState < 18)
+		{
+			state = TranStateNums.BAKE_1C;
 		}
 		else if ((int)pState < 22)
 		{

@@ -198,6 +198,23 @@ public class TutorialTests
 	}
 
 	[Fact]
+	public void RestartInTheBakeryLessonGoesOnWithItAndItsLevelUp()
+	{
+		GameHost h = Play.Start();
+		Go(h, J(Intro, "tapmap Camera", "dragto " + Item + " garden_bed", OK, "tapmap Camera", "dragto " + Item + " garden_bed", OK, "tapmap Camera"), S.BAKE_1B);
+		h = Play.Restart(h);
+		Go(h, "tapmap Camera;tap TaskMenu/mainItem/speedUpButton", S.BAKE_1C);
+		h = Play.Restart(h);
+		Go(h, "tapmap Camera", S.LEVELUP_1);
+		int coins = N("coin"), xp = Player.instance.experience;
+		h = Play.Restart(h);
+		// the level-up window comes back: its bonus once, the step's experience not again
+		Go(h, "tap LevelUp/takeButton", S.BAKE_2);
+		Assert.Equal(coins + 40, N("coin"));
+		Assert.Equal(xp, Player.instance.experience);
+	}
+
+	[Fact]
 	public void J117_TheFirstTutorialEnds()
 	{
 		GameHost h = At(S.END_FIRST_TRANING_BYE, "coin:1", "", 200);
