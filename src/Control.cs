@@ -632,7 +632,15 @@ public class Control : MonoBehaviour
             return true;
         if (buildQuest.instance != null && buildQuest.instance.questWindow.visible)
             return true;
-        if (GUID.instance.settingsWindow.visible || GUID.instance.naw.visible || GUID.instance.lastSeedWindow.gameObject.activeSelf)
+        if (GUID.instance.settingsWindow != null && GUID.instance.settingsWindow.visible)
+            return true;
+        if (GUID.instance.naw != null && GUID.instance.naw.visible)
+            return true;
+        if (GUID.instance.lastSeedWindow != null && GUID.instance.lastSeedWindow.gameObject.activeSelf)
+            return true;
+        if (TownShop.instance != null && TownShop.instance.visible)
+            return true;
+        if (FBQuestWindow.instance != null && FBQuestWindow.instance.visible)
             return true;
         if (QuitWindow.visible)
             return true;
@@ -682,9 +690,11 @@ public class Control : MonoBehaviour
         if (buildQuest.instance != null)
             buildQuest.instance.HideQuestWindow();
         if (GUID.instance.trainWindow != null && GUID.instance.trainWindow.visible) GUID.instance.trainWindow.visible = false;
-        if (GUID.instance.settingsWindow.visible) GUID.instance.settingsWindow.visible = false;
-        if (GUID.instance.naw.visible) GUID.instance.closeNAW();
-        if (GUID.instance.lastSeedWindow.gameObject.activeSelf) GUID.instance.closeLastSeed();
+        if (GUID.instance.settingsWindow != null && GUID.instance.settingsWindow.visible) GUID.instance.settingsWindow.visible = false;
+        if (GUID.instance.naw != null && GUID.instance.naw.visible) GUID.instance.closeNAW();
+        if (GUID.instance.lastSeedWindow != null && GUID.instance.lastSeedWindow.gameObject.activeSelf) GUID.instance.closeLastSeed();
+        if (TownShop.instance != null && TownShop.instance.visible) TownShop.instance.visible = false;
+        if (FBQuestWindow.instance != null && FBQuestWindow.instance.visible) FBQuestWindow.instance.visible = false;
         if (QuitWindow.visible) QuitWindow.visible = false;
         Enable();
     }

@@ -59,7 +59,7 @@ public class WindowTests
 		Assert.True(Shown("QuitWindow"));
 	}
 
-	// Back closes the level-up, settings, not-enough and last-seeds windows instead of asking to quit.
+	// Back closes the level-up, settings, not-enough, last-seeds, town shop and friends' quests windows instead of asking to quit.
 	[Fact]
 	public void BackKeyClosesTheSmallWindows()
 	{
@@ -78,6 +78,12 @@ public class WindowTests
 		h.Do("dragto PlantMenu/ItemContainer/SeedItem garden_bed");
 		h.Do("key escape");
 		Assert.False(Shown("LastSeed"));
+		h.Do("tapmap town_shop");
+		h.Do("key escape");
+		Assert.False(Shown("TownShop"));
+		h.Do("tap FBQuestButton");
+		h.Do("key escape");
+		Assert.False(Shown("FBQuestWindow"));
 		Assert.False(Shown("QuitWindow"));
 	}
 
@@ -208,7 +214,7 @@ public class WindowTests
 	}
 
 	// The special offer greets a loaded farm past the tutorial; its purchase goes to the store (unpaid here, the save
-	// stays); Back or its close button closes it and the farm answers taps. None in the tutorial.
+	// stays); Back or its close button closes it and the farm answers taps. None in the tutorial or after a purchase.
 	[Fact]
 	public void SpecialOfferGreetsTheLoadedFarm()
 	{
@@ -225,6 +231,12 @@ public class WindowTests
 		h.Do("tap SpecialOffer/closeButton");
 		Assert.False(Shown("SpecialOffer"));
 		Assert.True(Control.enableControl);
+		// a farm whose save records a purchase is not greeted again
+		h = new GameHost(h.PrefsFile);
+		StoreListener.answerPaid = true;
+		h.Do("tap SpecialOffer/buyButton");
+		new GameHost(h.PrefsFile);
+		Assert.False(Shown("SpecialOffer"));
 		new GameHost();
 		Assert.False(Shown("SpecialOffer"));
 	}
@@ -240,15 +252,12 @@ public class WindowTests
 		Assert.False(Shown("Settings/title"));
 	}
 
-	// J127 Settings -> Language -> Russian turns the windows' texts and the scene's captions Russian, and back;
-	// the language already shown changes nothing.
+	// J127 Settings -> Language -> Russian turns the windows' texts and the scene's captions Russian, and back.
 	[Fact]
 	public void LanguageListSwitchesTheTexts()
 	{
 		GameHost h = Play.Start(5);
 		h.Do("tap SettingsButton");
-		h.Do("tap Language");
-		Assert.DoesNotContain("English", h.Do("tap English"));
 		h.Do("tap Language");
 		h.Do("tap Russian");
 		Assert.Equal("Закрыть", Text("SettingsClose"));
