@@ -12,6 +12,7 @@ public class Slot : MonoBehaviour
         {
             num.gameObject.SetActive(false);
             icon.gameObject.SetActive(false);
+            icon.spriteName = name;
             return;
         }
 

@@ -156,6 +156,18 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void TappingAnEmptyTownShopSlotChangesNothing()
+	{
+		GameHost h = Play.Start(5);
+		h.Do("tapmap town_shop");
+		h.Do("tap TownShop/goods/wheat/button");
+		h.Do("tap TownShop/goods/corn/button");
+		h.Do("tap Slot0");
+		h.Do("tap Slot1");
+		Assert.Equal("corn", GameHost.Find("Slot0/icon").GetComponent<UISprite>().spriteName);
+	}
+
+	[Fact]
 	public void TownShopSellsChosenGoodsAndTheCarFetchesTheTakingsOnce()
 	{
 		GameHost h = Play.Start(5);
