@@ -30,13 +30,17 @@ public class Friends : MonoBehaviour {
 	
 	/// <summary>
 	/// The sign-in's answer: the account's friends join the list (those known already keep their works and
-	/// gift times). The first sign-in, the one the player asked for, completes the sign-in quest.
+	/// gift times). Being signed in completes the sign-in quest, a session kept from before too; the sign-in
+	/// the player asked for also refreshes the quests.
 	/// </summary>
 	public void onLogin(List<Friend> list){
 		foreach(Friend f in list){
 			if(!friends.ContainsKey(f.FBid)){
 				friends[f.FBid] = f;
 			}
+		}
+		if(questStage < 1){
+			questStage = 1;
 		}
 		if(WrapperBase.firstLogin){
 			WrapperBase.firstLogin = false;

@@ -22,7 +22,7 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void J101_SignInFromSettingsCompletesTheSignInQuest()
+	public void J101_SignInFromSettingsCompletesTheSignInQuestAlsoAfterARestart()
 	{
 		GameHost h = SignedIn();
 		Assert.Null(GameHost.Find("Settings"));
@@ -34,6 +34,10 @@ public class SocialTests
 		h.Do("tap FBQuestClose");
 		Assert.Null(GameHost.Find("FBQuestWindow"));
 		Assert.True(Control.enableControl);
+		// the kept session signs in again at start: the quest stays done
+		h = Play.Restart(h);
+		h.Do("tap FBQuestButton");
+		Assert.NotNull(GameHost.Find("FBQuest1/doneFlag"));
 	}
 
 	[Fact]
