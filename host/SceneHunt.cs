@@ -22,8 +22,9 @@ public static partial class SceneBuilder
 		flowers.flowerSettings = new[] { Flower("bush_campanula", "f_campanula", 1, 5), Flower("bush_camomile", "f_camomile", 4, 30),
 			Flower("bush_clever", "f_clever", 6, 60), Flower("bush_magnolia", "f_magnolia", 9, 120) };
 
-		// Free ground for hidden objects, flowers and chests: the grid points of this box.
-		GameObject area = Obj("hob_spawn_area", scene, 6, 0, 0);
+		// Free ground for hidden objects, flowers and chests: the grid points of this box, with nothing on them or in
+		// front of them as the camera sees them.
+		GameObject area = Obj("hob_spawn_area", scene, -1, 0, 7);
 		area.tag = "hob_spawn_area";
 		area.AddComponent<BoxCollider>().size = new Vector3(5, 0.01f, 5);
 

@@ -55,19 +55,20 @@ public class SocialTests
 	[Fact]
 	public void J2_SignedInFarmHasChestsAfterRestart()
 	{
-		EngineHost.Seed(0);
 		GameHost h = SignedIn();
 		Assert.Empty(Object.FindObjectsOfType<chestObject>());
 		h = Play.Restart(h);
 		Assert.Equal(3, Object.FindObjectsOfType<chestObject>().Length);
-		// the first chest lies behind the coop as the camera sees it: the tap takes the next one
-		GameHost.Find("chest").name = "hidden";
-		h.Do("tapmap chest");
-		Assert.Equal(10, PlayerItems.itemCount("coin"));
-		Assert.Equal(2, Object.FindObjectsOfType<chestObject>().Length);
-		Assert.NotNull(GameHost.Find("ChestWindow"));
-		h.Do("tapmap Ground");
-		Assert.Null(GameHost.Find("ChestWindow"));
+		// each chest, wherever it was placed, can be tapped
+		for (int left = 2; left >= 0; left--)
+		{
+			h.Do("tapmap chest");
+			Assert.Equal(left, Object.FindObjectsOfType<chestObject>().Length);
+			Assert.NotNull(GameHost.Find("ChestWindow"));
+			h.Do("tapmap Ground");
+			Assert.Null(GameHost.Find("ChestWindow"));
+		}
+		Assert.Equal(30, PlayerItems.itemCount("coin"));
 	}
 
 	[Fact]
