@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Paid special-offer popup: shown once the farm has loaded (outside the tutorial) until a
-/// purchase stops it. The buy button goes through the bank's store purchase.
+/// purchase stops it, and not to a farm whose save records one. The buy button goes through the bank's store purchase.
 /// </summary>
 public class SpecialOffer : GUIWindow
 {
@@ -41,7 +41,7 @@ public class SpecialOffer : GUIWindow
 
 	public static void loaded()
 	{
-		if (instance != null && !stopped && !Training.Active)
+		if (instance != null && !stopped && !Training.Active && PlayerPrefs.GetString("buys", string.Empty) == string.Empty)
 			instance.visible = true;
 	}
 }
