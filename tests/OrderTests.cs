@@ -103,7 +103,7 @@ public class OrderTests
 		List<StickerItem> stickers = Board.instance.stickers.getItems();
 		Assert.Equal(2, stickers.Count);
 		QuestType q = stickers[1].myQuest;
-		Tap(h, stickers[1], "sticker1");
+		h.Do("tap Sticker(Clone)#2");
 		ReqItemsContainer req = ReqItemsContainer.instance;
 		Assert.Same(q, req.myQuest);
 		Assert.Equal(Language.GetValue(q.building), req.label.text);
@@ -112,9 +112,9 @@ public class OrderTests
 		Assert.False(req.rewardIcons[2].gameObject.activeSelf);
 		Assert.Equal(30, stickers[1].page.localPosition.y, 2);
 		Assert.Equal(0, stickers[0].page.localPosition.y, 2);
-		Assert.Equal(q.isDone, F("sticker1/page/OkIcon") != null);
+		Assert.Equal(q.isDone, stickers[1].page.Find("OkIcon").gameObject.activeInHierarchy);
 		q.onWay = true;
-		Tap(h, stickers[1], "sticker1");
+		h.Do("tap Sticker(Clone)#2");
 		Assert.False(req.CancelButton.activeSelf);
 	}
 
