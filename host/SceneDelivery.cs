@@ -49,6 +49,9 @@ public static partial class SceneBuilder
 		ButtonClick notebook = Add<ButtonClick>("notebookButton", parts.bottomPart.transform);
 		notebook.transform.localPosition = new Vector3(-400, 0, 0);
 		notebook.clickAction = board.openNotebook;
+		Caption(board.closeButton, "CLOSE");
+		Caption(cancel, "CANCEL");
+		Caption(notebook, "NOTEBOOK");
 
 		// The car and wharf windows: prices under what hides them, the bar's widths, the tourists' task icons and the buttons.
 		gui.carWindow.priceLabel.transform.parent = gui.carWindow.currSprite.transform.parent = gui.carWindow.priceContainer.transform;

@@ -43,7 +43,9 @@ public static partial class SceneBuilder
 			Obj("Background", tab.transform).AddComponent<UISprite>();
 			tab.gameObject.AddComponent<BankOpener>().RubyCoin = tab == bank.rubyTab;
 		}
-		Add<ButtonClick>("BankClose", bank.transform).clickAction = () => GUID.instance.HideBank();
+		ButtonClick close = Add<ButtonClick>("BankClose", bank.transform);
+		close.clickAction = () => GUID.instance.HideBank();
+		Caption(close, "CLOSE");
 		Add<BankOpener>("RubyButtonHUD", ui);
 		Add<BankOpener>("CoinButtonHUD", ui).RubyCoin = false;
 
@@ -51,7 +53,7 @@ public static partial class SceneBuilder
 		TownShop town = gui.townShop;
 		town.slots.SlotItems = Many<Slot>("Slot", town.slots.transform, 3);
 		town.goods.NAItemPrefab.button.AddComponent<ButtonClick>();
-		Texts(town, "TOWN_SHOP", null, "CLOSE");
+		Texts(town, "TOWN_SHOP", "TOWN_SHOP_TEXT", "CLOSE");
 		Caption(town.sellButton, "SELL");
 	}
 }

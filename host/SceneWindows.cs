@@ -24,6 +24,8 @@ public static partial class SceneBuilder
 		Texts(gui.specialOffer, "SPECIAL_OFFER", "SPECIAL_OFFER_TEXT", "CLOSE");
 		Texts(gui.casinoWindow, "CASINO", "CASINO_TEXT", "CLOSE");
 		Texts(gui.friendsMenu, "FRIENDS", "FRIENDS_TEXT", "CLOSE");
+		Texts(gui.questWindow, "MOB_ORDER", "MOB_ORDER_TEXT", "CLOSE");
+		Texts(gui.board, "NOTEBOOK", "NOTEBOOK_TEXT", "CLOSE");
 		Caption(gui.store.upgradeButton, "UPGRADE");
 		Caption(gui.storeInc.enlargeButton, "UPGRADE");
 		Caption(gui.quitWindow.quitButton, "QUIT");
@@ -36,6 +38,7 @@ public static partial class SceneBuilder
 		Caption(gui.casinoWindow.spinButton, "SPIN");
 		Caption(gui.storyWind.closeButton, "CLOSE");
 		Caption(gui.ShopButton, "SHOP");
+		Caption(gui.questWindow.butSell, "SELL");
 
 		// The special offer sells one pack of the bank's table.
 		gui.specialOffer.sku = "ruby_120";

@@ -108,7 +108,7 @@ public class FarmTests
 		// still open after a restart: the workshop on it opens its menu
 		h = Play.Restart(h);
 		h.Do("tapmap garland_table");
-		Assert.Equal("garland_table", Text("TaskMenu/Label/name"));
+		Assert.Equal("Garland table", Text("TaskMenu/Label/name"));
 	}
 
 	[Fact]

@@ -288,7 +288,7 @@ public class TutorialTests
 		// the flowers lesson starts without an arrow, then points at the first flower
 		Go(h, "tap ShopButton;tap DECOR;dragto Shop/ItemsPanel/flowerbed Ground;wait 60", S.FLOWERS_INIT);
 		Assert.Null(GameHost.Find("TArrow"));
-		Assert.Contains("flowerbed", h.Do("show TraningWindow"));
+		Assert.Contains("Flowerbed: the flowers have grown.", h.Do("show TraningWindow"));
 		Do(h, OK + ";" + OK);
 		Assert.NotNull(GameHost.Find("TArrow"));
 		Do(h, "tapmap flower;tapmap flower;tapmap flower;wait 1800");
