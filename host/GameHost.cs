@@ -111,8 +111,11 @@ public class GameHost
 		// NAME#N: the Nth active object of a name that several share (Sticker(Clone)#2)
 		int hash = name.LastIndexOf('#');
 		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int n))
+		{
+			string shared = name.Substring(0, hash);
 			return EngineHost.SceneRoots.SelectMany(r => r.GetComponentsInChildren<Transform>())
-				.Where(t => t.name == name.Substring(0, hash) && t.gameObject.activeInHierarchy).Select(t => t.gameObject).ElementAtOrDefault(n - 1);
+				.Where(t => t.name == shared && t.gameObject.activeInHierarchy).Select(t => t.gameObject).ElementAtOrDefault(n - 1);
+		}
 		GameObject go = GameObject.Find(name);
 		if (go != null || name.Contains("/"))
 			return go;

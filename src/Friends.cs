@@ -44,7 +44,7 @@ public class Friends : MonoBehaviour {
 		}
 		if(WrapperBase.firstLogin){
 			WrapperBase.firstLogin = false;
-			FBButtonPressed(1);
+			questWindow.Init();
 		}
 	}
 	

@@ -1,13 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Paid special-offer popup: shown once the farm has loaded (outside the tutorial) until a
-/// purchase stops it, and not to a farm whose save records one. The buy button goes through the bank's store purchase.
+/// Paid special-offer popup: shown once the farm has loaded (outside the tutorial) while the save records no
+/// purchase (Profile.addBuy); a purchase closes it. The buy button goes through the bank's store purchase.
 /// </summary>
 public class SpecialOffer : GUIWindow
 {
 	public static SpecialOffer instance;
-	private static bool stopped;
 	public string sku;
 	public ButtonClick buyButton;
 
@@ -35,13 +34,12 @@ public class SpecialOffer : GUIWindow
 
 	public static void stopOffer()
 	{
-		stopped = true;
 		hideOffer();
 	}
 
 	public static void loaded()
 	{
-		if (instance != null && !stopped && !Training.Active && PlayerPrefs.GetString("buys", string.Empty) == string.Empty)
+		if (instance != null && !Training.Active && PlayerPrefs.GetString("buys", string.Empty) == string.Empty)
 			instance.visible = true;
 	}
 }
