@@ -59,12 +59,13 @@ public class BoardDelivery : MonoBehaviour
 
 	void Update() 
 	{
-		// Ticks only while the lock panel is shown. On expiry the board is rebuilt, and the timer
-		// is pushed into the past so this branch does not fire again every frame.
+		// Ticks only while the lock panel is shown. On expiry the timer is pushed into the past, so
+		// this branch does not fire again every frame, and then the board is rebuilt (which may
+		// select another villa).
 		if(timeContainer.activeSelf) {
 			if(Clocks.time >= ordersTimers[lastVillaIndex]) {
-				visible = true;
 				ordersTimers[lastVillaIndex] = Clocks.time - 10;
+				visible = true;
 			} else {
 				timeLabel.text = Clocks.secToStr(ordersTimers[lastVillaIndex] - Clocks.time);
 			}

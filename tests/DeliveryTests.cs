@@ -182,6 +182,19 @@ public class DeliveryTests
 		h.Do("wait 480");
 		Assert.False(B.timeContainer.activeSelf);
 		Assert.True(B.itemsContainer.activeSelf);
+
+		// the lock that ends is the one lifted, not that of a villa still locked whose new order is ready
+		h = Board("v_antique", "coin:500");
+		h.Do("tap cancelButton");
+		h.Do("wait 300");
+		h.Do("tap board_v_mexico");
+		h.Do("tap cancelButton");
+		foreach (QuestItem i in B.mansionItems[0].myQuest.requiredItems)
+			PlayerItems.AddItem(i.itemName, i.count);
+		h.Do("tap board_v_antique");
+		h.Do("wait 300");
+		h.Do("tap board_v_mexico");
+		Assert.True(B.timeContainer.activeSelf);
 	}
 
 	[Fact]
