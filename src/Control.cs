@@ -360,6 +360,11 @@ public class Control : MonoBehaviour
         showItemMenu();
     }
 
+    void OnDestroy()
+    {
+        IsoCameraMove.cameraAtPosition -= camAtPos;
+    }
+
     void camAtPos(GameObject go, bool needShowMenu, bool pMoving)
     {
     }

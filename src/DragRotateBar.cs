@@ -24,9 +24,9 @@ public class DragRotateBar : MonoBehaviour
 	{
 		set
 		{
-			// Maps a 0..1 progress onto an arrow index; with 4 arrows, 0.6 lights arrow 2. Arrows
-			// are only switched on here, and HideArrows clears them.
-			int index = (int)(value * maxIndex);
+			// Maps a 0..1 progress onto an arrow index; with 4 arrows, 0.6 lights arrow 2 and 1.0 the
+			// last one. Arrows are only switched on here, and HideArrows clears them.
+			int index = Mathf.Min((int)(value * maxIndex), maxIndex - 1);
 
 			if (!Arrows[index].enabled) Arrows[index].enabled = true;
 		}

@@ -338,9 +338,10 @@ public class Entities : MonoBehaviour {
 						// oldID, e.g. "Coop" + "a7" -> 42.
 						foreach(JSONObject j in pData.list) {
 							if (j.HasField("asset") && j.GetField("asset", (JSONObject)null).str == asset) {
-								int aid = (int)j.GetField("ID", (JSONObject)null).n;
+								JSONObject jid = j.GetField("ID", (JSONObject)null);
+								int aid = jid == null ? 0 : (int)jid.n;
 								if (aid == 0) {
-									string p_id = j.GetField("ID", (JSONObject)null).str;
+									string p_id = jid == null ? null : jid.str;
 									// Dictionary.Add throws if the same asset and old ID appear
 									// twice.
 									if (!string.IsNullOrEmpty(p_id)) newIDS.Add(asset + p_id, id);

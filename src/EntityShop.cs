@@ -216,8 +216,10 @@ public class EntityShop : EntityBase
 			float remain = currentTimer - Clocks.time;
 			// A remaining time above a day is treated as invalid and the deadline restarts from
 			// now with the full state duration.
-			if (remain > (86400)) // 24 hours
+			if (remain > (86400)) { // 24 hours
 				currentTimer = currentState.timer + (long)Clocks.time;
+				remain = currentTimer - Clocks.time;
+			}
 			
 			if (currentState == null)
 				percent = 0;

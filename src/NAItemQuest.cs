@@ -316,7 +316,7 @@ public class NAItemQuest : NAItem
 			else
 			{
 				MonoBehaviour monoBehaviour1 = this.FindEmptyGardenbed(false);
-				this.SelectObject(monoBehaviour1.gameObject);
+				this.SelectObject(monoBehaviour1 ? monoBehaviour1.gameObject : null);
 			}
 		}
 		else

@@ -61,7 +61,7 @@ public class NerdFlurry : MonoBehaviour {
 		}
 		else
 		{
-			val = (int)(pTime / 180);
+			val = (int)(pTime / 180) * 3;
 			time = ((int)val).ToString() + "-" + ((int)val + 3).ToString();
 		}
 		
@@ -208,7 +208,8 @@ public class NerdFlurry : MonoBehaviour {
 
     public static void setAge(int age)
     {
-        instance.mFlurryClass.CallStatic("setAge", age);
+        if (instance != null && Application.platform == RuntimePlatform.Android)
+            instance.mFlurryClass.CallStatic("setAge", age);
     }
 
     public static void setUserID(string userId)
@@ -220,7 +221,7 @@ public class NerdFlurry : MonoBehaviour {
         // Any value other than "f" is reported as 'm'. An empty value is not sent at all.
         char gender = pGender == "f" ? 'f' : 'm';
         
-        if (instance != null && pGender != string.Empty)
+        if (instance != null && pGender != string.Empty && Application.platform == RuntimePlatform.Android)
         {
             instance.mFlurryClass.CallStatic("setGender", gender);
         }
@@ -284,7 +285,7 @@ public class NerdFlurry : MonoBehaviour {
     }
     
     public static void EndTimedEvent(string eventId) {
-        if (Application.platform == RuntimePlatform.Android) { 
+        if (instance != null && Application.platform == RuntimePlatform.Android) { 
             instance.mFlurryClass.CallStatic("endTimedEvent", eventId);
         }
     }

@@ -115,7 +115,7 @@ public class ReqItemsContainer : MonoBehaviour
         item.transform.localScale = ReqItem.transform.localScale;
 
         item.transform.localPosition = new Vector3(collumn * CellWidth, row * -CellHeight, 0);
-        item.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        item.transform.localRotation = Quaternion.identity;
 
         itemsList.Add(item);
     }

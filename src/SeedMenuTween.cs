@@ -17,9 +17,10 @@ public class SeedMenuTween : ShowHideTweener
 	float tm;
 	
 	/// <summary>
-	/// Indexed in the order GetComponentsInChildren returns, so the restore step depends on the
-	/// same widget order and count.
+	/// The widgets Show faded, and their alphas at the same index. The restore step looks each widget
+	/// up, as a drag or a page turn during the show changes which widgets are active.
 	/// </summary>
+	UIWidget[] fadedWidgets;
 	float[] widgetsAlpha;
 	
 	void Update()
@@ -49,6 +50,7 @@ public class SeedMenuTween : ShowHideTweener
 
 			// box2d bug
 			UIWidget[] allWidgets = GetComponentsInChildren<UIWidget>();
+			fadedWidgets = allWidgets;
 			widgetsAlpha = new float[allWidgets.Length];
 			for (int i = 0; i < allWidgets.Length; i++)
 			{
@@ -88,8 +90,10 @@ public class SeedMenuTween : ShowHideTweener
 			{
 				allWidgets[i].gameObject.SetActive(true);
 			}
+			// A widget shown since Show was never faded.
+			int saved = System.Array.IndexOf(fadedWidgets, allWidgets[i]);
 			Color colr = allWidgets[i].color;
-			colr.a = widgetsAlpha[i];
+			colr.a = saved < 0 ? colr.a : widgetsAlpha[saved];
 			allWidgets[i].color = colr;
 		}
 		Arrow.transform.localPosition = arrowPos;

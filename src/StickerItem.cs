@@ -52,6 +52,7 @@ public class StickerItem : MonoBehaviour
 
                 if (myQuest.rewardItems.Count > pNum)
                 {
+                    NGUITools.SetActive(label.gameObject, true);
                     label.text = myQuest.rewardItems[pNum].count.ToString();
                 }
                 else if (pNum == 2 && time > 0)
@@ -88,6 +89,7 @@ public class StickerItem : MonoBehaviour
                 if (myQuest.rewardItems.Count > pNum)
                 {
                     icon.spriteName = myQuest.rewardItems[pNum].itemName;
+                    NGUITools.SetActive(icon.gameObject, true);
                 }
                 else if (pNum == 2 && time > 0)
                 {

@@ -95,7 +95,7 @@ public class StickerItemsContainer : MonoBehaviour
         clrItem.transform.localScale = StickerItem.transform.localScale;
 
         clrItem.transform.localPosition = new Vector3(collumn * CellWidth, row * -CellHeight, 0);
-        clrItem.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        clrItem.transform.localRotation = Quaternion.identity;
 
         // The back-reference lets the sticker's OnPress reach choiceItem.
         clrItem.cont = this;

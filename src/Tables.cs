@@ -91,7 +91,7 @@ public class Tables : MonoBehaviour {
 				}
 			}
 
-			if(table.text != string.Empty)
+			if(!string.IsNullOrEmpty(table.text))
 			{
 				table.lines = table.text.Split(new char[]{'\r', '\n'});
 			}

@@ -109,6 +109,8 @@ public class TaskMenu : MonoBehaviour
 				{
 					itemsSlots[i].setSprite(TaskItem.LOCK_SPRITE_NAME);
 					itemsSlots[i].empty.gameObject.SetActive(false);
+					itemsSlots[i].count.gameObject.SetActive(false);
+					itemsSlots[i].x.gameObject.SetActive(false);
 				}
 				else
 				{

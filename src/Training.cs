@@ -300,6 +300,7 @@ public class Training
 				GUID.instance.traningWindow.visible = false;
 				TArrow.visible = false;
 				Control.Enable();
+				IsoCameraMove.cameraAtPosition -= AtPositionEvent;
 				active = false;
 				GUID.instance.facedQList.gameObject.SetActive(true);
 				GUID.instance.facedQList.init();
