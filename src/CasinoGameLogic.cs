@@ -33,7 +33,7 @@ public class CasinoGameLogic : MonoBehaviour
 	public static void UpdateRandomLineIndex()
 	{
 		// The cast truncates, so 2.7 becomes line 2; 3.0 (Range includes its end) becomes line 0.
-		_randomLineNumber = (int) UnityEngine.Random.Range(0.0f, 3.0f);
+		_randomLineNumber = (int) UnityEngine.Random.Range(0.0f, LINE_COUNT);
 		if (_randomLineNumber >= LINE_COUNT) _randomLineNumber = 0;
 	}
 	

@@ -93,12 +93,12 @@ public class LastSeed : MonoBehaviour
 		}
 		set
 		{
-			ShowHideTweener component = base.GetComponent<ShowHideTweener>();
+			ShowHideTweener tweener = base.GetComponent<ShowHideTweener>();
 			if (!value)
 			{
-				if (component)
+				if (tweener)
 				{
-					component.Hide();
+					tweener.Hide();
 				}
 				else
 				{
@@ -109,9 +109,9 @@ public class LastSeed : MonoBehaviour
 			{
 				// The object is activated before Show so the tween runs on an active object.
 				NGUITools.SetActive(base.gameObject, true);
-				if (component)
+				if (tweener)
 				{
-					component.Show();
+					tweener.Show();
 				}
 			}
 		}

@@ -28,12 +28,11 @@ public class NAItemQuest : NAItem
 	/// </summary>
 	static NAItemQuest()
 	{
-		Dictionary<StoryItem.REQUEST_TEXT, SearchItem> rEQUESTTEXTS = new Dictionary<StoryItem.REQUEST_TEXT, SearchItem>();
-		rEQUESTTEXTS.Add(StoryItem.REQUEST_TEXT.SQ_BUSH, new SearchItem(typeof(EntityGarbage), new string[] { "Bush", "Bush_2", "Bush_3", "Bush_4" }));
-		rEQUESTTEXTS.Add(StoryItem.REQUEST_TEXT.SQ_STONE, new SearchItem(typeof(EntityGarbage), new string[] { "Stone" }));
-		rEQUESTTEXTS.Add(StoryItem.REQUEST_TEXT.SQ_TREE, new SearchItem(typeof(EntityGarbage), new string[] { "Tree", "Tree_small" }));
-		rEQUESTTEXTS.Add(StoryItem.REQUEST_TEXT.SQ_TRADE, new SearchItem(typeof(EntityMOB), new string[0]));
-		NAItemQuest.goToList = rEQUESTTEXTS;
+		NAItemQuest.goToList = new Dictionary<StoryItem.REQUEST_TEXT, SearchItem>();
+		NAItemQuest.goToList.Add(StoryItem.REQUEST_TEXT.SQ_BUSH, new SearchItem(typeof(EntityGarbage), new string[] { "Bush", "Bush_2", "Bush_3", "Bush_4" }));
+		NAItemQuest.goToList.Add(StoryItem.REQUEST_TEXT.SQ_STONE, new SearchItem(typeof(EntityGarbage), new string[] { "Stone" }));
+		NAItemQuest.goToList.Add(StoryItem.REQUEST_TEXT.SQ_TREE, new SearchItem(typeof(EntityGarbage), new string[] { "Tree", "Tree_small" }));
+		NAItemQuest.goToList.Add(StoryItem.REQUEST_TEXT.SQ_TRADE, new SearchItem(typeof(EntityMOB), new string[0]));
 	}
 
 	public NAItemQuest()
@@ -45,10 +44,10 @@ public class NAItemQuest : NAItem
 	/// </summary>
 	private void ClickTarget(GameObject go, bool needShowMenu, bool pMoving)
 	{
-		EntityFruit componentInChildren = go.GetComponentInChildren<EntityFruit>();
-		if (componentInChildren != null)
+		EntityFruit fruit = go.GetComponentInChildren<EntityFruit>();
+		if (fruit != null)
 		{
-			Control.instance.ChangeCurrentTarget(componentInChildren.gameObject);
+			Control.instance.ChangeCurrentTarget(fruit.gameObject);
 		}
 		else
 		{
@@ -67,42 +66,40 @@ public class NAItemQuest : NAItem
 	/// </summary>
 	private MonoBehaviour FindEmptyGardenbed(bool canGoToShop = false)
 	{
-		MonoBehaviour[] monoBehaviourArray = SearchItem.FindObjects(typeof(EntityGardenBed), new string[0]);
-		List<MonoBehaviour> monoBehaviours = new List<MonoBehaviour>();
-		if (monoBehaviourArray != null && monoBehaviourArray.Length != 0)
+		MonoBehaviour[] gardenBeds = SearchItem.FindObjects(typeof(EntityGardenBed), new string[0]);
+		List<MonoBehaviour> candidates = new List<MonoBehaviour>();
+		if (gardenBeds != null && gardenBeds.Length != 0)
 		{
-			MonoBehaviour[] monoBehaviourArray1 = monoBehaviourArray;
-			for (int i = 0; i < monoBehaviourArray1.Length; i++)
+			for (int i = 0; i < gardenBeds.Length; i++)
 			{
-				MonoBehaviour monoBehaviour = monoBehaviourArray1[i];
-				if (((EntityGardenBed)monoBehaviour).currentState.name == "idle")
+				MonoBehaviour bed = gardenBeds[i];
+				if (((EntityGardenBed)bed).currentState.name == "idle")
 				{
-					monoBehaviours.Add(monoBehaviour);
+					candidates.Add(bed);
 				}
 			}
-			if (monoBehaviours.Count == 0)
+			if (candidates.Count == 0)
 			{
-				MonoBehaviour[] monoBehaviourArray2 = monoBehaviourArray;
-				for (int j = 0; j < monoBehaviourArray2.Length; j++)
+				for (int j = 0; j < gardenBeds.Length; j++)
 				{
-					MonoBehaviour monoBehaviour1 = monoBehaviourArray2[j];
-					if (((EntityGardenBed)monoBehaviour1).IsReadyForDrop(DropType.FIELD))
+					MonoBehaviour bed = gardenBeds[j];
+					if (((EntityGardenBed)bed).IsReadyForDrop(DropType.FIELD))
 					{
-						monoBehaviours.Add(monoBehaviour1);
+						candidates.Add(bed);
 					}
 				}
 			}
-			if (canGoToShop && monoBehaviours.Count == 0 && monoBehaviourArray.Length < ShopTable.GetType("garden_bed").MaxCountDynamic)
+			if (canGoToShop && candidates.Count == 0 && gardenBeds.Length < ShopTable.GetType("garden_bed").MaxCountDynamic)
 			{
 				Shop.ShowItem("garden_bed");
 				return null;
 			}
-			if (monoBehaviours.Count == 0)
+			if (candidates.Count == 0)
 			{
 				// Every bed is busy, so the nearest bed in any state is used.
-				monoBehaviours.AddRange(monoBehaviourArray);
+				candidates.AddRange(gardenBeds);
 			}
-			return SearchItem.FindNearest(monoBehaviours.ToArray());
+			return SearchItem.FindNearest(candidates.ToArray());
 		}
 		return null;
 	}
@@ -132,37 +129,36 @@ public class NAItemQuest : NAItem
 			case StoryItem.REQUEST_TEXT.SQ_USE:
 			{
 				// Tool icons map to the object they clear. Any other name does nothing.
-				StoryItem.REQUEST_TEXT rEQUESTTEXTAUTO = StoryItem.REQUEST_TEXT.AUTO;
+				StoryItem.REQUEST_TEXT toolTarget = StoryItem.REQUEST_TEXT.AUTO;
 				string name = this.myRequest.name;
-				string str = name;
 				if (name != null)
 				{
-					if (str == "icon_saw")
+					if (name == "icon_saw")
 					{
-						rEQUESTTEXTAUTO = StoryItem.REQUEST_TEXT.SQ_TREE;
+						toolTarget = StoryItem.REQUEST_TEXT.SQ_TREE;
 					}
-					else if (str == "icon_shovel")
+					else if (name == "icon_shovel")
 					{
-						rEQUESTTEXTAUTO = StoryItem.REQUEST_TEXT.SQ_BUSH;
+						toolTarget = StoryItem.REQUEST_TEXT.SQ_BUSH;
 					}
-					else if (str == "icon_pick")
+					else if (name == "icon_pick")
 					{
-						rEQUESTTEXTAUTO = StoryItem.REQUEST_TEXT.SQ_STONE;
+						toolTarget = StoryItem.REQUEST_TEXT.SQ_STONE;
 					}
 				}
-				if (rEQUESTTEXTAUTO == StoryItem.REQUEST_TEXT.AUTO)
+				if (toolTarget == StoryItem.REQUEST_TEXT.AUTO)
 				{
 					break;
 				}
-				this.FindRequestItem(rEQUESTTEXTAUTO);
+				this.FindRequestItem(toolTarget);
 				break;
 			}
 			case StoryItem.REQUEST_TEXT.SQ_SOW:
 			{
-				MonoBehaviour monoBehaviour = this.FindEmptyGardenbed(true);
-				if (monoBehaviour)
+				MonoBehaviour bed = this.FindEmptyGardenbed(true);
+				if (bed)
 				{
-					this.SelectObject(monoBehaviour.gameObject);
+					this.SelectObject(bed.gameObject);
 				}
 				break;
 			}
@@ -190,11 +186,11 @@ public class NAItemQuest : NAItem
 			{
 				if (NAItemQuest.goToList.TryGetValue(otherRequest, out searchItem))
 				{
-					MonoBehaviour monoBehaviour1 = searchItem.Find();
-					if (monoBehaviour1 != null)
+					MonoBehaviour found = searchItem.Find();
+					if (found != null)
 					{
-						Debug.Log(string.Concat("Moving camera to ", monoBehaviour1.name));
-						this.SelectObject(monoBehaviour1.gameObject);
+						Debug.Log(string.Concat("Moving camera to ", found.name));
+						this.SelectObject(found.gameObject);
 					}
 				}
 				else
@@ -210,21 +206,21 @@ public class NAItemQuest : NAItem
 	{
 		// Progress can read below count after the request was marked done, so done requests show
 		// full. For example, with count 5, progress 3 and isDone set, the row shows 5/5.
-		int num = quest.checkProgress(requestIndex, false);
+		int progress = quest.checkProgress(requestIndex, false);
 		this.myRequest = quest.request[requestIndex];
-		if (this.myRequest.isDone && num < this.myRequest.count)
+		if (this.myRequest.isDone && progress < this.myRequest.count)
 		{
-			num = this.myRequest.count;
+			progress = this.myRequest.count;
 		}
 		// Written back to the shared StoryItem, so reaching count marks the request done outside
 		// this row too.
-		this.myRequest.isDone = num >= this.myRequest.count;
+		this.myRequest.isDone = progress >= this.myRequest.count;
 		this.updAction = updateAction;
 		this.label.gameObject.SetActive(true);
 		this.altLabel.gameObject.SetActive(true);
 		this.sprite.spriteName = quest.getIcon(requestIndex);
 		this.sprite.MakePixelPerfect();
-		this.label.text = string.Concat(num.ToString(), "/", this.myRequest.count.ToString());
+		this.label.text = string.Concat(progress.ToString(), "/", this.myRequest.count.ToString());
 		// Enum.Parse throws if the short text key is not a REQUEST_TEXT name.
 		this.myRequestType = (StoryItem.REQUEST_TEXT)Enum.Parse(typeof(StoryItem.REQUEST_TEXT), StoryQuest.GetRequestShortTextKey(quest, requestIndex));
 		this.altLabel.text = Language.GetValue(this.myRequestType.ToString(), string.Empty, string.Empty);
@@ -278,51 +274,50 @@ public class NAItemQuest : NAItem
 	/// </summary>
 	private void SelectProducer(string _itemName)
 	{
-		string[] strArrays = ItemDependencies.FindProducers(_itemName);
-		if (strArrays == null)
+		string[] producers = ItemDependencies.FindProducers(_itemName);
+		if (producers == null)
 		{
 			Debug.Log("Producer for item '" + _itemName + "' not found. May be a hidden object.");
 			GUID.instance.message(Language.GetValue("SQ_GTHR_TITLE", string.Empty, string.Empty), Language.GetValue("SQ_GTHR_MESSAGE", string.Empty, string.Empty), string.Empty, string.Empty);
 			return;
 		}
-		MonoBehaviour[] monoBehaviourArray = SearchItem.FindObjects(typeof(EntityBase), strArrays);
-		if (monoBehaviourArray == null || monoBehaviourArray.Length == 0)
+		MonoBehaviour[] producerObjects = SearchItem.FindObjects(typeof(EntityBase), producers);
+		if (producerObjects == null || producerObjects.Length == 0)
 		{
-			this.TryBuy(strArrays[0]);
+			this.TryBuy(producers[0]);
 			return;
 		}
-		List<EntityBase> entityBases = new List<EntityBase>();
-		MonoBehaviour[] monoBehaviourArray1 = monoBehaviourArray;
-		for (int i = 0; i < monoBehaviourArray1.Length; i++)
+		List<EntityBase> droppingProducers = new List<EntityBase>();
+		for (int i = 0; i < producerObjects.Length; i++)
 		{
-			EntityBase entityBase = (EntityBase)monoBehaviourArray1[i];
+			EntityBase producer = (EntityBase)producerObjects[i];
 			// Entities with no state or no drops cannot be producing the item.
-			if (entityBase.currentState == null || entityBase.currentState.dropCount() == 0)
+			if (producer.currentState == null || producer.currentState.dropCount() == 0)
 			{
 				continue;
 			}
-			if (entityBase.currentState.IsDroppingItem(_itemName))
+			if (producer.currentState.IsDroppingItem(_itemName))
 			{
-				entityBases.Add(entityBase);
+				droppingProducers.Add(producer);
 			}
 		}
-		if (entityBases.Count == 0)
+		if (droppingProducers.Count == 0)
 		{
-			if (strArrays[0] != "garden_bed")
+			if (producers[0] != "garden_bed")
 			{
-				MonoBehaviour monoBehaviour = SearchItem.FindNearest(monoBehaviourArray);
-				this.SelectObject(monoBehaviour.gameObject);
+				MonoBehaviour nearest = SearchItem.FindNearest(producerObjects);
+				this.SelectObject(nearest.gameObject);
 			}
 			else
 			{
-				MonoBehaviour monoBehaviour1 = this.FindEmptyGardenbed(false);
-				this.SelectObject(monoBehaviour1 ? monoBehaviour1.gameObject : null);
+				MonoBehaviour nearest = this.FindEmptyGardenbed(false);
+				this.SelectObject(nearest ? nearest.gameObject : null);
 			}
 		}
 		else
 		{
-			MonoBehaviour monoBehaviour2 = SearchItem.FindNearest(entityBases.ToArray());
-			this.SelectObject(monoBehaviour2.gameObject);
+			MonoBehaviour nearest = SearchItem.FindNearest(droppingProducers.ToArray());
+			this.SelectObject(nearest.gameObject);
 		}
 	}
 
@@ -353,17 +348,17 @@ public class NAItemQuest : NAItem
 			GUID.instance.storyWind.visible = false;
 		}
 		GameObject entityPrefab = Entities.GetEntityPrefab(_itemName);
-		EntityBase component = entityPrefab.GetComponent<EntityBase>();
-		if (component.myBuilding == string.Empty)
+		EntityBase entity = entityPrefab.GetComponent<EntityBase>();
+		if (entity.myBuilding == string.Empty)
 		{
 			Shop.ShowItem(_itemName);
 		}
 		else
 		{
-			GameObject gameObject = GameObject.Find(component.myBuilding);
-			if (gameObject == null)
+			GameObject building = GameObject.Find(entity.myBuilding);
+			if (building == null)
 			{
-				Shop.ShowItem(component.myBuilding);
+				Shop.ShowItem(entity.myBuilding);
 			}
 			else
 			{

@@ -61,25 +61,25 @@ public class NAItemsContainer : MonoBehaviour
 
 	private void AddNewItem()
 	{
-		NAItem nAItem = UnityEngine.Object.Instantiate(this.NAItemPrefab) as NAItem;
-		nAItem.transform.parent = base.transform;
-		nAItem.transform.localScale = Vector3.one;
-		nAItem.transform.localPosition = Vector3.zero;
-		this.itemsList.Add(nAItem);
+		NAItem item = UnityEngine.Object.Instantiate(this.NAItemPrefab) as NAItem;
+		item.transform.parent = base.transform;
+		item.transform.localScale = Vector3.one;
+		item.transform.localPosition = Vector3.zero;
+		this.itemsList.Add(item);
 	}
 
 	public List<NAItem> getItems()
 	{
-		List<NAItem> nAItems = new List<NAItem>();
+		List<NAItem> activeItems = new List<NAItem>();
 		int count = this.itemsList.Count;
 		for (int i = 0; i < count; i++)
 		{
 			if (this.itemsList[i].gameObject.activeSelf)
 			{
-				nAItems.Add(this.itemsList[i]);
+				activeItems.Add(this.itemsList[i]);
 			}
 		}
-		return nAItems;
+		return activeItems;
 	}
 
 	/// <summary>
@@ -88,11 +88,11 @@ public class NAItemsContainer : MonoBehaviour
 	/// </summary>
 	private void Reposition()
 	{
-		float single = this.numItems;
-		float single1 = 0.5f - single / 2f;
+		float count = this.numItems;
+		float offset = 0.5f - count / 2f;
 		float cellWidth = 0f;
 		// Narrower cells are used from countToMinCellWidth items upward, and only when enabled.
-		if (!this.enableMinCellWidth || single < this.countToMinCellWidth)
+		if (!this.enableMinCellWidth || count < this.countToMinCellWidth)
 		{
 			cellWidth = this.CellWidth;
 		}
@@ -100,11 +100,11 @@ public class NAItemsContainer : MonoBehaviour
 		{
 			cellWidth = this.MinCellWidth;
 		}
-		for (int i = 0; i < single; i++)
+		for (int i = 0; i < count; i++)
 		{
 			if (!this.vertical)
 			{
-				this.itemsList[i].transform.localPosition = new Vector3((i + single1) * cellWidth, 0f, 0f);
+				this.itemsList[i].transform.localPosition = new Vector3((i + offset) * cellWidth, 0f, 0f);
 			}
 			else
 			{
