@@ -8,10 +8,6 @@ public class ChestItem : MonoBehaviour
 
 	public UISprite checker;
 
-	public ChestItem()
-	{
-	}
-
 	/// <summary>
 	/// The checker marks a reward as activated, and the label holds its count.
 	/// </summary>

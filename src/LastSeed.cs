@@ -25,10 +25,6 @@ public class LastSeed : MonoBehaviour
 
 	public static bool confirmed;
 
-	public LastSeed()
-	{
-	}
-
 	public void init(List<string> names)
 	{
 		this.label.text = Language.GetValue("LSWINDOW", string.Empty, string.Empty);

@@ -13,10 +13,6 @@ public class NAItem : MonoBehaviour
 
 	public GameObject button;
 
-	public NAItem()
-	{
-	}
-
 	public void init(string pName, int pCount)
 	{
 		this.label.gameObject.SetActive(true);

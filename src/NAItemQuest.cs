@@ -35,10 +35,6 @@ public class NAItemQuest : NAItem
 		NAItemQuest.goToList.Add(StoryItem.REQUEST_TEXT.SQ_TRADE, new SearchItem(typeof(EntityMOB), new string[0]));
 	}
 
-	public NAItemQuest()
-	{
-	}
-
 	/// <summary>
 	/// Runs when the camera arrives. A fruit inside the target is selected in the target's place.
 	/// </summary>

@@ -55,10 +55,6 @@ public class NAItemsContainer : MonoBehaviour
 		}
 	}
 
-	public NAItemsContainer()
-	{
-	}
-
 	private void AddNewItem()
 	{
 		NAItem item = UnityEngine.Object.Instantiate(this.NAItemPrefab) as NAItem;

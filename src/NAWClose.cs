@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class NAWClose : MonoBehaviour
 {
-	public NAWClose()
-	{
-	}
-
 	private void OnClick()
 	{
 		GUID.instance.closeNAW();
