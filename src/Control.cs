@@ -377,8 +377,7 @@ public class Control : MonoBehaviour
     /// </summary>
     public bool GetCurrentTarget(bool needShowMenu, bool pMoving)
     {
-        Camera cam = GUICamera;
-        Ray ray = cam.ViewportPointToRay(new Vector3(Input.mousePosition.x / Screen.width, Input.mousePosition.y / Screen.height, 0));
+        Ray ray = GUICamera.ViewportPointToRay(new Vector3(Input.mousePosition.x / Screen.width, Input.mousePosition.y / Screen.height, 0));
         RaycastHit hit;
         
         if (enableControl)

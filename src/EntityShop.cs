@@ -217,7 +217,7 @@ public class EntityShop : EntityBase
 			// A remaining time above a day is treated as invalid and the deadline restarts from
 			// now with the full state duration.
 			if (remain > (86400)) { // 24 hours
-				currentTimer = currentState.timer + (long)Clocks.time;
+				currentTimer = currentState.timer + Clocks.time;
 				remain = currentTimer - Clocks.time;
 			}
 			
@@ -251,12 +251,12 @@ public class EntityShop : EntityBase
 				currentTimer = Clocks.time + currentState.timer;
 			}
 			else
-				currentTimer = (long)-1;
+				currentTimer = -1;
 		}
 
 		// Only states without a countdown advance on a successful action; timed ones advance from
 		// Update when the deadline passes.
-		if (currentTimer == (long)-1 && success)
+		if (currentTimer == -1 && success)
 			NextState();
 		
 		OnStateUpdate(pSituation);

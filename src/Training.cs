@@ -319,11 +319,11 @@ public class Training
 				break;
 			case TranStateNums.MOB_FOLLOW:
 				targetEs = EntityWharf.getTourist("tourist_6");
-				SpriteSheetMovieClipBehaviour girl_mov2 = targetEs.texturedObject.GetComponent<SpriteSheetMovieClipBehaviour>();
+				SpriteSheetMovieClipBehaviour touristClip = targetEs.texturedObject.GetComponent<SpriteSheetMovieClipBehaviour>();
 				// The tourist is renamed here; later steps call getTourist with this same
 				// emilyFace string.
 				targetEs.gameObject.name = emilyFace;
-				girl_mov2.symbolName = "mc_girl4_a";
+				touristClip.symbolName = "mc_girl4_a";
 				IsoCameraMove.follow(targetEs.gameObject);
 				targetEs.gameObject.SetActive(true);
 				targetEs.GetComponent<EntityTourist>().ChangeState("start");
@@ -956,7 +956,7 @@ public class Training
 				
 				GUID.instance.traningWindow.Button.SetActive(false);
 				targetEs = GameObject.Find("bush_knapweed").GetComponentInChildren<EntityFruit>();
-				((EntityFruit)targetEs).currentTimer = Clocks.time;
+				targetEs.currentTimer = Clocks.time;
 				targetObject = targetEs.gameObject;
 				TArrow.waitFlag = true;
 
@@ -1758,8 +1758,8 @@ public class Training
 	static private string exText;
 	/// <summary>
 	/// Maps a saved step number to the first step of its section, so a player never resumes in the
-	/// middle of a sequence. The thresholds are the integer values of TranStateNums, so renumbering
-	/// or reordering the enum moves every range. Example: a saved 40 falls in 39..43 and restarts
+	/// middle of a sequence. Each threshold is the step that begins the next range, compared by the
+	/// enum's order. Example: a saved 40 falls in 39..43 and restarts
 	/// at MAKEFOOD_1; 13 restarts at PLANTSEED_1; a lesson's last hint restarts the next lesson
 	/// (14, PLANTSEED_3, at BAKE_1A); the bakery lesson restarts at BAKE_1A, or at BAKE_1C once the
 	/// baking is sped up; a level-up step shows its window again; a FAIL step restarts its lesson;
@@ -1776,75 +1776,75 @@ public class Training
 			mCurState = pState;
 			GUID.instance.showLevelUp();
 		}
-		else if ((int)pState < 11)
+		else if (pState < TranStateNums.HARVEST_3)
 		{
 			state = TranStateNums.TRAIN_FOLLOW;
 		}
-		else if ((int)pState < 14)
+		else if (pState < TranStateNums.PLANTSEED_3)
 		{
 			state = TranStateNums.PLANTSEED_1;
 		}
-		else if ((int)pState < 17)
+		else if (pState < TranStateNums.BAKE_1C)
 		{
 			state = TranStateNums.BAKE_1A;
 		}
-		else if ((int)pState < 18)
+		else if (pState < TranStateNums.LEVELUP_1)
 		{
 			state = TranStateNums.BAKE_1C;
 		}
-		else if ((int)pState < 22)
+		else if (pState < TranStateNums.PET_1)
 		{
 			state = TranStateNums.BAKE_2;
 		}
-		else if ((int)pState < 24)
+		else if (pState < TranStateNums.PET_3)
 		{
 			state = TranStateNums.PET_1;
 		}
-		else if ((int)pState < 28)
+		else if (pState < TranStateNums.PETBUY_4)
 		{
 			state = TranStateNums.PETBUY_1;
 		}
-		else if ((int)pState < 32)
+		else if (pState < TranStateNums.LEVELUP_2)
 		{
 			state = TranStateNums.FEED_1;
 		}
-		else if ((int)pState < 36)
+		else if (pState < TranStateNums.BUILD_4)
 		{
 			state = TranStateNums.BUILD_1;
 		}
-		else if ((int)pState < 39)
+		else if (pState < TranStateNums.MAKEFOOD_1)
 		{
 			state = TranStateNums.BOOST_1;
 		}
-		else if ((int)pState < 44)
+		else if (pState < TranStateNums.LEVELUP_3)
 		{
 			state = TranStateNums.MAKEFOOD_1;
 		}
-		else if ((int)pState < 49)
+		else if (pState < TranStateNums.VILLA_5)
 		{
 			state = TranStateNums.VILLA_1;
 		}
-		else if ((int)pState < 54)
+		else if (pState < TranStateNums.VILLA_6)
 		{
 			state = TranStateNums.CARRIER_1;
 		}
-		else if ((int)pState < 58)
+		else if (pState < TranStateNums.VILLA_9)
 		{
 			state = TranStateNums.VILLA_6;
 		}
-		else if ((int)pState < 63)
+		else if (pState < TranStateNums.HIREJAMES_5)
 		{
 			state = TranStateNums.HIREJAMES_1;
 		}
-		else if ((int)pState < 67)
+		else if (pState < TranStateNums.CAR_3)
 		{
 			state = TranStateNums.CAR_0;
 		}
-		else if ((int)pState < 73)
+		else if (pState < TranStateNums.CAR_3b)
 		{
 			state = TranStateNums.CAR_3;
 		}
-		else if ((int)pState < 76)
+		else if (pState < TranStateNums.END_FIRST_TRANING_BYE)
 		{
 			if(!car_arrived) 
 			{

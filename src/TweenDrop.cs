@@ -18,15 +18,14 @@ public class TweenDrop : UITweener
     {
         // The wobble is damped by 2^(-10c) with c = factor/2. tc keeps the divisor above zero at
         // factor 0, and the sine argument is close to pi*factor.
-        float c = (float) factor * 0.5f;
+        float c = factor * 0.5f;
         const float tc  = 0.001f;
 
-        float t = factor;
-        float p = t + tc;
+        float p = factor + tc;
 
         // At factor 0.5, damping is about 0.177, the sine is about 1 and bounceRt is about 0.88;
         // with offset 100 that is an 88-unit shift.
-        float bounceRt = amplitude * Mathf.Pow(2, -10f * c) * Mathf.Sin( c * t*TwoPi / p );
+        float bounceRt = amplitude * Mathf.Pow(2, -10f * c) * Mathf.Sin( c * factor*TwoPi / p );
 
 		// The same shift goes on x and y, so the wobble runs diagonally. It is near zero at both
 		// ends, so the item lands on the target.

@@ -55,8 +55,7 @@ public class VillaTween : ShowHideTweener {
 			HOTween.From (leftConerPart.transform, 0.4f, new TweenParms().Prop("localPosition",leftConerPart.transform.localPosition + new Vector3(-300, -300, 0)).Ease(EaseType.EaseOutElastic).OnComplete(() => {if (working) tweenComplete();}));
 			HOTween.From (rightConerPart.transform, 0.4f, new TweenParms().Prop("localPosition", rightConerPart.transform.localPosition + new Vector3(300, -300, 0)).Ease(EaseType.EaseOutElastic).OnComplete(() => {if (working) tweenComplete();}));
 			if (blackBack) {
-				UIFilledSprite back = GUID.instance.BgFill;
-				back.gameObject.SetActive (true);
+				GUID.instance.BgFill.gameObject.SetActive (true);
 				GUID.instance.blackScreen = true;
 				GUID.instance.BgFill.color = Color.white;
 			}

@@ -105,7 +105,6 @@ public class VillaWindow : MonoBehaviour
 	/// </summary>
 	public bool isReady()
 	{
-		int c = EntityVilla.GetMaxInhabitantsSlots(myEntity.GetLevel);
 		for (int i = 0; i < EntityVilla.GetMaxInhabitantsSlots(myEntity.GetLevel); i++)
 		{
 			if (myEntity.workerIDs[i] == string.Empty)

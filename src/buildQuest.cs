@@ -129,7 +129,7 @@ public class buildQuest : MonoBehaviour
 
             // JSON stores the reward as a number; rounding turns it back into an int, and the
             // Reward setter refreshes the call button.
-            int reward = (int)Mathf.RoundToInt(item.GetField("reward").n);
+            int reward = Mathf.RoundToInt(item.GetField("reward").n);
             _item.Reward = reward;
         } while (item != null);
         instance.questWindow.Init();
