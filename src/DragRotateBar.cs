@@ -32,11 +32,11 @@ public class DragRotateBar : MonoBehaviour
 		}
 	}
 
-	public void Enabled(bool flag)
+	public void Enabled(bool enable)
 	{
-		if (flag != mEnabled)
+		if (enable != mEnabled)
 		{
-			mEnabled = flag;
+			mEnabled = enable;
 
 			if (mEnabled)
 			{

@@ -188,7 +188,7 @@ public class Entities : MonoBehaviour {
         obj.name = obj.name.Replace("(Clone)", string.Empty);
 
         EntityBase baseEnt = obj.GetComponent<EntityBase>();
-        if ((bool)baseEnt) {
+        if (baseEnt) {
             baseEnt.LoadParameters(entityData);
         }
         return obj;
@@ -286,15 +286,15 @@ public class Entities : MonoBehaviour {
     	JSONObject serializedEntities = new JSONObject(Profile.instance.defaultEntities.text);
     	int id;
     	string asset;
-    	Vector2 vec2 = Vector2.zero;
+    	Vector2 pos = Vector2.zero;
         deletedIDS.Clear();
         Dictionary<string, int> newIDS = new Dictionary<string, int>();
     	foreach (JSONObject que in serializedEntities.list) {
     		if (que.HasField("asset")) {
 		        asset = que.GetField("asset", (JSONObject)null).str;
 				id     = (int)que.GetField("ID", (JSONObject)null).n;
-				vec2.x = que.GetField("X", (JSONObject)null).n;
-				vec2.y = que.GetField("Z", (JSONObject)null).n;
+				pos.x = que.GetField("X", (JSONObject)null).n;
+				pos.y = que.GetField("Z", (JSONObject)null).n;
 				
 				switch (asset) {
 					// These natural objects match by asset and position within sqrt(0.1), about
@@ -309,18 +309,18 @@ public class Entities : MonoBehaviour {
 						JSONObject search = null;
 						foreach(JSONObject j in pData.list) {
 							if (j.HasField("asset")) {
-								vec2 = Vector2.zero;
+								pos = Vector2.zero;
 					        	if (j.HasField("positionX")) {
-					        		vec2.x = j.GetField("positionX", (JSONObject)null).n;
+					        		pos.x = j.GetField("positionX", (JSONObject)null).n;
 					        	} else if (j.HasField("X")) {
-					        		vec2.x = j.GetField("X", (JSONObject)null).n;
+					        		pos.x = j.GetField("X", (JSONObject)null).n;
 					        	}
 					        	if (j.HasField("positionZ")) {
-					        		vec2.y = j.GetField("positionZ", (JSONObject)null).n;
+					        		pos.y = j.GetField("positionZ", (JSONObject)null).n;
 					        	} else if (j.HasField("Z")) {
-					        		vec2.y = j.GetField("Z", (JSONObject)null).n;
+					        		pos.y = j.GetField("Z", (JSONObject)null).n;
 					        	}
-					        	if (j.GetField("asset", (JSONObject)null).str == asset && (vec2 - new Vector2(que.GetField("X", (JSONObject)null).n, que.GetField("Z", (JSONObject)null).n)).sqrMagnitude < 0.1f) {
+					        	if (j.GetField("asset", (JSONObject)null).str == asset && (pos - new Vector2(que.GetField("X", (JSONObject)null).n, que.GetField("Z", (JSONObject)null).n)).sqrMagnitude < 0.1f) {
 									search = j;
 									break;
 								}
@@ -390,20 +390,20 @@ public class Entities : MonoBehaviour {
 		        	if (!string.IsNullOrEmpty(p_id)) newIDS.Add(asset + p_id, id);
 		        	que.AddField("ID", id);
 		        }
-				vec2 = Vector2.zero;
+				pos = Vector2.zero;
 	        	if (que.HasField("positionX")) {
-	        		vec2.x = que.GetField("positionX", (JSONObject)null).n;
+	        		pos.x = que.GetField("positionX", (JSONObject)null).n;
 	        	} else if (que.HasField("X")) {
-	        		vec2.x = que.GetField("X", (JSONObject)null).n;
+	        		pos.x = que.GetField("X", (JSONObject)null).n;
 	        	}
 	        	if (que.HasField("positionZ")) {
-	        		vec2.y = que.GetField("positionZ", (JSONObject)null).n;
+	        		pos.y = que.GetField("positionZ", (JSONObject)null).n;
 	        	} else if (que.HasField("Z")) {
-	        		vec2.y = que.GetField("Z", (JSONObject)null).n;
+	        		pos.y = que.GetField("Z", (JSONObject)null).n;
 	        	}
 	        	// positionX/positionZ are copied into X/Z; a missing axis becomes 0.
-	        	que.AddField("X", vec2.x);
-	        	que.AddField("Z", vec2.y);
+	        	que.AddField("X", pos.x);
+	        	que.AddField("Z", pos.y);
     		}
     	}
     	
@@ -435,7 +435,7 @@ public class Entities : MonoBehaviour {
     }
 
     public static void DestroyEntity(GameObject destroyEntity) {
-        if ((bool)destroyEntity) {
+        if (destroyEntity) {
             // DestroyImmediate removes the object before collectEnteties searches, where Destroy
             // would only remove it at the end of the frame.
             Object.DestroyImmediate(destroyEntity);

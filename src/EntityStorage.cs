@@ -87,10 +87,10 @@ public class EntityStorage : EntityBase
 		if (data.HasField("ID"))
 			this.ID = (int)data.GetField("ID").n;
 		if (data.HasField("X")) {
-			var pos = data.GetField("X").n;
-			var deaf = transform.position;
+			var x = data.GetField("X").n;
+			var current = transform.position;
 			// Z is read whenever X is present, so both are saved together.
-			transform.position = new Vector3(pos,	deaf.y,		data.GetField("Z").n);
+			transform.position = new Vector3(x,	current.y,		data.GetField("Z").n);
 		}
 		if (data.HasField("lvl"))
 			this.CurrentLevel = (int)data.GetField("lvl").n;

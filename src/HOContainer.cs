@@ -62,14 +62,14 @@ public class HOContainer : MonoBehaviour
 		}
 	}
 
-	float f;
+	float refreshTimer;
 	void Update() 
 	{
 		// The countdown label is refreshed once per second.
-		f -= Time.deltaTime;
-		if (f < 0)
+		refreshTimer -= Time.deltaTime;
+		if (refreshTimer < 0)
 		{
-			f = 1;
+			refreshTimer = 1;
 			if (HiddenObjectProcessor.timeStatus < 0 && hoButtons[0].gameObject.activeSelf)
 			{
 				string res = Clocks.ConvertTime(-HiddenObjectProcessor.timeStatus);

@@ -239,11 +239,11 @@ public class HiddenObjectProcessor : MonoBehaviour
 			if (instance.currentRecipe >= 0)
 			{
 				HORecipe lastRecipe = instance.recipes[instance.currentRecipe];
-				foreach (ItemPrice recipe in lastRecipe.ingridients)
+				foreach (ItemPrice ingredient in lastRecipe.ingridients)
 				{
-					if (recipe.count != 0)
+					if (ingredient.count != 0)
 					{
-						ja.AddField(recipe.typeName, 1);
+						ja.AddField(ingredient.typeName, 1);
 					}
 				}
 			}

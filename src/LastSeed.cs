@@ -17,11 +17,11 @@ public class LastSeed : MonoBehaviour
 
 	public UILabel text;
 
-	private static EntityBase myEntityState = null;
+	private static EntityBase myEntity = null;
 
 	private static string newState;
 
-	private static bool type;
+	private static bool forBoardDelivery;
 
 	public static bool confirmed;
 
@@ -34,7 +34,7 @@ public class LastSeed : MonoBehaviour
 		this.seeds.numItems = names.Count;
 		// True makes confirm run the board delivery quest. The entity and state from any earlier
 		// call stay as they were.
-		LastSeed.type = true;
+		LastSeed.forBoardDelivery = true;
 		for (int i = 0; i < names.Count; i++)
 		{
 			this.seeds.getItems()[i].init(names[i]);
@@ -43,7 +43,7 @@ public class LastSeed : MonoBehaviour
 
 	public void init(List<string> names, EntityBase pEntity, string pState)
 	{
-		LastSeed.myEntityState = pEntity;
+		LastSeed.myEntity = pEntity;
 		LastSeed.newState = pState;
 		this.label.text = Language.GetValue("LSWINDOW", string.Empty, string.Empty);
 		this.text.text = Language.GetValue("LSTEXT", string.Empty, string.Empty);
@@ -51,7 +51,7 @@ public class LastSeed : MonoBehaviour
 		this.cancelBut.text = Language.GetValue("CANCEL", string.Empty, string.Empty);
 		this.seeds.numItems = names.Count;
 		// False makes confirm act on the stored entity, which must not be null by then.
-		LastSeed.type = false;
+		LastSeed.forBoardDelivery = false;
 		for (int i = 0; i < names.Count; i++)
 		{
 			this.seeds.getItems()[i].init(names[i]);
@@ -61,20 +61,20 @@ public class LastSeed : MonoBehaviour
 	public static void onConfirm()
 	{
 		LastSeed.confirmed = true;
-		if (LastSeed.type)
+		if (LastSeed.forBoardDelivery)
 		{
 			BoardDelivery.runQuest();
 		}
 		else
 		{
 			// A mob executes its quest, and any other entity switches to the stored job state.
-			if (LastSeed.myEntityState.WhoAmI != EntityTypes.MOB)
+			if (LastSeed.myEntity.WhoAmI != EntityTypes.MOB)
 			{
-				LastSeed.myEntityState.setJob(LastSeed.newState);
+				LastSeed.myEntity.setJob(LastSeed.newState);
 			}
 			else
 			{
-				LastSeed.myEntityState.gameObject.GetComponent<EntityMOB>().execQuest(false);
+				LastSeed.myEntity.gameObject.GetComponent<EntityMOB>().execQuest(false);
 			}
 		}
 		GUID.instance.closeLastSeed();

@@ -9,10 +9,10 @@ public class NAWClose : MonoBehaviour
 		Training.changeState(EnableAction.NAW_CLOSE, null);
 	}
 
-	private void OnPress(bool b)
+	private void OnPress(bool isPressed)
 	{
 		// Only the press down sets the flag.
-		if (b)
+		if (isPressed)
 		{
 			Control.GUIClick = true;
 		}

@@ -191,11 +191,11 @@ public class NerdFlurry : MonoBehaviour {
     public static void setAge(string bdate) {
     // Expects three '/'-separated parts with the year last. Age is the current year minus that
     // year.
-    string[] strings = bdate.Split('/');
+    string[] parts = bdate.Split('/');
     int age = 0;
     
-            if (strings.Length == 3) {
-                int.TryParse(strings[2], out age);
+            if (parts.Length == 3) {
+                int.TryParse(parts[2], out age);
                 if (age > 0) {
                     int yrCur = System.DateTime.Now.Year;
                     age = yrCur - age;

@@ -84,7 +84,7 @@ public class PlayerEntities : MonoBehaviour {
 			return instance.gameObject.GetComponentsInChildren<EntityBase>(true);
 		}
 		
-		List<EntityBase> arrayList = new List<EntityBase>();
+		List<EntityBase> matches = new List<EntityBase>();
 		EntityBase[] entities =  getEnteties(string.Empty);
 		for(int i=0; i<entities.Length; i++){
 			if(pName == string.Empty || entities[i].name == pName) {
@@ -93,7 +93,7 @@ public class PlayerEntities : MonoBehaviour {
 						if(entities[i].territory_id == pTerrID) {
 							if(pX == 0 || entities[i].gameObject.transform.position.x == pX) {
 								if(pZ == 0 || entities[i].gameObject.transform.position.z == pZ) {
-									arrayList.Add(entities[i]);
+									matches.Add(entities[i]);
 									if(first) {
 										break;
 									}
@@ -102,7 +102,7 @@ public class PlayerEntities : MonoBehaviour {
 						}
 					}
 					else {
-						arrayList.Add(entities[i]);
+						matches.Add(entities[i]);
 						if(first) {
 							break;
 						}
@@ -111,12 +111,12 @@ public class PlayerEntities : MonoBehaviour {
 			}
 		}
 		// No match gives null, not an empty array.
-		if(arrayList.Count < 1) {
+		if(matches.Count < 1) {
 			return null;
 		}
-		entities = new EntityBase[arrayList.Count];
-		for(int i=0; i<arrayList.Count; i++) {
-			entities[i] = arrayList[i];
+		entities = new EntityBase[matches.Count];
+		for(int i=0; i<matches.Count; i++) {
+			entities[i] = matches[i];
 		}
 		
 		return entities;

@@ -40,15 +40,15 @@ public class QuestList : MonoBehaviour
 	public void init()
 	{
 		List<StoryQuest> quests = StoryList.instance.getActiveQuests();
-		List<StoryQuest> done = quests.FindAll(q => q.checkDone());
-		quests.RemoveAll(q => done.Contains(q));
-		done.AddRange(quests);
+		List<StoryQuest> ordered = quests.FindAll(q => q.checkDone());
+		quests.RemoveAll(q => ordered.Contains(q));
+		ordered.AddRange(quests);
 
-		items.numItems = done.Count;
+		items.numItems = ordered.Count;
 		List<NAItem> cells = items.getItems();
 		for (int i = 0; i < cells.Count; i++)
 		{
-			StoryQuest quest = done[i];
+			StoryQuest quest = ordered[i];
 			int state = quest.getState();
 			cells[i].init(quest.questgiver, state == 3 ? Language.GetValue("QUEST_DONE") : state == 2 ? Language.GetValue("QUEST_NEW") : string.Empty);
 			cells[i].button.GetComponent<ButtonClick>().clickAction = delegate { Open(quest); };

@@ -220,9 +220,9 @@ public class Quests : MonoBehaviour
 		// is at least as long as the villas still undrawn.
 		while (availQuests.Count > 0 && quests.Count < availQuests.Count)
 		{
-			int index2 = UnityEngine.Random.Range(0, availQuests.Count);
-			string vill = availQuests[index2];
-			availQuests.RemoveAt(index2);
+			int index = UnityEngine.Random.Range(0, availQuests.Count);
+			string vill = availQuests[index];
+			availQuests.RemoveAt(index);
 
 			QuestType in_quest = makeNewQuest(vill);
 			if (in_quest != null)

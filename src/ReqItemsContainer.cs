@@ -58,17 +58,17 @@ public class ReqItemsContainer : MonoBehaviour
         // existed before.
         set
         {
-            int more = (itemsList.Count);
+            int existing = itemsList.Count;
 
-            if (value > more)
+            if (value > existing)
             {
-                for (int i = more; i < value; i++)
+                for (int i = existing; i < value; i++)
                 {
                     AddNewItem();
                 }
             }
 
-            for (int i = 0; i < more; i++)
+            for (int i = 0; i < existing; i++)
             {
                 if (i < value)
                 {

@@ -49,15 +49,15 @@ public class SeedMenuContainer : MonoBehaviour
 	/// </summary>
 	void addItems(GameObject baseObject, List<menuState> newStates)
 	{
-	 	bool flag;
+	 	bool alreadyListed;
 		foreach (menuState newState in newStates )
 		{
-			flag = false;
+			alreadyListed = false;
 			foreach (menuState mySt in AvailStates)
 			{
 				if (mySt.name == newState.name && mySt.icon == newState.icon)
 				{
-					flag = true;
+					alreadyListed = true;
 					if (baseObject == newState.obj)
 					{
 						mySt.obj = newState.obj;
@@ -66,7 +66,7 @@ public class SeedMenuContainer : MonoBehaviour
 				}
 			}
 			
-			if (!flag)
+			if (!alreadyListed)
 			{	
 				AvailStates.Add(newState);
 			}
@@ -190,7 +190,7 @@ public class SeedMenuContainer : MonoBehaviour
 		visibleChilds(false);
 	}	
 	
-	public void visibleChilds(bool flag)
+	public void visibleChilds(bool visible)
 	{
 		// Sets wasDrop even when showing again, so the next CheckDrop always closes the menu.
 		wasDrop = true;
@@ -204,11 +204,11 @@ public class SeedMenuContainer : MonoBehaviour
 			// The dragged item stays visible and only its count is hidden.
 			if (!it.mIsDragging)
 			{
-				it.gameObject.SetActive(flag);
+				it.gameObject.SetActive(visible);
 			}
 			else
 			{
-				it.count.gameObject.SetActive(flag);
+				it.count.gameObject.SetActive(visible);
 			}
 		}
 			
@@ -216,7 +216,7 @@ public class SeedMenuContainer : MonoBehaviour
 		{
 			// Sprites named "Icon" are kept so the dragged icon remains on screen.
 			if (sp.name != "Icon")
-				sp.gameObject.SetActive(flag);
+				sp.gameObject.SetActive(visible);
 		}
 	}
 	
@@ -242,17 +242,16 @@ public class SeedMenuContainer : MonoBehaviour
 	public void Reposition(int pageIndex = 0)
 	{
 		int itemsInContainer = ItemContainer.childCount;
-		int __MAX_ELEMENTS = MAX_ELEMENTS;
 		
-		int startItemIndex = pageIndex * __MAX_ELEMENTS;
-		numPages = Mathf.CeilToInt((float)itemsInContainer / __MAX_ELEMENTS);
+		int startItemIndex = pageIndex * MAX_ELEMENTS;
+		numPages = Mathf.CeilToInt((float)itemsInContainer / MAX_ELEMENTS);
 		
 		List<Transform> _items = new List<Transform>();	  
 		for (int i = 0; i < itemsInContainer; ++i)
 		{
 			Transform child = ItemContainer.GetChild(i);
 			// показываем нужных детей, прочих - прячем
-			if (i >= startItemIndex && i < startItemIndex + __MAX_ELEMENTS)
+			if (i >= startItemIndex && i < startItemIndex + MAX_ELEMENTS)
 			{
 				_items.Add(child);
 				child.gameObject.SetActive(true);

@@ -169,18 +169,18 @@ public class Shop : MonoBehaviour
 		GameObject inst;
 		Dictionary<string, ShopType> sTypes = ShopTable.getTypes(EntityBase.calcStat(), pName);
 
-		List<ShopType> ittms = new List<ShopType>();
+		List<ShopType> ordered = new List<ShopType>();
 		// The highlighted item moves to the front so it shows first. The rest keep dictionary
 		// order.
 		foreach(ShopType t in sTypes.Values)
 		{
 			if (t.name != highlight_item)
-				ittms.Add(t);
+				ordered.Add(t);
 			else
-				ittms.Insert(0, t);
+				ordered.Insert(0, t);
 		}
 
-		foreach(ShopType t in ittms)
+		foreach(ShopType t in ordered)
 		{
 			// Existing rows are reused in order. Extra rows are created under the panel with scale
 			// reset to 1.

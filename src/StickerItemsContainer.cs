@@ -35,11 +35,11 @@ public class StickerItemsContainer : MonoBehaviour
         {
             // The pool only grows; slots above value are deactivated. New slots are enabled too,
             // since a sticker without a quest hides itself in Awake.
-            int more = (itemsList.Count);
+            int existing = itemsList.Count;
 
-            if (value > more)
+            if (value > existing)
             {
-                for (int i = more; i < value; i++)
+                for (int i = existing; i < value; i++)
                 {
                     AddNewItem();
                 }

@@ -43,12 +43,12 @@ public class TaskMenu : MonoBehaviour
 			mainItem.time = es.currentTimer - Clocks.time;
 			mainItem.ShowButton();
 			
-			int ccnt = es.currentState.dropCount();
-			if (ccnt > 1)
+			int dropCount = es.currentState.dropCount();
+			if (dropCount > 1)
 			{
 				mainItem.count.gameObject.SetActive(true);
 				mainItem.x.gameObject.SetActive(true);
-				mainItem.count.text = ccnt.ToString(); 
+				mainItem.count.text = dropCount.ToString(); 
 			}
 			else
 			{

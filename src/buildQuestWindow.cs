@@ -121,14 +121,14 @@ public class buildQuestWindow : MonoBehaviour
     /// </summary>
     public void CheckRewards()
     {
-        bool bool_next = false;
+        bool hasReward = false;
         foreach (buildQuest_menuItem item in buttons)
             if (item.Reward > 0)
             {
-                bool_next = true;
+                hasReward = true;
                 break;
             }
         if (buildQuest.instance.CallButtonAnimator.isActiveAndEnabled)
-            buildQuest.instance.CallButtonAnimator.SetBool("got_reward", bool_next);
+            buildQuest.instance.CallButtonAnimator.SetBool("got_reward", hasReward);
     }
 }

@@ -30,11 +30,11 @@ public class buildQuest_reward : MonoBehaviour
     {
         // The reward group stays while a reward is pending or the level is below 5; a level 5
         // villa with nothing pending shows the trophy.
-        bool bool_rwdActive = Parent.Reward > 0 || Parent.Level < 5;
-        group_reward.SetActive(bool_rwdActive);
-        group_trophy.SetActive(!bool_rwdActive);
+        bool showRewardGroup = Parent.Reward > 0 || Parent.Level < 5;
+        group_reward.SetActive(showRewardGroup);
+        group_trophy.SetActive(!showRewardGroup);
 
-        rewardEnabled = bool_rwdActive && Parent.Reward > 0;
+        rewardEnabled = showRewardGroup && Parent.Reward > 0;
         
         // Shows the pending reward, otherwise what the next upgrade would pay.
         labelValue.text = (rewardEnabled ? Parent.Reward : buildQuest.GetReward(Parent.Level, Parent.Target.name)).ToString();

@@ -51,8 +51,8 @@ public class preloader : MonoBehaviour {
 	}
 	
 	private void enableAnchors(bool pEna) {
-		foreach(UIAnchor anim in disabling) {
-			anim.gameObject.SetActive(pEna);		
+		foreach(UIAnchor anchor in disabling) {
+			anchor.gameObject.SetActive(pEna);		
 		}		
 	}
 }
