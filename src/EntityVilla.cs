@@ -108,7 +108,7 @@ public class EntityVilla : EntityShop
 		base.LoadParameters(data);
 		if (data.HasField("lastHardCodedQuestIndex"))
 			lastHardCodedQuestIndex = (int)data.GetField("lastHardCodedQuestIndex").n;
-		// Stand-in inhabitants ("0") are not in the friends list, so the base load clears them;
+		// Fake inhabitants ("0") are not in the friends list, so the base load clears them;
 		// they are put back here.
 		if (data.HasField("shopWorkers"))
 		{

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Friends side panel. The first entry is a stand-in inhabitant (not a real friend), then the
+/// Friends side panel. The first entry is a fake inhabitant (not a real friend), then the
 /// signed-in player's friends. With the villa window open, an entry moves into the villa.
 /// </summary>
 public class FriendsMenu : GUIWindow

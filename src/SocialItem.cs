@@ -86,7 +86,7 @@ public class SocialItem : MonoBehaviour
 
         if (sendBut != null && !Friends.instance.friends.ContainsKey(workerID))
         {
-            // A stand-in inhabitant ("0") is no friend: it shows neither the gift button nor a countdown.
+            // A fake inhabitant ("0") is no friend: it shows neither the gift button nor a countdown.
             sendBut.SetActive(false);
             waitIcon.SetActive(false);
             waitTimerIcon.SetActive(false);
